@@ -1,0 +1,57 @@
+using UnityEngine;
+
+/// <summary>
+/// Аптечка
+/// </summary>
+public class GDLHp:GameDamagerLoot
+{
+
+    public override void OnPicked ()
+    {
+        //защита от неналичия лута, в случае  столкновения с астероидом
+        if (Mapper.mapper != null)
+        {
+            // hp is rounded up, so 2.1 heals 3.
+            Mapper.mapper.player.curHP += Mathf.CeilToInt (hp);
+            Player.syncPublesher.Synced();
+        }
+
+        if (dieBlow.Count > 0)
+        {
+            
+            GameObject boom = dieBlow[0];
+            if (boom != null)
+            {
+                
+                GameObject e = Instantiate (boom, transform.position, Quaternion.identity) as GameObject;
+                if (e != null)
+                {
+
+                    //прикол для отображения вспрыска hp
+                    e.transform.parent = Mapper.ShipCam.transform;
+
+                    //вивод колличетсва
+                    exSpriteFont spr = e.GetComponent<exSpriteFont> ();
+                    if (spr != null)
+                    {
+                        // The popup scales by ptFactor while the real gain above does not, so the
+                        // two numbers can differ.
+                        spr.text = Mathf.RoundToInt (hp * Player.ptFactor).ToString () + " HP";
+                        spr.renderCamera = Mapper.ShipCam;
+                    }
+                    //двіжение
+                    iTween.MoveBy (e, Vector3.back * 10, 2);
+                    // Destroyed when the 2 second move ends.
+                    Destroy (e, 2f);
+                }
+            }
+        }
+    
+    }
+  
+
+
+
+
+    
+}

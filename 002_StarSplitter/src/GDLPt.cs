@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// Бабль
+/// </summary>
+public class GDLPt:GameDamagerLoot
+{
+    public override void OnPicked ()
+    {
+        //защита от неналичия лута, в случае  столкновения с астероидом
+        if (Mapper.mapper != null)
+        {
+            // PT is added as is; only the popup text below is scaled by ptFactor.
+            Mapper.mapper.player.PT += pt;
+            Player.syncPublesher.Synced();
+        }
+
+        if (dieBlow.Count > 0)
+        {
+            
+            GameObject boom = dieBlow[0];
+            if (boom != null)
+            {
+                
+                GameObject e = Instantiate (boom, transform.position, Quaternion.identity) as GameObject;
+                if (e != null)
+                {
+
+                    //прикол для отображения вспрыска PT
+                    e.transform.parent = Mapper.ShipCam.transform;
+
+                    //вивод колличетсва
+                    exSpriteFont spr = e.GetComponent<exSpriteFont> ();
+                    if (spr != null)
+                    {
+                        spr.text = Mathf.RoundToInt (pt * Player.ptFactor).ToString () + " PT";
+                        spr.renderCamera = Mapper.ShipCam;
+                    }
+                    //двіжение
+                    iTween.MoveBy (e, Vector3.back * 10, 2);
+                    // Destroyed when the 2 second move ends.
+                    Destroy (e, 2f);
+                }
+            }
+        }
+    
+    }
+}

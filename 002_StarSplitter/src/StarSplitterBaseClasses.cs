@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty MonoBehaviour.
+/// </summary>
+public class StarSplitterBaseClasses : MonoBehaviour
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using Player;
+
+/// <summary>
+/// Adds no behavior to TriggerHandler.
+/// </summary>
+public class THReputation : TriggerHandler {
+
+}
