@@ -158,8 +158,8 @@ public sealed class GDABlackHole : GDAMissle {
 												  enemy.gObject!=null &&
 												  enemy.gObject.cObj!= GameDamager.ConflictObject.Loot &&
 												  !(enemy.gObject is GDATurel) &&
-												  enemy.gObject.cObj!= GameDamager.ConflictObject.Environment &&
-												  enemy.gObject.side != GameDamager.ConflictSide.None &&
+												  enemy.gObject.side!= GameDamager.ConflictSide.Envarement &&
+												  enemy.gObject.side != GameDamager.ConflictSide.Non &&
 												  !(enemy.gObject is GameDamagerLinker) &&
 												  Vector3.Distance(enemy.gObject.transform.position, root.transform.position) < Tic.UnitFromTic(attractRadius)).ToList();
 

@@ -31,8 +31,8 @@ public sealed class GDAMissleFasthawk : GDAMissle
             // Only enemies and the environment within maxDistance qualify; loot, missiles,
             // player-side objects and the object named by WebName are excluded.
             return TargetCursor.potentialEnemys.Where(enemy => enemy != null && enemy.gObject != null &&
-            enemy.gObject.side != GameDamager.ConflictSide.Undead && enemy.gObject.side != GameDamager.ConflictSide.None &&
-            enemy.gObject.side != GameDamager.ConflictSide.Player && enemy.gObject.cObj != GameDamager.ConflictObject.None &&
+            enemy.gObject.side != GameDamager.ConflictSide.Undead && enemy.gObject.side != GameDamager.ConflictSide.Non &&
+            enemy.gObject.side != GameDamager.ConflictSide.Player && enemy.gObject.cObj != GameDamager.ConflictObject.Non &&
             enemy.gObject.cObj != GameDamager.ConflictObject.Missle &&
             enemy.gObject.cObj != GameDamager.ConflictObject.Loot && Vector3.Distance(enemy.gObject.transform.position, 
             ShipPosition) < Tic.UnitFromTic(maxDistance) && enemy.gObject.name != WebName).ToList();

@@ -46,7 +46,7 @@ public abstract class GDAMissleLighning:GDAMissle
             // maxDistance, not loot, and not yet hit. ShipTransform being null would throw here.
             return TargetCursor.potentialEnemys.Where(enemy =>
             enemy.gObject != null && (enemy.gObject.side != GameDamager.ConflictSide.Undead) &&
-            (enemy.gObject.side != GameDamager.ConflictSide.None) && 
+            (enemy.gObject.side != GameDamager.ConflictSide.Non) && 
             enemy.gObject.cObj != GameDamager.ConflictObject.Loot &&
             ((enemy.gObject.transform.position.z - ShipTransform.position.z > zMin * Tic.ticUnit) &&
             Vector3.Distance(ShipTransform.position, enemy.gObject.transform.position) <

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Player;
+using static Player;
 using UnityEngine;
 
 /// <summary>

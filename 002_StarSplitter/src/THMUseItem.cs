@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Player;
+using static Player;
 
 /// <summary>
 /// Mission counting uses of listed items.

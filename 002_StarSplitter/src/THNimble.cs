@@ -1,5 +1,5 @@
 using System.Linq;
-using Player;
+using static Player;
 using UnityEngine;
 
 /// <summary>

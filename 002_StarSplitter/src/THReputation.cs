@@ -1,5 +1,5 @@
 using UnityEngine;
-using Player;
+using static Player;
 
 /// <summary>
 /// Adds no behavior to TriggerHandler.

@@ -1,5 +1,5 @@
 using System;
-using Player;
+using static Player;
 
 /// <summary>
 /// Restricts the group to items whose exact type is EqupmentDroid.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Player;
+using static Player;
 using UnityEngine;
 
 /// <summary>

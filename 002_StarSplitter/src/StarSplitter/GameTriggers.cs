@@ -239,7 +239,7 @@ namespace StarSplitter
         /// <summary>
         /// Only single triggers can be set, and only the first one with a matching name.
         /// </summary>
-        public void SetActivate(string name, bool state)
+        public void SetActivate(string name, bool state = true)
         {
             foreach (TriggerSingle trigger in singleTriggers.Where((trigger) => trigger.name == name))
             {

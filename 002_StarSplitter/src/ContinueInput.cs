@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Continue on the end-of-flight results: on to the missions' settling.
+/// </summary>
+public class ContinueInput : ButtonFeedbackInput
+{
+	public MissionFlightController controller;
+
+	protected override void DoIt()
+	{
+		FeedbackOn();
+	}
+
+	protected override void StopIt()
+	{
+		FeedbackOff();
+		// Once only: the missions' popups take over from here.
+		collider.enabled = false;
+		if (controller != null)
+			controller.MissionCompletionCheck();
+	}
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// A pickup: the ship touching it picks it (OnPicked), anything else may still destroy it.
+/// </summary>
+public class GameDamagerLoot : GameDamagerActive
+{
+	public override void Ini()
+	{
+		base.Ini();
+		cObj = ConflictObject.Loot;
+	}
+
+	public override void OutDamage(GameDamager enemy, Vector3 pos)
+	{
+		if (enemy is GameDamagerShip)
+			Pick();
+		else
+			base.OutDamage(enemy, pos);
+	}
+
+	public override void InDamage(float damag, GameDamager enemy, Vector3 pos)
+	{
+		if (enemy is GameDamagerShip)
+			Pick();
+		else
+			base.InDamage(damag, enemy, pos);
+	}
+
+	void Pick()
+	{
+		if (dead)
+			return;
+		dead = true;
+		OnPicked();
+	}
+
+	public virtual void OnPicked()
+	{
+		Player.triggerHandlerPublesher.GetLoot(this);
+		Destroy(root);
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something with AI that an effect can switch off and on.
+/// </summary>
+public interface IIntellectual
+{
+	bool AiEnabled { get; set; }
+}

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Drops loot where things die: a roll against the chance (percent, times lootMultyplier) picks
+/// from the loot table an entry that fits the weight; mission tables roll on their own.
+/// </summary>
+public class LootSystem : MonoBehaviour
+{
+	public class AdditionalBD
+	{
+		public SpownObjectsBD bd;
+		public float chance;
+
+		public AdditionalBD(SpownObjectsBD bd, float chance)
+		{
+			this.bd = bd;
+			this.chance = chance;
+		}
+	}
+
+	public static float lootMultyplier = 1f;
+
+	public SpownObjectsBD bd;
+	/// <summary>Droids picked up in this flight.</summary>
+	public List<Player.EqupmentDroid> droids = new List<Player.EqupmentDroid>();
+	public List<AdditionalBD> additionalBds = new List<AdditionalBD>();
+
+	void Awake()
+	{
+		lootMultyplier = 1f;
+	}
+
+	public void Looting(float chance, float weight, Vector3 pos)
+	{
+		if (Random.Range(0f, 100f) < chance * lootMultyplier)
+			Spown(bd, weight, pos);
+		foreach (AdditionalBD a in additionalBds.ToArray())
+			if (Random.Range(0f, 100f) < a.chance)
+				Spown(a.bd, weight, pos);
+	}
+
+	void Spown(SpownObjectsBD table, float weight, Vector3 pos)
+	{
+		if (table == null)
+			return;
+		table.tic = true;
+		SpownObjectsBD.SpownObject o = table.GetSpownObj(weight, 0f, Tic.TicFromUnit(pos.z));
+		if (o == null || o.prefab == null)
+			return;
+		GameObject obj = Instantiate(o.prefab, pos, Quaternion.identity) as GameObject;
+		if (obj == null)
+			return;
+		foreach (GameDamagerLoot loot in obj.GetComponentsInChildren<GameDamagerLoot>())
+		{
+			GDLAmmo ammo = loot as GDLAmmo;
+			if (ammo != null)
+			{
+				ammo.Weight = o.width;
+				ammo.MinWeight = o.minWidth;
+				ammo.MaxWeight = o.maxWidth;
+			}
+			loot.Ini();
+			TargetCursor.potentialEnemys.Add(new TargetCursor.PotentialEnemy(loot));
+		}
+	}
+}

@@ -1,0 +1,116 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using State = Player.Item.AvalibleState;
+
+// The Player as the scenes hold it: built from the catalogue in Awake, saved to and loaded from its file.
+public class PlayerTests
+{
+	static string SaveFile { get { return Path.Combine(Application.persistentDataPath, "player.sav"); } }
+
+	static Player NewPlayer()
+	{
+		var go = new GameObject("Player");
+		go.SetActive(false);
+		var player = go.AddComponent<Player>();
+		player.content = Resources.Load<Content>("Content");
+		go.SetActive(true);
+		return player;
+	}
+
+	static Player FreshPlayer()
+	{
+		File.Delete(SaveFile);
+		Player.ptFactor = 1;
+		return NewPlayer();
+	}
+
+	[Fact]
+	public void BuyingTakesPointsOrIsRefused()
+	{
+		Player p = FreshPlayer();
+		Assert.Equal(State.Equiped, p.FindItem("Laser").State);
+		Assert.Equal(State.Locked, p.ChecState(p.FindItem("White Bomb")));
+		p.PT = 350;
+		Player.EquipmentItem hawk = p.FindItem("Fasthawk");
+		Assert.Equal(State.OnSale, hawk.State);
+		Player.BuyRequestState? answer = null;
+		p.BuyItem(hawk, s => answer = s);
+		Assert.Equal(Player.BuyRequestState.Approved, answer);
+		Assert.Equal(50, p.PT);
+		Assert.Equal(State.Purchased, hawk.State);
+		Assert.True(File.Exists(SaveFile));
+
+		Player.EquipmentItem hole = p.FindItem("Black Hole");
+		p.BuyItem(hole, s => answer = s);
+		Assert.Equal(Player.BuyRequestState.Declined, answer);
+		Assert.Equal(State.OnSale, hole.State);
+
+		// A money price goes to the billing stand-in, which answers unpaid.
+		p.PT = 100000;
+		Player.EquipmentItem nuke = p.FindItem("Nuclear Bomb");
+		p.BuyItem(nuke, s => answer = s);
+		Assert.Equal(Player.BuyRequestState.Error, answer);
+		Assert.Equal(State.OnSale, nuke.State);
+		Assert.Equal(100000, p.PT);
+		Object.DestroyImmediate(p.gameObject);
+	}
+
+	[Fact]
+	public void AmmoTakesPointsOnly()
+	{
+		Player p = FreshPlayer();
+		var rocket = (Player.EquipmentWeapon)p.FindItem("Rocket");
+		int ammo = rocket.curAmmo;
+		p.PT = 25;
+		bool? ok = null;
+		p.BuyAmmo(rocket, 10, (b, n) => ok = b && n == 10);
+		Assert.True(ok);
+		Assert.Equal(5, p.PT);
+		Assert.Equal(ammo, rocket.curAmmo);
+		p.BuyAmmo(rocket, 10, (b, n) => ok = b);
+		Assert.False(ok);
+		Assert.Equal(5, p.PT);
+		Object.DestroyImmediate(p.gameObject);
+	}
+
+	[Fact]
+	public void ProgressLastsAcrossRuns()
+	{
+		Player p = FreshPlayer();
+		p.PT = 1000;
+		p.BuyItem(p.FindItem("Light Armor"), null);
+		Player.Ship ship = p.angar.ships[0];
+		ship.armor = (Player.EqupmentArmor)p.FindItem("Light Armor");
+		ship.weapons[1] = (Player.EquipmentWeapon)p.FindItem("Rocket");
+		ship.weapons[1].curAmmo = 33;
+		Player.Mission haul = p.missions.First(m => m.name == "Long Haul");
+		new MissionSpowner(p).StartMission(haul);
+		p.triggers.SetActivate("Killer Bronze", true);
+		p.triggers.singleTriggers.First(t => t.name == haul.purchaseTrigger).handler.progressValue = 3;
+		p.vendors[1].reputation = 7;
+		p.achives[0].Watch = true;
+		p.SaveOnDisk();
+		Object.DestroyImmediate(p.gameObject);
+
+		Player q = NewPlayer();
+		Assert.Equal(800, q.PT);
+		ship = q.angar.ships[0];
+		Assert.Equal("Light Armor", ship.armor.name);
+		Assert.Equal(State.Equiped, ship.armor.State);
+		Assert.Null(ship.weapons[0]);
+		Assert.Equal(33, ship.weapons[1].curAmmo);
+		Assert.Equal(State.OnSale, q.FindItem("Heavy Armor").State);
+		haul = q.missions.First(m => m.name == "Long Haul");
+		Assert.Equal(State.Purchased, haul.State);
+		TriggerHandler handler = q.triggers.singleTriggers.First(t => t.name == haul.purchaseTrigger).handler;
+		Assert.True(handler.Active);
+		Assert.Equal(3, handler.progressValue);
+		Assert.True(q.triggers.IsActive("Killer Bronze"));
+		Assert.Equal(State.Purchased, q.achives.First(a => a.name == "Killer").bronz.State);
+		Assert.Equal(7, q.vendors[1].reputation);
+		Assert.True(q.achives[0].Watch);
+		Object.DestroyImmediate(q.gameObject);
+	}
+}
