@@ -8,6 +8,10 @@ namespace Host
     {
         public static void Register()
         {
+            Driver.RegisterLevel(0, Splash.Build);
+            Driver.RegisterLevel(1, Hangar.Build);
+            Driver.RegisterLevel(4, Loader.Build);
+            Driver.RegisterLevel(2, Flight.Build);
         }
     }
 }

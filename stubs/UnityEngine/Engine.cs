@@ -286,6 +286,12 @@ namespace UnityEngine
                     now.Add((a, b));
                     if (!touching.Contains((a, b))) Contact(a, b);
                 }
+            foreach (var pair in touching)
+                if (!now.Contains(pair) && !pair.Item1.destroyed && !pair.Item2.destroyed && (pair.Item1.isTrigger || pair.Item2.isTrigger))
+                {
+                    Send(pair.Item1.gameObject, "OnTriggerExit", pair.Item2);
+                    Send(pair.Item2.gameObject, "OnTriggerExit", pair.Item1);
+                }
             touching.Clear();
             touching.UnionWith(now);
         }

@@ -1,0 +1,430 @@
+// Level 2, the flight: the rig with "FlayerCam" and the chosen ship, the spawn systems and their
+// tables, hazards, enemies, stations, weapons, droids and loot as prefabs, the controls, pause,
+// end-of-flight and mission popups, and the Player. Positions are world units; the GUI sits in
+// front of an orthographic camera at z = -100 where 1 unit is 1 pixel.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Flight
+    {
+        static Camera gui;
+
+        public static void Build()
+        {
+            gui = Add<Camera>(Go("GuiCam", null, new Vector3(0, 0, -100)));
+            gui.orthographicSize = Screen.height / 2f;
+            var missions = Add<MissionFlightController>(gui.gameObject);
+
+            var playerGo = Go("Player");
+            var player = Add<Player>(playerGo);
+            player.content = Resources.Load<Content>("Content");
+            player.atlas = ScriptableObject.CreateInstance<exAtlas>();
+            var endOfFly = Add<THEndOfFly>(playerGo);
+            var damage = Add<RecievedDamageHandler>(playerGo);
+            var totalKm = Add<LBTotalKM>(playerGo);
+            Add<SoundKeeper>(Go("SoundKeeper"));
+
+            // The rig: camera and ship fly forward together.
+            var rig = Go("Rig");
+            var controll = Add<ShipCamerControll>(rig);
+            var cam = Add<Camera>(Go("FlayerCam", rig.transform, new Vector3(0, 40, -150)));
+            cam.orthographic = false;
+            cam.depth = 1;
+            cam.farClipPlane = 5000;
+
+            var loot = Add<LootSystem>(Go("LootSystem"));
+            var cursor = Go("TargetCursor");
+            Add<TargetCursor>(cursor);
+            var hp = Add<HpViuwer>(Go("HP", null, Gui(-400, 280)));
+            hp.text = Add<exSpriteFont>(hp.gameObject);
+            var mapper = Add<Mapper>(Go("Mapper"));
+            mapper.player = player;
+            mapper.shipCam = cam;
+            mapper.shipPivot = rig.transform;
+            mapper.lootSystem = loot;
+            mapper.targetCursor = cursor.transform;
+            mapper.hpViuwer = hp;
+
+            // Prefabs the catalogue names by misslePrefab, and the enemies' shot.
+            var enemyShot = Missile("EnemyShot", typeof(GDAMissleRocket), GameDamager.ConflictSide.Enemy);
+            foreach (string kind in new[] { "GDAMissleRocket", "GDAMissleFasthawk", "GDALightningFlash", "GDALightningThunder",
+                "GDAMissleTelekinesis", "GDABlackHole", "GDAMissleRam", "GDABombPulse", "GDABombNuclear", "GDABombShock",
+                "GDABombWhite", "GDAMissleImpact", "GDAMissleLaser", "GDAMissleMegaLaser" })
+                player.prefabs.Add(Missile(kind, Type.GetType(kind + ", Game"), GameDamager.ConflictSide.Player));
+            foreach (string kind in new[] { "GDADroidAttacker", "GDADroidAttackModifier", "GDADroidHealer", "GDADroidReanimator",
+                "GDADriodShield", "GDADroidSpeeder", "GDADroidStealth", "GDADroidTimeScaler", "GDADroidLootModifier", "GDADroidPtModifier" })
+                player.prefabs.Add(Droid(kind));
+
+            // The end of a flight and the missions after it.
+            var endPopup = EndOfFlight(endOfFly, damage, totalKm, missions);
+            missions.player = player;
+            missions.endOfFlightPopup = endPopup;
+            missions.missionPopUp = MissionPopup("MissionPopUp", player, MissionPopUp.PopupType.TakeMission);
+            missions.missionCompletePopUp = MissionPopup("MissionCompletePopUp", player, MissionPopUp.PopupType.CompliteMission);
+            missions.rateMyAppDialog = Prefab(Go("RateMyAppDialog", null, Gui(0, 100, -85)));
+            Add<exSpriteFont>(missions.rateMyAppDialog).text = "Rate Star Splitter";
+
+            var ships = new List<GameObject>();
+            foreach (string name in new[] { "Falcon", "Raptor", "Titan", "Phoenix" }) ships.Add(Ship(name, endPopup));
+            mapper.ships = ships.ToArray();
+
+            // Space: the spawn table, the loot table and the station's sections.
+            var asteroid = Asteroid("Asteroid");
+            var spown = Add<SpownSystem>(Go("SpownSystem"));
+            spown.flayer = rig.transform;
+            spown.controll = controll;
+            spown.km = Add<exSpriteFont>(Go("Km", null, Gui(0, 280)));
+            spown.bd = Table(Entry(asteroid, 1, 2), Entry(Flyer<GDAFlying>("Flyer", enemyShot), 2, 2),
+                Entry(Flyer<GDAEnemyAgressive>("Agressive", enemyShot), 3, 3, 50), Entry(Flyer<GDAEnemyDestroyer>("Destroyer", enemyShot), 4, 4, 50),
+                Entry(Station(Table(Entry(Asteroid("StationPart"), 1, 1))), 6, 6, 30));
+            loot.bd = Table(Entry(Loot<GDLHp>("LootHp", l => l.hp = 20), 1, 1), Entry(Loot<GDLPt>("LootPt", l => l.pt = 50), 1, 1),
+                Entry(Loot<GDLAmmo>("LootAmmo", l => { l.weaponName = "Rocket"; l.countMin = 1; l.countMax = 5; }), 1, 1),
+                Entry(Loot<GDLDroid>("LootDroid", l => l.droidName = "Healer Droid"), 1, 1));
+
+            // Controls.
+            var laser = Button<ShotInputLaser>("LaserButton", 400, -250);
+            var rocket = Button<ShotInputRocket>("RocketButton", 280, -250);
+            rocket.ammoCounters.Add(Font("RocketAmmo", rocket.transform, 0, 50));
+            var next = Button<RocketSwitchInput>("RocketNext", 340, -160);
+            var prev = Button<RocketSwitchInput>("RocketPrev", 220, -160);
+            next.rocket = prev.rocket = rocket;
+            prev.step = -1;
+            rocket.buttonNext = next.gameObject;
+            rocket.buttonPrev = prev.gameObject;
+            var placer = Add<ShotInputDroidPlacer>(Go("DroidPlacer", null, Gui(0, 0)));
+            placer.droid1 = Button<ShotInputDroid>("Droid1", -420, -40);
+            placer.droid2 = Button<ShotInputDroid>("Droid2", -420, -110);
+            placer.droid3 = Button<ShotInputDroid>("Droid3", -420, -180);
+            var joystick = Button<JoystickInput>("Joystick", -300, -230);
+            joystick.stick = Go("Stick", joystick.transform, Vector3.zero);
+            var speed = Button<SpeedControler>("Speed", -430, 150);
+            speed.screenPositioner = Add<exScreenPosition>(speed.gameObject);
+            speed.sensiative = 1;
+            Add<Zoomer>(Go("Zoomer")).speedControler = speed;
+            var steer = Add<ShipInput>(Go("ShipInput"));
+            steer.joystick = joystick;
+            var switcher = Add<ControlSwitcher>(Go("ControlSwitcher"));
+            switcher.joystickButton = Button<IconInput>("ChooseJoystick", -100, 120);
+            switcher.accelerometerButton = Button<IconInput>("ChooseTilt", 100, 120);
+            var layout = Add<ControlLayoutGUI>(Go("ControlLayout"));
+            layout.joystickObject = joystick.gameObject;
+            layout.rocketPivot = rocket.gameObject;
+            Add<exScreenPosition>(rocket.gameObject);
+            foreach (var e in new[] { ControlLayoutGUI.ElementType.Laser, ControlLayoutGUI.ElementType.Rockets })
+            {
+                var el = new ControlLayoutGUI.ControlGUIElement { elementType = e };
+                el.element = e == ControlLayoutGUI.ElementType.Laser ? laser.gameObject : rocket.gameObject;
+                el.accelerometerOffset = el.joystickOffset = el.element.transform.localPosition;
+                layout.pivotElements.Add(el);
+            }
+            var pause = Button<PauseInput>("PausePivit", 430, 280);
+            pause.pausePrefab = PauseScreen();
+            pause.shadowingPrefab = Prefab(Go("Shadowing", null, Gui(0, 0, -70)));
+            var fader = Add<OnDeathControllsFader>(Go("ControlsFader"));
+            fader.controls.AddRange(new[] { laser.gameObject, rocket.gameObject, joystick.gameObject, speed.gameObject, pause.gameObject });
+
+            var tracker = Add<MissionsControler>(Go("MissionsControler"));
+            tracker.player = player;
+            tracker.root = Go("Trackers", null, Gui(0, 220)).transform;
+            var row = Go("MissionTracker");
+            var t = Add<MissionTracker>(row);
+            t.missionNameFont = Add<exSpriteFont>(row);
+            t.maxClip = Add<exSoftClip>(Go("Max", row.transform, Vector3.zero));
+            t.progressClip = Add<exSoftClip>(Go("Progress", row.transform, Vector3.zero));
+            tracker.missionTrackerPrefab = Prefab(row);
+            tracker.comlitePrefab = Prefab(Go("AchiveComplete", null, Gui(0, 150)));
+            Add<exSpriteFont>(tracker.comlitePrefab);
+
+            // Animated sprite sheet (the engine's glow).
+            var glow = Go("EngineGlow", rig.transform, new Vector3(0, 0, -20));
+            Add<MeshRenderer>(glow);
+            var anim = Add<texture_animation_js>(glow);
+            anim.uvAnimationTileX = 4;
+            anim.uvAnimationTileY = 2;
+        }
+
+        // ---- shapes -----------------------------------------------------------------------
+
+        static Vector3 Gui(float x, float y, float z = -90) { return new Vector3(x, y, z); }
+
+        static GameObject Go(string name, Transform parent = null, Vector3 local = default(Vector3))
+        {
+            var go = new GameObject(name);
+            if (parent != null) go.transform.parent = parent;
+            go.transform.localPosition = local;
+            return go;
+        }
+
+        static GameObject Prefab(GameObject go) { return Driver.MakePrefab(go); }
+
+        /// <summary>Adds a component with what a scene gives every serialized field: "" for text, empty lists.</summary>
+        internal static T Add<T>(GameObject go) where T : Component
+        {
+            T c = go.AddComponent<T>();
+            Fill(c);
+            return c;
+        }
+
+        static exSpriteFont Font(string name, Transform parent, float x, float y, string text = "")
+        {
+            var f = Add<exSpriteFont>(Go(name, parent, new Vector3(x, y, 0)));
+            f.text = text;
+            return f;
+        }
+
+        static T Button<T>(string name, float x, float y, Transform parent = null, float z = -90) where T : IconInput
+        {
+            var go = Go(name, parent, parent == null ? Gui(x, y, z) : new Vector3(x, y, 0));
+            Add<BoxCollider>(go).size = new Vector3(60, 60, 10);
+            var b = Add<T>(go);
+            b.sprite = Add<exSprite>(go);
+            b.cam = gui;
+            return b;
+        }
+
+        static T Shower<T>(string name, float x, float y, Transform parent) where T : IconInput
+        {
+            var b = Button<T>(name, x, y, parent);
+            var s = Add<IconShower>(b.gameObject);
+            s.cam = gui;
+            s.showPos = s.hidePos = new Vector2((x + parent.position.x) / Screen.width + 0.5f, (y + parent.position.y) / Screen.height + 0.5f);
+            s.hidePos.y = -0.5f;
+            return b;
+        }
+
+        static T Damager<T>(GameObject go, GameDamager.ConflictSide side, GameDamager.ConflictObject obj, float hp, float damag, float radius) where T : GameDamager
+        {
+            var s = Add<SphereCollider>(go);
+            s.radius = radius;
+            s.isTrigger = true;
+            Add<Rigidbody>(go).isKinematic = true;
+            T d = Add<T>(go);
+            d.side = side;
+            d.cObj = obj;
+            d.hp = hp;
+            d.colisionDamag = damag;
+            GameDamagerActive a = d as GameDamagerActive;
+            if (a != null) a.root = go.transform.root.gameObject;
+            return d;
+        }
+
+        static SpownObjectsBD.SpownObject Entry(GameObject prefab, float minWidth, float maxWidth, int chance = 100)
+        {
+            return new SpownObjectsBD.SpownObject { prefab = prefab, name = prefab.name, minWidth = minWidth, maxWidth = maxWidth, chanceBorn = chance, chanceMax = 50 };
+        }
+
+        static SpownObjectsBD Table(params SpownObjectsBD.SpownObject[] entries)
+        {
+            var bd = ScriptableObject.CreateInstance<SpownObjectsBD>();
+            bd.bd = new List<SpownObjectsBD.SpownObject>(entries);
+            return bd;
+        }
+
+        // ---- the ship, space and what flies in it ------------------------------------------
+
+        static GameObject Ship(string name, GameObject endPopup)
+        {
+            var go = Go(name);
+            var ship = Damager<GameDamagerShip>(go, GameDamager.ConflictSide.Player, GameDamager.ConflictObject.Obj, 100, 30, 15);
+            ship.render = Add<MeshRenderer>(go);
+            ship.endOfFlightPopup = endPopup;
+            var m = Add<ShipMapper>(go);
+            m.barrel1 = m.barrel3 = m.barrel5 = m.barrel7 = m.barrel9 = Go("barrel1", go.transform, new Vector3(-10, 0, 10)).transform;
+            m.barrel2 = m.barrel4 = m.barrel6 = m.barrel8 = Go("barrel2", go.transform, new Vector3(10, 0, 10)).transform;
+            return Prefab(go);
+        }
+
+        static GameObject Asteroid(string name)
+        {
+            var go = Go(name);
+            var body = Go("Body", go.transform, Vector3.zero);
+            var a = Damager<GameDamagerAsteroid>(body, GameDamager.ConflictSide.Envarement, GameDamager.ConflictObject.Obj, 40, 20, 20);
+            a.pt = 10;
+            a.lootChance = 30;
+            a.lootWeight = 1;
+            a.soundOnDeath = "Blast";
+            a.scaler = Go("Visual", go.transform, Vector3.zero);
+            Add<MeshRenderer>(a.scaler);
+            Add<Scaler>(a.scaler).obj = a.scaler;
+            var w = Add<WidthCompensator>(go);
+            w.damager = a;
+            w.minScale = 1;
+            w.maxScale = 2;
+            return Prefab(go);
+        }
+
+        static GameObject Flyer<T>(string name, GameObject shot) where T : GDAFlying
+        {
+            var go = Go(name);
+            var f = Damager<T>(go, GameDamager.ConflictSide.Enemy, GameDamager.ConflictObject.Obj, 30, 20, 15);
+            Add<MeshRenderer>(go);
+            f.pt = 20;
+            f.seeDistanse = 3;
+            f.attackDistanse = 1.5f;
+            f.speedMove = 2;
+            f.countDown = 2;
+            f.shotDamag = 5;
+            f.chansToHit = 50;
+            f.lootChance = 30;
+            f.lootWeight = 1;
+            f.shuters.Add(new GDAFlying.Shuter { weaponIniter = go.transform, misslePrefab = shot });
+            Add<WidthCompensator>(go).damager = f;
+            return Prefab(go);
+        }
+
+        static GameObject Station(SpownObjectsBD sections)
+        {
+            var go = Go("Station");
+            var s = Add<SpownStationSystem>(go);
+            s.bd = sections;
+            s.triggerZone = Go("TriggerZone", go.transform, Vector3.zero);
+            return Prefab(go);
+        }
+
+        static GameObject Missile(string name, Type kind, GameDamager.ConflictSide side)
+        {
+            var go = Go(name);
+            var s = Add<SphereCollider>(go);
+            s.radius = 5;
+            s.isTrigger = true;
+            Add<Rigidbody>(go).isKinematic = true;
+            var m = (GDAMissle)Fill(go.AddComponent(kind));
+            m.side = side;
+            m.cObj = GameDamager.ConflictObject.Missle;
+            m.root = go;
+            m.speedMove = 2;
+            m.colisionDamag = 10;
+            Add<MeshRenderer>(go);
+            var laser = m as GDAMissleLaser;
+            if (laser != null) laser.line = Add<LineRenderer>(go);
+            return Prefab(go);
+        }
+
+        static GameObject Droid(string name)
+        {
+            var go = Go(name);
+            Add<SphereCollider>(go).radius = 10;
+            var d = (GDADroid)Fill(go.AddComponent(Type.GetType(name + ", Game")));
+            d.side = GameDamager.ConflictSide.Player;
+            d.cObj = GameDamager.ConflictObject.Obj;
+            d.root = go;
+            Add<MeshRenderer>(go);
+            var attacker = d as GDADroidAttacker;
+            if (attacker != null) attacker.weapons.Add(go.transform);
+            return Prefab(go);
+        }
+
+        static GameObject Loot<T>(string name, Action<T> set) where T : GameDamagerLoot
+        {
+            var go = Go(name);
+            var l = Damager<T>(go, GameDamager.ConflictSide.Non, GameDamager.ConflictObject.Loot, 1, 0, 15);
+            Add<MeshRenderer>(go);
+            var popup = Go(name + "Popup");
+            Add<exSpriteFont>(popup);
+            l.dieBlow.Add(Prefab(popup));
+            set(l);
+            return Prefab(go);
+        }
+
+        static Component Fill(Component c)
+        {
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (f.GetValue(c) != null || f.DeclaringType.Assembly.GetName().Name != "Game") continue;
+                if (f.FieldType == typeof(string)) f.SetValue(c, "");
+                else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+            }
+            return c;
+        }
+
+        // ---- popups ------------------------------------------------------------------------
+
+        static GameObject PauseScreen()
+        {
+            var go = Go("PauseScreen", null, Gui(0, 0, -80));
+            var show = Add<PauseShow>(go);
+            show.accelSensePreference = "AccelerometrSense";
+            show.joystickSensePreference = "JoystickSense";
+            var resume = Shower<UnPauseInput>("ResumeButton", 0, 60, go.transform);
+            resume.pauseShow = show;
+            show.exitButton = Shower<LoadLevelInput>("ExitButton", 0, -60, go.transform);
+            show.exitButton.level = 1;
+            show.sensitivityBar = Shower<ScrollInput>("Sensitivity", 0, -150, go.transform);
+            show.sensitivityBar.pixelRange = new Vector2(300, 300);
+            show.calibrationButton = Add<IconShower>(Go("Calibration", go.transform, new Vector3(200, -150, 0)));
+            show.PauseGui = new[] { resume.GetComponent<IconShower>(), show.exitButton.GetComponent<IconShower>(), show.sensitivityBar.GetComponent<IconShower>() };
+            return Prefab(go);
+        }
+
+        static GameObject EndOfFlight(THEndOfFly hendler, RecievedDamageHandler damage, LBTotalKM km, MissionFlightController missions)
+        {
+            var go = Go("EndOfFlightPopup", null, Gui(0, 0, -80));
+            var p = Add<EndOfFlightPopup>(go);
+            p.localizationContent = Resources.Load<LocalizationContent>("LocalizationContent");
+            p.hendler = hendler;
+            p.recievedDamage = damage;
+            p.yButtonPos = -60;
+            float y = 200;
+            foreach (string f in new[] { "header", "totalKmText", "flyingTimeText", "damageDealtText", "pointsEarnedText", "shareResultsText",
+                "faceBookText", "twitterText", "continueText", "totalKm", "damageDealt", "totalTime", "pointsEarned",
+                "totalKmRecord", "damageDealtRecord", "totalTimeRecord", "pointsEarnedRecord" })
+                typeof(EndOfFlightPopup).GetField(f).SetValue(p, Font(f, go.transform, 0, y -= 20));
+            foreach (string f in new[] { "totalKmBlink", "damageDealtBlink", "totalTimeBlink", "pointsEarnedBlink" })
+            {
+                var r = new EndOfFlightPopup.BlinkingRecord();
+                r.medalLeft = Fade(f + "Left", go.transform);
+                r.medalRight = Fade(f + "Right", go.transform);
+                r.counter = Fade(f + "Counter", go.transform);
+                typeof(EndOfFlightPopup).GetField(f).SetValue(p, r);
+            }
+            var twitter = Shower<TwitterInput>("Twitter", -200, 0, go.transform);
+            twitter.km = km;
+            var facebook = Shower<FacebookInput>("Facebook", -80, 0, go.transform);
+            facebook.km = km;
+            var cont = Shower<ContinueInput>("Continue", 100, 0, go.transform);
+            cont.controller = missions;
+            p.inter = new[] { twitter.GetComponent<IconShower>(), facebook.GetComponent<IconShower>(), cont.GetComponent<IconShower>() };
+            return Prefab(go);
+        }
+
+        static FadeInSprite Fade(string name, Transform parent)
+        {
+            var go = Go(name, parent, Vector3.zero);
+            var f = Add<FadeInSprite>(go);
+            f.sprite = Add<exSprite>(go);
+            return f;
+        }
+
+        static GameObject MissionPopup(string name, Player player, MissionPopUp.PopupType type)
+        {
+            var go = Go(name, null, Gui(0, 0, -75));
+            var p = Add<MissionPopUp>(go);
+            p.type = type;
+            p.player = player;
+            p.localizationContent = Resources.Load<LocalizationContent>("LocalizationContent");
+            p.yButtonPos = -60;
+            float y = 150;
+            foreach (string f in new[] { "descr", "rew", "missName", "completeDescription", "respectSS", "respectCor", "respectEarth", "respectRebels", "vendorname" })
+                typeof(MissionPopUp).GetField(f).SetValue(p, Font(f, go.transform, 0, y -= 20));
+            foreach (string f in new[] { "vendSS", "vendCor", "vendEarth", "vendRebels" })
+                typeof(MissionPopUp).GetField(f).SetValue(p, Add<exSprite>(Go(f, go.transform, Vector3.zero)));
+            if (type == MissionPopUp.PopupType.TakeMission)
+            {
+                p.inter.Add(Shower<MissionPopupInput>("Accept", 220, 0, go.transform).GetComponent<IconShower>());
+                p.inter.Add(Shower<MissionPopupInput>("Decline", 340, 0, go.transform).GetComponent<IconShower>());
+            }
+            else
+            {
+                p.inter.Add(Shower<MissionCompleteInput>("MissionContinue", 220, 0, go.transform).GetComponent<IconShower>());
+                Shower<TweetMissionInput>("TweetMission", 340, 0, go.transform).missionPopUpScript = p;
+            }
+            return Prefab(go);
+        }
+    }
+}
