@@ -1,9 +1,8 @@
 // Level 2, the flight: the rig with "FlayerCam" and the chosen ship, the spawn systems and their
 // tables, hazards, enemies, stations, weapons, droids and loot as prefabs, the controls, pause,
 // end-of-flight and mission popups, and the Player. Positions are world units; the GUI sits in
-// front of an orthographic camera at z = -100 where 1 unit is 1 pixel.
+// front of an orthographic camera behind the start (z = -1100), where 1 unit is 1 pixel.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -16,7 +15,7 @@ namespace Host
 
         public static void Build()
         {
-            gui = Add<Camera>(Go("GuiCam", null, new Vector3(0, 0, -100)));
+            gui = Add<Camera>(Go("GuiCam", null, Gui(0, 0, -100)));
             gui.orthographicSize = Screen.height / 2f;
             var missions = Add<MissionFlightController>(gui.gameObject);
 
@@ -27,6 +26,7 @@ namespace Host
             var endOfFly = Add<THEndOfFly>(playerGo);
             var damage = Add<RecievedDamageHandler>(playerGo);
             var totalKm = Add<LBTotalKM>(playerGo);
+            Add<THUseGroupDroids>(playerGo);
             Add<SoundKeeper>(Go("SoundKeeper"));
 
             // The rig: camera and ship fly forward together.
@@ -82,9 +82,9 @@ namespace Host
             spown.bd = Table(Entry(asteroid, 1, 2), Entry(Flyer<GDAFlying>("Flyer", enemyShot), 2, 2),
                 Entry(Flyer<GDAEnemyAgressive>("Agressive", enemyShot), 3, 3, 50), Entry(Flyer<GDAEnemyDestroyer>("Destroyer", enemyShot), 4, 4, 50),
                 Entry(Station(Table(Entry(Asteroid("StationPart"), 1, 1))), 6, 6, 30));
-            loot.bd = Table(Entry(Loot<GDLHp>("LootHp", l => l.hp = 20), 1, 1), Entry(Loot<GDLPt>("LootPt", l => l.pt = 50), 1, 1),
-                Entry(Loot<GDLAmmo>("LootAmmo", l => { l.weaponName = "Rocket"; l.countMin = 1; l.countMax = 5; }), 1, 1),
-                Entry(Loot<GDLDroid>("LootDroid", l => l.droidName = "Healer Droid"), 1, 1));
+            loot.bd = Table(Entry(Loot<GDLHp>("LootHp", l => l.hp = 20), 0.5f, 1.5f), Entry(Loot<GDLPt>("LootPt", l => l.pt = 50), 0.5f, 1.5f),
+                Entry(Loot<GDLAmmo>("LootAmmo", l => { l.weaponName = "Rocket"; l.countMin = 1; l.countMax = 5; }), 0.5f, 1.5f),
+                Entry(Loot<GDLDroid>("LootDroid", l => l.droidName = "Healer Droid"), 0.5f, 1.5f));
 
             // Controls.
             var laser = Button<ShotInputLaser>("LaserButton", 400, -250);
@@ -150,7 +150,7 @@ namespace Host
 
         // ---- shapes -----------------------------------------------------------------------
 
-        static Vector3 Gui(float x, float y, float z = -90) { return new Vector3(x, y, z); }
+        static Vector3 Gui(float x, float y, float z = -90) { return new Vector3(x, y, z - 1000); }
 
         static GameObject Go(string name, Transform parent = null, Vector3 local = default(Vector3))
         {
@@ -165,9 +165,7 @@ namespace Host
         /// <summary>Adds a component with what a scene gives every serialized field: "" for text, empty lists.</summary>
         internal static T Add<T>(GameObject go) where T : Component
         {
-            T c = go.AddComponent<T>();
-            Fill(c);
-            return c;
+            return go.AddComponent<T>();
         }
 
         static exSpriteFont Font(string name, Transform parent, float x, float y, string text = "")
@@ -248,9 +246,11 @@ namespace Host
             a.lootChance = 30;
             a.lootWeight = 1;
             a.soundOnDeath = "Blast";
-            a.scaler = Go("Visual", go.transform, Vector3.zero);
-            Add<MeshRenderer>(a.scaler);
-            Add<Scaler>(a.scaler).obj = a.scaler;
+            // The scaler is the whole asteroid: it follows the body, and its Scaler grows the visual.
+            a.scaler = go;
+            var visual = Go("Visual", go.transform, Vector3.zero);
+            Add<MeshRenderer>(visual);
+            Add<Scaler>(go).obj = visual;
             var w = Add<WidthCompensator>(go);
             w.damager = a;
             w.minScale = 1;
@@ -293,7 +293,7 @@ namespace Host
             s.radius = 5;
             s.isTrigger = true;
             Add<Rigidbody>(go).isKinematic = true;
-            var m = (GDAMissle)Fill(go.AddComponent(kind));
+            var m = (GDAMissle)go.AddComponent(kind);
             m.side = side;
             m.cObj = GameDamager.ConflictObject.Missle;
             m.root = go;
@@ -309,7 +309,7 @@ namespace Host
         {
             var go = Go(name);
             Add<SphereCollider>(go).radius = 10;
-            var d = (GDADroid)Fill(go.AddComponent(Type.GetType(name + ", Game")));
+            var d = (GDADroid)go.AddComponent(Type.GetType(name + ", Game"));
             d.side = GameDamager.ConflictSide.Player;
             d.cObj = GameDamager.ConflictObject.Obj;
             d.root = go;
@@ -329,18 +329,6 @@ namespace Host
             l.dieBlow.Add(Prefab(popup));
             set(l);
             return Prefab(go);
-        }
-
-        static Component Fill(Component c)
-        {
-            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-            {
-                if (f.GetValue(c) != null || f.DeclaringType.Assembly.GetName().Name != "Game") continue;
-                if (f.FieldType == typeof(string)) f.SetValue(c, "");
-                else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-                else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
-            }
-            return c;
         }
 
         // ---- popups ------------------------------------------------------------------------

@@ -39,8 +39,9 @@ namespace Host
             version.font = Gui.Font("Version", null, Gui.At(420, -300));
             version.temper = Resources.Load<VersionTemper>("VersionTemper");
 
-            // The rig and its 3D camera.
-            var rig = new GameObject("Camm").AddComponent<AngarCameraControll>();
+            // The rig and its 3D camera, in a 3D world beyond the GUI camera's reach.
+            var world = Gui.Go("Hangar", null, new Vector3(0, 0, 5000)).transform;
+            var rig = Gui.Go("Camm", world, Vector3.zero).AddComponent<AngarCameraControll>();
             rig.localizationContent = texts;
             rig.sensiative = 50;
             rig.smooth = 0.3f;
@@ -56,7 +57,7 @@ namespace Host
             rig.exitPopup = Gui.ExitPopup(gui);
 
             // The ship carousel on the platforms.
-            rig.platforms = Gui.Go("Platforms", null, new Vector3(0, -4, 20));
+            rig.platforms = Gui.Go("Platforms", world, new Vector3(0, -4, 20));
             rig.platforms.AddComponent<BoxCollider>().size = new Vector3(10, 4, 4);
             var scroller = rig.platforms.AddComponent<ShipAngareScroller>();
             scroller.cam = main;
@@ -175,6 +176,7 @@ namespace Host
             var achivePanel = Gui.Go("AchivePanel", null, Gui.At(0, 0));
             var achives = new GameObject("Achives").AddComponent<AchiveControler>();
             achives.player = player;
+            achives.cur = new List<AchiveSlot>();
             achives.cameraControler = rig;
             achives.slotsObject = Gui.Go("AchiveSlots", achivePanel.transform, new Vector3(0, 100, 0)).transform;
             achives.soft = achives.slotsObject.gameObject.AddComponent<exSoftClip>();
@@ -231,7 +233,7 @@ namespace Host
             for (int i = 2; i < 7; i++)
                 universeGui.Add(Gui.Shower(Gui.Go("UniverseGui" + i, null, Gui.At(0, 0)), gui, new Vector2(0.9f, 0.1f * i), new Vector2(1.5f, 0.1f * i), false));
             rig.guiUniverse = universeGui.ToArray();
-            rig.universeInput = Universe(main, texts, player, rig, shower, trucker);
+            rig.universeInput = Universe(world, main, texts, player, rig, shower, trucker);
             rig.universeShips = new List<GameObject>();
             for (int i = 0; i < 4; i++)
             {
@@ -359,9 +361,9 @@ namespace Host
         }
 
         /// <summary>The portal carousel above the hangar, seen by the 3D camera once the rig has risen.</summary>
-        static UniverseInput Universe(Camera main, LocalizationContent texts, Player player, AngarCameraControll rig, UniverseGuiShower shower, THLongDistanceTrucker trucker)
+        static UniverseInput Universe(Transform world, Camera main, LocalizationContent texts, Player player, AngarCameraControll rig, UniverseGuiShower shower, THLongDistanceTrucker trucker)
         {
-            var go = Gui.Go("Portals", null, new Vector3(0, 100, 30));
+            var go = Gui.Go("Portals", world, new Vector3(0, 100, 30));
             go.AddComponent<BoxCollider>().size = new Vector3(16, 10, 1);
             var input = go.AddComponent<UniverseInput>();
             input.cam = main;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using UnityEngine;
 
 // The engine stand-in is one static world: tests run one at a time, with their saves in a fresh folder.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -12,5 +13,24 @@ static class TestSetup
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA", dir);
+    }
+
+    /// <summary>An empty level, no saves or settings, the game's statics as at start and a fixed random sequence.</summary>
+    internal static void Clean()
+    {
+        Driver.LoadLevel(99);
+        Driver.Tilt(0f, 0f);
+        Driver.TouchUp();
+        Driver.RunFrame(0f);
+        Directory.CreateDirectory(Application.persistentDataPath);
+        foreach (string f in Directory.GetFiles(Application.persistentDataPath)) File.Delete(f);
+        Driver.ReloadPrefs();
+        Driver.Exceptions.Clear();
+        Player.ptFactor = 1;
+        GameGlodal.Pause = false;
+        GameGlodal.StorCurentType = StoreControler.ShowType.Non;
+        ShipInput.SoundsState = ShipInput.MusicState = true;
+        Time.timeScale = 1f;
+        UnityEngine.Random.seed = 1;
     }
 }

@@ -7,6 +7,8 @@ using State = Player.Item.AvalibleState;
 // The Player as the scenes hold it: built from the catalogue in Awake, saved to and loaded from its file.
 public class PlayerTests
 {
+	public PlayerTests() { TestSetup.Clean(); }
+
 	static string SaveFile { get { return Path.Combine(Application.persistentDataPath, "player.sav"); } }
 
 	static Player NewPlayer()

@@ -6,6 +6,8 @@ using Xunit;
 // The handlers as the Player builds them from the catalogue, fed through the publisher as the game raises it.
 public class TriggerHandlerTests
 {
+	public TriggerHandlerTests() { TestSetup.Clean(); }
+
 	static Player.TriggerHandlerPublesher Pub { get { return Player.triggerHandlerPublesher; } }
 
 	static Player NewPlayer(bool fresh = true)

@@ -145,6 +145,10 @@ public class iTween : MonoBehaviour
     /// <summary>Takes the start values when the delay is over, as the tween begins.</summary>
     void BeginTween()
     {
+        // A newer tween of the same kind takes over the object from a running one; value tweens run side by side.
+        if (kind != Kind.ValueTo)
+            foreach (iTween t in Tweens(gameObject))
+                if (t != this && t.started && t.kind == kind) t.KillTween();
         started = true;
         Transform tr = transform;
         switch (kind)

@@ -17,7 +17,8 @@ namespace UnityEngine
         internal static readonly List<Exception> exceptions = new List<Exception>();
         internal static bool building;
         internal static int pendingLevel = -1;
-        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static List<(Collider, Collider)> touching = new List<(Collider, Collider)>();
+        static HashSet<(Collider, Collider)> touchingSet = new HashSet<(Collider, Collider)>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
         internal sealed class Invocation
@@ -226,6 +227,25 @@ namespace UnityEngine
             return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
         }
 
+        // As Unity's serializer leaves a new script: its serialized strings, lists, arrays and
+        // serializable classes are empty, not null.
+        internal static void Defaults(Component c)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly && t.Assembly.GetName().Name != "Plugins"; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(flags))
+                {
+                    Type ft = f.FieldType;
+                    if (!Serialized(f) || f.GetValue(c) != null) continue;
+                    if (ft == typeof(string)) f.SetValue(c, "");
+                    else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if ((ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                             || (ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.IsClass
+                                 && ft.GetConstructor(Type.EmptyTypes) != null))
+                        f.SetValue(c, Activator.CreateInstance(ft));
+                }
+        }
+
         static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -277,23 +297,25 @@ namespace UnityEngine
                 if (rb != null && !rb.isKinematic && rb.velocity != Vector3.zero)
                     go.transform.position = go.transform.position + rb.velocity * Time.deltaTime;
             }
-            var now = new HashSet<(Collider, Collider)>();
+            var now = new List<(Collider, Collider)>();
+            var nowSet = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
                 {
                     Collider a = live[i], b = live[j];
                     if (a.gameObject.transform.root == b.gameObject.transform.root || !a.Overlaps(b)) continue;
                     now.Add((a, b));
-                    if (!touching.Contains((a, b))) Contact(a, b);
+                    nowSet.Add((a, b));
+                    if (!touchingSet.Contains((a, b))) Contact(a, b);
                 }
             foreach (var pair in touching)
-                if (!now.Contains(pair) && !pair.Item1.destroyed && !pair.Item2.destroyed && (pair.Item1.isTrigger || pair.Item2.isTrigger))
+                if (!nowSet.Contains(pair) && !pair.Item1.destroyed && !pair.Item2.destroyed && (pair.Item1.isTrigger || pair.Item2.isTrigger))
                 {
                     Send(pair.Item1.gameObject, "OnTriggerExit", pair.Item2);
                     Send(pair.Item2.gameObject, "OnTriggerExit", pair.Item1);
                 }
-            touching.Clear();
-            touching.UnionWith(now);
+            touching = now;
+            touchingSet = nowSet;
         }
 
         static void Contact(Collider a, Collider b)
@@ -359,6 +381,7 @@ namespace UnityEngine
             invokes.Clear();
             pendingDestroy.Clear();
             touching.Clear();
+            touchingSet.Clear();
             Application.loadedLevel = level;
             building = true;
             try

@@ -70,6 +70,7 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
+            Engine.Defaults(c);
             components.Add(c);
             if (!Engine.building && activeInHierarchy) Engine.Wake(c);
             return c;

@@ -1,0 +1,258 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The flight's jobs (J03, J17-J28, J32), run through the Host's levels and typed commands.
+public class FlightTests
+{
+    public FlightTests() { TestSetup.Clean(); }
+
+    static readonly List<Player.TriggerHandlerEventArgument.EventType> events = new List<Player.TriggerHandlerEventArgument.EventType>();
+
+    static FlightTests()
+    {
+        Player.triggerHandlerPublesher.RaiseTriggerHandlerEvent += (s, e) => events.Add(e.type);
+    }
+
+    /// <summary>Loads the flight; edit runs after the scene woke and before its first frame.</summary>
+    static Player Fly(System.Action<Player> edit = null)
+    {
+        Host.Levels.Register();
+        PlayerPrefs.SetInt("SelectShip", 0);
+        PlayerPrefs.SetInt("curUniverse", 0);
+        GameGlodal.Pause = false;
+        Driver.LoadLevel(2);
+        events.Clear();
+        Driver.Exceptions.Clear();
+        Player player = Mapper.mapper.player;
+        if (edit != null) edit(player);
+        Run("wait 0.1");
+        return player;
+    }
+
+    static void Run(params string[] lines) { foreach (string l in lines) Host.Commands.Run(l); }
+
+    static T Comp<T>() where T : Component
+    {
+        return Driver.Objects.Select(o => o.GetComponent<T>()).First(c => c != null);
+    }
+
+    static Vector3 Ship { get { return Mapper.mapper.curShip.transform.position; } }
+
+    static GameObject Spawn(string prefab, Vector3 at)
+    {
+        var bd = Comp<SpownSystem>().bd;
+        var obj = (GameObject)Object.Instantiate(bd.bd.First(o => o.prefab.name == prefab).prefab, at, Quaternion.identity);
+        obj.GetComponent<WidthCompensator>().Ini();
+        foreach (GameDamager d in obj.GetComponentsInChildren<GameDamager>()) TargetCursor.potentialEnemys.Add(new TargetCursor.PotentialEnemy(d));
+        return obj;
+    }
+
+    [Fact]
+    public void J03_LoaderLoadsTheFlight()
+    {
+        Host.Levels.Register();
+        AsyncLoader.level = 2;
+        Driver.LoadLevel(4);
+        Run("wait 0.1");
+        Assert.Equal(2, Application.loadedLevel);
+        Assert.NotNull(Mapper.mapper.curShip);
+    }
+
+    [Fact]
+    public void J17_FlightStartsAndSpaceFills()
+    {
+        Fly();
+        Assert.Contains(Player.TriggerHandlerEventArgument.EventType.GameStart, events);
+        Assert.Equal("Falcon(Clone)", Mapper.mapper.curShip.name);
+        Assert.NotNull(Mapper.mapper.barrel1);
+        Run("wait 12");
+        Assert.True(Ship.z > 1000);
+        Assert.NotEmpty(TargetCursor.potentialEnemys);
+        Assert.Contains(Player.TriggerHandlerEventArgument.EventType.GameUpdate, events);
+    }
+
+    [Fact]
+    public void J18_SteersByTiltOrJoystickAndThrottles()
+    {
+        Fly(p => PlayerPrefs.SetInt("ControlState", 1));
+        Run("tilt 0.5 0", "wait 1");
+        Assert.True(Ship.x > 50);
+        Run("tilt 0 0");
+        PlayerPrefs.SetInt("ControlState", 0);
+        Fly();
+        Run("down Joystick", "move -30 0", "wait 1");
+        Assert.True(Ship.x < -50);
+        Run("up", "down Speed", "move 0 200", "wait 1", "up");
+        Assert.True(Zoomer.zoom > 0.6f);
+    }
+
+    [Fact]
+    public void J19_RamsAndIsHit()
+    {
+        Player player = Fly();
+        int pt = player.PT, hp = player.curHP;
+        GameObject rock = Spawn("Asteroid", Ship + Vector3.forward * 60);
+        rock.GetComponentInChildren<GameDamagerAsteroid>().hp = 10;
+        rock.GetComponentInChildren<GameDamagerAsteroid>().lootChance = 0;
+        Run("wait 1");
+        Assert.True(rock == null);
+        Assert.True(player.PT > pt);
+        Assert.True(player.curHP < hp);
+        Assert.Contains(Player.TriggerHandlerEventArgument.EventType.GetDamag, events);
+    }
+
+    [Fact]
+    public void J20_AimsAndFiresTheLaser()
+    {
+        Player player = Fly();
+        GameObject enemy = Spawn("Flyer", Ship + new Vector3(0, 0, 1500));
+        Run("wait 0.1");
+        Assert.Same(enemy.GetComponent<GameDamager>(), TargetCursor.Enemy.gObject);
+        Run("wait 1", "tap LaserButton");
+        string laser = player.angar.ships[0].laser.name;
+        GameObject shot = Driver.Objects.FirstOrDefault(o => o.name == laser);
+        Assert.NotNull(shot);
+        Assert.Same(enemy.transform, shot.GetComponent<GDAMissle>().targetTransform);
+        Assert.True(player.angar.ships[0].laser.timer > 0);
+    }
+
+    [Fact]
+    public void J21_FiresSpecialWeaponsAndSwitches()
+    {
+        Player player = Fly(p =>
+        {
+            var ship = p.angar.ships[0];
+            ship.weapons[0] = (Player.EquipmentWeapon)p.FindItem("Rocket");
+            ship.weapons[1] = (Player.EquipmentWeapon)p.FindItem("Fasthawk");
+            ship.weapons[0].curAmmo = 3;
+            ship.weapons[1].curAmmo = 2;
+        });
+        var rocket = Comp<ShotInputRocket>();
+        Assert.Equal("Rocket", rocket.Item.name);
+        Run("wait 2", "tap RocketButton");
+        Assert.Equal(2, player.FindItem("Rocket") is Player.EquipmentWeapon w ? w.curAmmo : -1);
+        Assert.Contains(Driver.Objects, o => o.name == "Rocket");
+        Run("tap RocketNext");
+        Assert.Equal("Fasthawk", rocket.Item.name);
+        ((Player.EquipmentWeapon)player.FindItem("Fasthawk")).curAmmo = 0;
+        Run("tap RocketPrev");
+        Assert.Equal("Rocket", rocket.Item.name);
+        Assert.Null(GameObject.Find("RocketNext"));
+    }
+
+    [Fact]
+    public void J22_DeploysADroid()
+    {
+        Player.EqupmentDroid droid = null;
+        Fly(p =>
+        {
+            droid = (Player.EqupmentDroid)p.FindItem("PtModifier Droid");
+            droid.barrel1 = true; // the catalogue's droids name no launch barrel yet
+            p.angar.ships[0].droids.Clear();
+            p.angar.ships[0].droids.Add(droid);
+        });
+        Run("wait 2", "tap Droid1", "wait 0.5");
+        Assert.True(droid.gameActive);
+        Assert.Contains(Driver.Objects, o => o.name == droid.name);
+        Run("wait " + (droid.time + 1));
+        Assert.False(droid.gameActive);
+    }
+
+    [Fact]
+    public void J23_PicksUpLoot()
+    {
+        Player player = Fly();
+        var rocket = (Player.EquipmentWeapon)player.FindItem("Rocket");
+        float before = player.PT + player.curHP + rocket.curAmmo + Mapper.mapper.lootSystem.droids.Count;
+        Mapper.mapper.lootSystem.Looting(100, 1, Ship + Vector3.forward * 40);
+        Run("wait 1");
+        Assert.NotEqual(before, player.PT + player.curHP + rocket.curAmmo + Mapper.mapper.lootSystem.droids.Count);
+    }
+
+    [Fact]
+    public void J24_PausesChangesSensitivityResumesAndQuits()
+    {
+        Fly(p => PlayerPrefs.SetInt("ControlState", 1));
+        Run("tap PausePivit", "wait 2");
+        Assert.True(GameGlodal.Pause);
+        float z = Ship.z;
+        Run("down Sensitivity", "move 90 0", "up", "wait 1");
+        Assert.True(PlayerPrefs.GetFloat("AccelerometrSense", 50) > 50);
+        Run("tap ResumeButton", "wait 2");
+        Assert.False(GameGlodal.Pause);
+        Assert.True(Ship.z > z);
+        Run("tap PausePivit", "wait 2", "tap ExitButton", "wait 0.1");
+        Assert.Equal(1, Application.loadedLevel);
+    }
+
+    [Fact]
+    public void J25_FirstFlightSwitchesControls()
+    {
+        PlayerPrefs.SetInt("IsFirstFlight", 1);
+        Fly();
+        Run("tap ChooseJoystick");
+        Assert.Equal(0, PlayerPrefs.GetInt("ControlState", 1));
+        Assert.NotNull(GameObject.Find("Joystick"));
+        Run("tap ChooseTilt");
+        Assert.Equal(1, PlayerPrefs.GetInt("ControlState", 0));
+        Assert.Null(GameObject.Find("Joystick"));
+    }
+
+    [Fact]
+    public void J26_TracksWatchedProgress()
+    {
+        Fly(p => p.achives[0].Watch = true);
+        Run("wait 2");
+        Assert.Contains(Driver.Objects, o => o.name == "MissionTracker(Clone)");
+    }
+
+    static void Die()
+    {
+        Mapper.mapper.player.curHP = 1;
+        Spawn("Asteroid", Ship + Vector3.forward * 60);
+        Run("wait 1");
+    }
+
+    [Fact]
+    public void J27_DiesSeesResultsSharesAndContinues()
+    {
+        Fly();
+        Run("wait 3");
+        Die();
+        Assert.Contains(Player.TriggerHandlerEventArgument.EventType.GameEnd, events);
+        Assert.True(GameGlodal.Pause);
+        Assert.Null(GameObject.Find("PausePivit"));
+        Run("wait 3");
+        Assert.Matches(@"totalKm: \d+", Host.Commands.Show());
+        Run("tap Twitter");
+        Assert.Contains(Driver.OpenedUrls, u => u.StartsWith("http://twitter.com/intent/tweet"));
+        Run("tap Facebook");
+        Assert.Contains(AndroidJavaObject.calls, c => c.Contains("postMassage"));
+        Run("tap Continue", "wait 2");
+        Assert.True(Application.loadedLevel == 1 || Driver.Objects.Any(o => o.name.StartsWith("Mission")  && o.name.EndsWith("(Clone)")));
+    }
+
+    [Fact]
+    public void J28_SettlesMissionsAndReturnsToTheHangar()
+    {
+        PlayerPrefs.SetInt("FlightCount", 0);
+        Fly();
+        Die();
+        Run("wait 3", "tap Continue", "wait 2");
+        if (GameObject.Find("MissionPopUp(Clone)") != null) Run("tap Accept", "wait 1");
+        Assert.Equal(1, Application.loadedLevel);
+    }
+
+    [Fact]
+    public void J32_SpriteSheetSteps()
+    {
+        Fly();
+        var mat = GameObject.Find("EngineGlow").renderer.material;
+        Vector2 a = mat.GetTextureOffset("_MainTex");
+        Run("wait 0.2");
+        Assert.NotEqual(a, mat.GetTextureOffset("_MainTex"));
+    }
+}
+
