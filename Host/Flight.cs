@@ -19,14 +19,10 @@ namespace Host
             gui.orthographicSize = Screen.height / 2f;
             var missions = Add<MissionFlightController>(gui.gameObject);
 
-            var playerGo = Go("Player");
-            var player = Add<Player>(playerGo);
-            player.content = Resources.Load<Content>("Content");
-            player.atlas = ScriptableObject.CreateInstance<exAtlas>();
-            var endOfFly = Add<THEndOfFly>(playerGo);
-            var damage = Add<RecievedDamageHandler>(playerGo);
-            var totalKm = Add<LBTotalKM>(playerGo);
-            Add<THUseGroupDroids>(playerGo);
+            Player player = PlayerObject.Build();
+            var endOfFly = Add<THEndOfFly>(player.gameObject);
+            var damage = Add<RecievedDamageHandler>(player.gameObject);
+            var totalKm = player.GetComponent<LBTotalKM>();
             Add<SoundKeeper>(Go("SoundKeeper"));
 
             // The rig: camera and ship fly forward together.
@@ -67,7 +63,7 @@ namespace Host
             missions.missionPopUp = MissionPopup("MissionPopUp", player, MissionPopUp.PopupType.TakeMission);
             missions.missionCompletePopUp = MissionPopup("MissionCompletePopUp", player, MissionPopUp.PopupType.CompliteMission);
             missions.rateMyAppDialog = Prefab(Go("RateMyAppDialog", null, Gui(0, 100, -85)));
-            Add<exSpriteFont>(missions.rateMyAppDialog).text = "Rate Star Splitter";
+            Add<exSpriteFont>(missions.rateMyAppDialog).text = "Rate this game";
 
             var ships = new List<GameObject>();
             foreach (string name in new[] { "Falcon", "Raptor", "Titan", "Phoenix" }) ships.Add(Ship(name, endPopup));

@@ -17,19 +17,9 @@ namespace Host
             Camera gui = Gui.Camera();
 
             // The Player, with the handlers the screens point at.
-            var playerGo = new GameObject("Player");
-            var trucker = playerGo.AddComponent<THLongDistanceTrucker>();
-            var totalKm = playerGo.AddComponent<LBTotalKM>();
-            trucker.totalKM = totalKm;
-            trucker.bronzUnivers = "Charybdis Constellation";
-            trucker.silverUnivers = "Echidna Constellation";
-            trucker.goldUnivers = "Tiphon Constellation";
-            trucker.bronzVal = 500;
-            trucker.silverVal = 1000;
-            trucker.goldVal = 2000;
-            totalKm.tableID = "TotalKM";
-            var player = playerGo.AddComponent<Player>();
-            player.content = Resources.Load<Content>("Content");
+            Player player = PlayerObject.Build();
+            var trucker = player.GetComponent<THLongDistanceTrucker>();
+            var totalKm = player.GetComponent<LBTotalKM>();
 
             Sounds();
             new GameObject("Music").AddComponent<PlayMusicOnStart>().music = "Hangar_theme";
@@ -168,7 +158,7 @@ namespace Host
             };
             var aboutPanel = Gui.Go("AboutPanel", null, Gui.At(0, 0));
             rig.aboutList = Gui.Go("AboutList", aboutPanel.transform, new Vector3(0, -80, 0));
-            string[] credits = { "STAR SPLITTER", "Programming", "Art", "Sound", "Thanks for playing" };
+            string[] credits = { "Credits", "Programming", "Art", "Sound", "Thanks for playing" };
             for (int i = 0; i < credits.Length; i++) Gui.Font("Credits" + i, rig.aboutList.transform, new Vector3(0, -40 * i, 0), credits[i]);
             rig.guiAbout = new[] { Gui.Shower(aboutPanel, gui, new Vector2(0.5f, 0.5f), new Vector2(0.5f, -1f), false) };
 

@@ -149,7 +149,6 @@ public class FlightTests
         Fly(p =>
         {
             droid = (Player.EqupmentDroid)p.FindItem("PtModifier Droid");
-            droid.barrel1 = true; // the catalogue's droids name no launch barrel yet
             p.angar.ships[0].droids.Clear();
             p.angar.ships[0].droids.Add(droid);
         });
