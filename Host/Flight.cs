@@ -23,7 +23,7 @@ namespace Host
             var endOfFly = Add<THEndOfFly>(player.gameObject);
             var damage = Add<RecievedDamageHandler>(player.gameObject);
             var totalKm = player.GetComponent<LBTotalKM>();
-            Add<SoundKeeper>(Go("SoundKeeper"));
+            Hangar.Sounds();
 
             // The rig: camera and ship fly forward together.
             var rig = Go("Rig");

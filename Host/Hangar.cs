@@ -245,13 +245,15 @@ namespace Host
             rig.messagePopupPrefab = Driver.MakePrefab(message.gameObject).GetComponent<MessagePopup>();
         }
 
-        static void Sounds()
+        /// <summary>The sound keeper both scenes hold, with a named placeholder for each clip the game plays.</summary>
+        internal static void Sounds()
         {
             var keeper = new GameObject("SoundKeeper").AddComponent<SoundKeeper>();
             keeper.Sounds = Clips(2, "Hangar_Rails", "Hangar_LiftUp", "Hangar_LiftDown", "Hangar_PushButton", "Hangar_Error", "Hangar_Doors",
-                "Hangar_Doorsclose", "Hangar_FieldAppears", "Hangar_FieldGoesBack", "Hangar_StoreAcheivmentScroll", "Hangar_PalletScroll", "Flight_Acceleration");
+                "Hangar_Doorsclose", "Hangar_FieldAppears", "Hangar_FieldGoesBack", "Hangar_StoreAcheivmentScroll", "Hangar_PalletScroll", "Flight_Acceleration",
+                "Flight_Acheivment", "Flight_Mission", "EndOfFlyMedalGUI");
             keeper.AmbientSounds = Clips(10, "Hangar_Talks", "Hangar_Bubbles", "Hangar_Flight_Ambient");
-            keeper.Musics = Clips(120, "Hangar_theme", "Space_theme");
+            keeper.Musics = Clips(120, "Hangar_theme", "Space_theme", "Droid_theme", "Kakodemon_theme");
             keeper.SoundsOnSight = new List<AudioClip>();
         }
 

@@ -91,7 +91,6 @@ public class exSpriteAnimClip : ScriptableObject
     {
         public exAtlas atlas;
         public int index = -1;
-        public float length;
     }
 
     public List<FrameInfo> frameInfos = new List<FrameInfo>();
@@ -107,9 +106,6 @@ public class exSpriteAnimation : MonoBehaviour
     exSpriteAnimClip currentClip;
     int currentFrame;
     bool playing;
-
-    public exSpriteAnimClip current { get { return currentClip; } }
-    public int frame { get { return currentFrame; } }
 
     public void Play(string name) { Play(name, 0); }
 
@@ -179,5 +175,4 @@ public class exViewportPosition : MonoBehaviour
 {
     public float x;
     public float y;
-    public exPlane.Anchor anchor = exPlane.Anchor.MidCenter;
 }

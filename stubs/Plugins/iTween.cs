@@ -37,11 +37,6 @@ public class iTween : MonoBehaviour
     List<Vector3> path;
     AudioSource source;
 
-    /// <summary>The tween's "name" key, or null.</summary>
-    public string tweenName { get { return label; } }
-    public bool isRunning { get { return started && !paused && !stopped; } }
-    public bool isPaused { get { return paused; } }
-
     // ---- the static API ---------------------------------------------------------------------
 
     /// <summary>Pairs of key and value; keys are matched in lower case.</summary>
@@ -55,12 +50,10 @@ public class iTween : MonoBehaviour
 
     public static void ValueTo(GameObject target, Hashtable args) { Launch(target, args, Kind.ValueTo); }
     public static void MoveTo(GameObject target, Hashtable args) { Launch(target, args, Kind.MoveTo); }
-    public static void MoveTo(GameObject target, Vector3 position, float time) { MoveTo(target, Hash("position", position, "time", time)); }
     public static void MoveBy(GameObject target, Hashtable args) { Launch(target, args, Kind.MoveBy); }
     public static void MoveBy(GameObject target, Vector3 amount, float time) { MoveBy(target, Hash("amount", amount, "time", time)); }
     public static void RotateTo(GameObject target, Hashtable args) { Launch(target, args, Kind.RotateTo); }
     public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, args, Kind.ScaleTo); }
-    public static void ScaleTo(GameObject target, Vector3 scale, float time) { ScaleTo(target, Hash("scale", scale, "time", time)); }
     public static void ScaleBy(GameObject target, Hashtable args) { Launch(target, args, Kind.ScaleBy); }
     public static void AudioTo(GameObject target, Hashtable args) { Launch(target, args, Kind.AudioTo); }
 

@@ -17,22 +17,14 @@ namespace UnityEngine
         public Collider collider { get { return owner.GetComponent<Collider>(); } }
         public Renderer renderer { get { return owner.GetComponent<Renderer>(); } }
         public Animation animation { get { return owner.GetComponent<Animation>(); } }
-        public Camera camera { get { return owner.GetComponent<Camera>(); } }
         public AudioSource audio { get { return owner.GetComponent<AudioSource>(); } }
         public Rigidbody rigidbody { get { return owner.GetComponent<Rigidbody>(); } }
         public ParticleSystem particleSystem { get { return owner.GetComponent<ParticleSystem>(); } }
         public ParticleEmitter particleEmitter { get { return owner.GetComponent<ParticleEmitter>(); } }
 
         public T GetComponent<T>() where T : class { return owner.GetComponent<T>(); }
-        public T[] GetComponents<T>() where T : class { return owner.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() where T : class { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : class { return owner.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class { return owner.GetComponentsInChildren<T>(includeInactive); }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.SendMessage(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component
@@ -65,11 +57,7 @@ namespace UnityEngine
         // As in Unity 4, only coroutines started by name can be stopped by name.
         public void StopCoroutine(string methodName) { Engine.coroutines.RemoveAll(c => c.owner == this && c.name == methodName); }
 
-        public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
-
         public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + time)); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public sealed class Transform : Component
@@ -101,8 +89,6 @@ namespace UnityEngine
         static float Div(float a, float b) { return b == 0 ? a : a / b; }
 
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public Transform FindChild(string name)
         {
@@ -110,8 +96,6 @@ namespace UnityEngine
                 if (child.gameObject.name == name) return child;
             return null;
         }
-
-        public Transform Find(string name) { return FindChild(name); }
 
         public Vector3 position
         {
@@ -135,7 +119,6 @@ namespace UnityEngine
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 point)
         {
@@ -150,8 +133,6 @@ namespace UnityEngine
             return new Vector3(Div(p.x, localScale.x), Div(p.y, localScale.y), Div(p.z, localScale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-
         public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
 
         // Unity 4's old form: the angle is in radians, about an axis in local space.
@@ -165,8 +146,6 @@ namespace UnityEngine
             Vector3 dir = worldPosition - position;
             if (dir != Vector3.zero) rotation = Quaternion.LookRotation(dir);
         }
-
-        public void LookAt(Transform target) { LookAt(target.position); }
     }
 
     public class YieldInstruction { }

@@ -27,8 +27,6 @@ namespace UnityEngine
             }
         }
 
-        public static Camera main { get { return mainCamera; } }
-
         public static Camera[] allCameras
         {
             get
@@ -149,16 +147,13 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public Vector3 normal;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public struct ContactPoint
     {
         public Vector3 point;
-        public Vector3 normal;
     }
 
     public class Collision
@@ -167,7 +162,6 @@ namespace UnityEngine
         public readonly ContactPoint[] contacts;
         internal Collision(Collider other, Vector3 point) { collider = other; contacts = new[] { new ContactPoint { point = point } }; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
@@ -175,7 +169,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public bool useGravity;
         public float mass = 1f;
         public Vector3 velocity;
 
@@ -215,7 +208,6 @@ namespace UnityEngine
         public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
         public Vector2 GetTextureOffset(string propertyName) { return offsets.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.zero; }
         public void SetTextureScale(string propertyName, Vector2 scale) { scales[propertyName] = scale; }
-        public Vector2 GetTextureScale(string propertyName) { return scales.TryGetValue(propertyName, out Vector2 v) ? v : new Vector2(1, 1); }
     }
 
     public class Renderer : Component
@@ -284,7 +276,6 @@ namespace UnityEngine
         float playedAt;
 
         public void Play(bool withChildren = true) { isPlaying = true; playedAt = Time.time; }
-        public void Stop(bool withChildren = true) { isPlaying = false; }
         public void Simulate(float t, bool withChildren = true) { playedAt -= t; }
 
         public bool IsAlive(bool withChildren = true) { return isPlaying && Time.time - playedAt < startLifetime; }
@@ -336,21 +327,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying { get { return states != null && new List<AnimationState>(states.Values).Exists(s => s.enabled); } }
-
-        public bool Play() { return clip != null && Play(clip.name); }
-
-        public bool Play(string name)
-        {
-            AnimationState s = this[name];
-            if (s == null) return false;
-            s.enabled = true;
-            s.time = 0;
-            return true;
-        }
-
-        public void Stop() { if (states != null) foreach (AnimationState s in states.Values) s.enabled = false; }
-
         public void Sample() { }
 
         void Update()
@@ -376,7 +352,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public float dopplerLevel = 1f, panLevel, spread, minDistance = 1f, maxDistance = 500f;
         public AudioRolloffMode rolloffMode;
         bool playing;
@@ -397,6 +372,5 @@ namespace UnityEngine
         public static Color color;
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float fixedDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; private set; }
         public static float timeScale = 1f;
 
@@ -40,7 +39,6 @@ namespace UnityEngine
         public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
-        public float deltaTime;
         public int tapCount;
         public TouchPhase phase;
     }
@@ -54,7 +52,6 @@ namespace UnityEngine
         public static Vector3 acceleration = new Vector3(0, 0, -1);
 
         public static int touchCount { get { return touchList.Count; } }
-        public static Touch[] touches { get { return touchList.ToArray(); } }
         public static Touch GetTouch(int index) { return touchList[index]; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 
@@ -106,10 +103,6 @@ namespace UnityEngine
             return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
         }
         public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
-        public static string GetString(string key, string defaultValue = "") { return Get(key) ?? defaultValue; }
-        public static void SetString(string key, string value) { Set(key, value); }
-        public static bool HasKey(string key) { return Get(key) != null; }
-        public static void Save() { }
 
         /// <summary>Forgets what was read, so the next read comes from the file (a new run).</summary>
         internal static void Reload() { values = null; }
@@ -118,8 +111,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal int level;
-        public bool isDone { get { return Application.loadedLevel == level && Engine.pendingLevel != level; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public static class Application
@@ -172,7 +163,6 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-        public static void LogException(Exception exception) { Engine.Report(exception); }
     }
 
     public class AndroidJavaObject
