@@ -14,6 +14,7 @@ namespace Host
             Driver.LoadLevel(0);
             string line;
             while ((line = Console.ReadLine()) != null && Commands.Run(line) && !Driver.QuitRequested) { }
+            Driver.Shutdown();
         }
     }
 

@@ -34,6 +34,9 @@ namespace UnityEngine
 
         public static void RunFrame(float seconds) { Engine.Frame(seconds); }
 
+        /// <summary>Ends the run as Unity's player does when the application quits: the level's objects are destroyed.</summary>
+        public static void Shutdown() { Engine.Unload(); }
+
         public static void TouchDown(Vector2 position)
         {
             Input.touchList.Clear();

@@ -373,10 +373,16 @@ namespace UnityEngine
             if (pendingLevel >= 0) { int level = pendingLevel; pendingLevel = -1; LoadLevel(level); }
         }
 
-        internal static void LoadLevel(int level)
+        /// <summary>Destroys every object of the level, as a level change or the end of the run does.</summary>
+        internal static void Unload()
         {
             foreach (GameObject go in objects.ToArray())
                 if (go.transform.parent == null) DestroyNow(go);
+        }
+
+        internal static void LoadLevel(int level)
+        {
+            Unload();
             coroutines.Clear();
             invokes.Clear();
             pendingDestroy.Clear();
