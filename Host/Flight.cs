@@ -12,6 +12,7 @@ namespace Host
     public static class Flight
     {
         static Camera gui;
+        static GameObject blast, rocket;
 
         public static void Build()
         {
@@ -47,6 +48,7 @@ namespace Host
             mapper.hpViuwer = hp;
 
             // Prefabs the catalogue names by misslePrefab, and the enemies' shot.
+            blast = Blast();
             var enemyShot = Missile("EnemyShot", typeof(GDAMissleRocket), GameDamager.ConflictSide.Enemy);
             foreach (string kind in new[] { "GDAMissleRocket", "GDAMissleFasthawk", "GDALightningFlash", "GDALightningThunder",
                 "GDAMissleTelekinesis", "GDABlackHole", "GDAMissleRam", "GDABombPulse", "GDABombNuclear", "GDABombShock",
@@ -85,6 +87,8 @@ namespace Host
             // Controls.
             var laser = Button<ShotInputLaser>("LaserButton", 400, -250);
             var rocket = Button<ShotInputRocket>("RocketButton", 280, -250);
+            laser.countDownAnimator = Add<CountDownAnimator>(laser.gameObject);
+            rocket.countDownAnimator = Add<CountDownAnimator>(rocket.gameObject);
             rocket.ammoCounters.Add(Font("RocketAmmo", rocket.transform, 0, 50));
             var next = Button<RocketSwitchInput>("RocketNext", 340, -160);
             var prev = Button<RocketSwitchInput>("RocketPrev", 220, -160);
@@ -135,6 +139,7 @@ namespace Host
             tracker.missionTrackerPrefab = Prefab(row);
             tracker.comlitePrefab = Prefab(Go("AchiveComplete", null, Gui(0, 150)));
             Add<exSpriteFont>(tracker.comlitePrefab);
+            Add<exSprite>(Go("icon", tracker.comlitePrefab.transform));
 
             // Animated sprite sheet (the engine's glow).
             var glow = Go("EngineGlow", rig.transform, new Vector3(0, 0, -20));
@@ -265,7 +270,7 @@ namespace Host
             f.speedMove = 2;
             f.countDown = 2;
             f.shotDamag = 5;
-            f.chansToHit = 50;
+            f.chansToHit = 25;
             f.lootChance = 30;
             f.lootWeight = 1;
             f.shuters.Add(new GDAFlying.Shuter { weaponIniter = go.transform, misslePrefab = shot });
@@ -297,7 +302,57 @@ namespace Host
             m.colisionDamag = 10;
             Add<MeshRenderer>(go);
             var laser = m as GDAMissleLaser;
-            if (laser != null) laser.line = Add<LineRenderer>(go);
+            if (laser != null) { laser.line = Add<LineRenderer>(go); laser.missTime = 0.5f; }
+            var mega = m as GDAMissleMegaLaser;
+            if (mega != null) { mega.line = Add<LineRenderer>(go); mega.missTime = 0.5f; }
+            // What each kind's prefab is given: blasts, the Fasthawk's rockets, reach (tics), the hole's swirl.
+            var homing = m as GDAMissleRocket;
+            if (homing != null) homing.smooth = 0.1f;
+            var bomb = m as GDABomb;
+            if (bomb != null) bomb.blow = blast;
+            var pulse = m as GDABombPulse;
+            if (pulse != null) pulse.time = 1;
+            var shock = m as GDABombShock;
+            if (shock != null)
+            {
+                var detonator = Go("Detonator");
+                Add<BombDetonator>(detonator).blow = blast;
+                shock.detonatorPrefab = Prefab(detonator);
+            }
+            var hawk = m as GDAMissleFasthawk;
+            if (hawk != null) { hawk.rocketPrefab = rocket; hawk.maxDistance = 15; }
+            var bolt = m as GDAMissleLighning;
+            if (bolt != null) bolt.maxDistance = 15;
+            var thunder = m as GDALightningThunder;
+            if (thunder != null)
+            {
+                var flash = Go("ThunderBlow");
+                Add<DestroyerAfterTime>(flash).time = 1;
+                thunder.blowPrefab = Prefab(flash);
+                thunder.maxCount = 5;
+                thunder.actionRadius = 3;
+            }
+            var hole = m as GDABlackHole;
+            if (hole != null)
+            {
+                hole.hole = Add<TwirlHole>(Go("Twirl", go.transform));
+                hole.endScale = Vector3.one;
+                hole.distance = 1;
+                hole.scaleTime = 0.5f;
+                hole.actionTime = 3;
+                hole.attractRadius = 3;
+                hole.attractSpeed = 500;
+            }
+            if (kind == typeof(GDAMissleRocket) && side == GameDamager.ConflictSide.Player) rocket = go;
+            return Prefab(go);
+        }
+
+        static GameObject Blast()
+        {
+            var go = Go("Blow");
+            var d = Damager<GameDamagerBlow>(go, GameDamager.ConflictSide.Player, GameDamager.ConflictObject.Obj, 1, 0, 0.5f);
+            d.root = go;
+            Add<WidthCompensatorBlow>(go).damager = d;
             return Prefab(go);
         }
 
@@ -312,6 +367,19 @@ namespace Host
             Add<MeshRenderer>(go);
             var attacker = d as GDADroidAttacker;
             if (attacker != null) attacker.weapons.Add(go.transform);
+            // The kinds' effects: barrel glow, healing beam, time indicator.
+            var modifier = d as GDADroidAttackModifier;
+            if (modifier != null) modifier.barelIlluminationPrefab = Prefab(Go("BarrelGlow"));
+            var healer = d as GDADroidHealer;
+            var reanimator = d as GDADroidReanimator;
+            if (healer != null || reanimator != null)
+            {
+                var beam = Go("EnergyBeam");
+                Add<LineRenderer>(beam);
+                if (healer != null) healer.energyBeamPrefab = Prefab(beam); else reanimator.energyBeamPrefab = Prefab(beam);
+            }
+            var scaler = d as GDADroidTimeScaler;
+            if (scaler != null) scaler.countAnimator = Add<CountDownAnimator>(go);
             return Prefab(go);
         }
 
@@ -396,7 +464,7 @@ namespace Host
             float y = 150;
             foreach (string f in new[] { "descr", "rew", "missName", "completeDescription", "respectSS", "respectCor", "respectEarth", "respectRebels", "vendorname" })
                 typeof(MissionPopUp).GetField(f).SetValue(p, Font(f, go.transform, 0, y -= 20));
-            foreach (string f in new[] { "vendSS", "vendCor", "vendEarth", "vendRebels" })
+            foreach (string f in new[] { "missionIcon", "vendorIcon", "vendSS", "vendCor", "vendEarth", "vendRebels" })
                 typeof(MissionPopUp).GetField(f).SetValue(p, Add<exSprite>(Go(f, go.transform, Vector3.zero)));
             if (type == MissionPopUp.PopupType.TakeMission)
             {

@@ -89,7 +89,7 @@ namespace Host
             store.player = player;
             store.cameraControler = rig;
             store.inventory = inventory;
-            store.slotsObject = Gui.Go("StoreSlots", null, Gui.At(215, 110)).transform;
+            store.slotsObject = Gui.Go("StoreSlots", Gui.Go("StorePanel", null, Gui.At(215, 110)).transform, Vector3.zero).transform;
             store.soft = store.slotsObject.gameObject.AddComponent<exSoftClip>();
             store.soft.height = 160;
             store.selector = Gui.Go("StoreSelector", null, Gui.At(215, 150));
@@ -168,7 +168,7 @@ namespace Host
             achives.player = player;
             achives.cur = new List<AchiveSlot>();
             achives.cameraControler = rig;
-            achives.slotsObject = Gui.Go("AchiveSlots", achivePanel.transform, new Vector3(0, 100, 0)).transform;
+            achives.slotsObject = Gui.Go("AchiveSlots", Gui.Go("AchiveList", achivePanel.transform, new Vector3(0, 100, 0)).transform, Vector3.zero).transform;
             achives.soft = achives.slotsObject.gameObject.AddComponent<exSoftClip>();
             achives.soft.height = 108;
             achives.slotPrefab = AchiveSlot(gui);

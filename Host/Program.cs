@@ -2,6 +2,7 @@
 // commands typed on standard input (one a line) into frames and input.
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -85,11 +86,20 @@ namespace Host
 
         static bool Down(string name)
         {
-            GameObject go = GameObject.Find(name);
+            GameObject go = Named(name);
             Vector2? at = go == null ? null : Driver.ScreenPointOf(go);
             if (at == null) { Console.WriteLine("not on screen: " + name); return false; }
             Driver.TouchDown(at.Value);
             return true;
+        }
+
+        /// <summary>The active object of that name; "NAME#N" is the N-th of several with one name.</summary>
+        static GameObject Named(string name)
+        {
+            int at = name.LastIndexOf('#'), n;
+            if (at < 0 || !int.TryParse(name.Substring(at + 1), out n)) return GameObject.Find(name);
+            string plain = name.Substring(0, at);
+            return Driver.Objects.Where(o => o.name == plain && o.activeInHierarchy).Skip(n - 1).FirstOrDefault();
         }
 
         static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

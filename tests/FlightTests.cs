@@ -116,6 +116,8 @@ public class FlightTests
         Assert.NotNull(shot);
         Assert.Same(enemy.transform, shot.GetComponent<GDAMissle>().targetTransform);
         Assert.True(player.angar.ships[0].laser.timer > 0);
+        Run("tap LaserButton");
+        Assert.Single(Driver.Objects, o => o.name == laser); // still cooling down
     }
 
     [Fact]
@@ -136,6 +138,8 @@ public class FlightTests
         Assert.Contains(Driver.Objects, o => o.name == "Rocket");
         Run("tap RocketNext");
         Assert.Equal("Fasthawk", rocket.Item.name);
+        Run("tap RocketButton");
+        Assert.Equal(1, ((Player.EquipmentWeapon)player.FindItem("Fasthawk")).curAmmo);
         ((Player.EquipmentWeapon)player.FindItem("Fasthawk")).curAmmo = 0;
         Run("tap RocketPrev");
         Assert.Equal("Rocket", rocket.Item.name);
@@ -205,6 +209,9 @@ public class FlightTests
         Fly(p => p.achives[0].Watch = true);
         Run("wait 2");
         Assert.Contains(Driver.Objects, o => o.name == "MissionTracker(Clone)");
+        Spawn("Asteroid", Ship + Vector3.forward * 60).GetComponentInChildren<GameDamagerAsteroid>().hp = 10;
+        Run("wait 1");
+        Assert.Contains(Driver.Objects, o => o.name == "AchiveComplete(Clone)");
     }
 
     static void Die()
@@ -242,6 +249,7 @@ public class FlightTests
         Run("wait 3", "tap Continue", "wait 2");
         if (GameObject.Find("MissionPopUp(Clone)") != null) Run("tap Accept", "wait 1");
         Assert.Equal(1, Application.loadedLevel);
+        Assert.Empty(Driver.Exceptions);
     }
 
     [Fact]

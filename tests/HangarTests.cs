@@ -146,7 +146,8 @@ public class HangarTests : System.IDisposable
 		AchiveSlot first = slots.First(s => s.Achive == Player.achives[0]);
 		Tap(first.watch);
 		Assert.True(Player.achives[0].Watch);
-		Run("down AchiveSlot(Clone)", "move 0 100", "up", "wait 1");
+		Run("down AchiveSlot(Clone)", "move 0 -100", "up", "wait 1");
+		Assert.NotEqual(0f, Find<AchiveControler>("Achives").scroledPos.y);
 		Tap(first);
 		Assert.Contains("AchivePopupStat: Progress: 0%", Run("wait 1"));
 		Assert.Equal(Screen.AchivePopup, Rig.screen);

@@ -77,10 +77,13 @@ public class PlayerTests
 		Object.DestroyImmediate(p.gameObject);
 	}
 
+	/// <summary>Quit and come back as the Host does: quitting destroys the level (the Player saves), the next run builds the hangar anew.</summary>
 	[Fact]
 	public void ProgressLastsAcrossRuns()
 	{
-		Player p = FreshPlayer();
+		Host.Levels.Register();
+		Driver.LoadLevel(1);
+		Player p = GameObject.Find("Player").GetComponent<Player>();
 		p.PT = 1000;
 		p.BuyItem(p.FindItem("Light Armor"), null);
 		Player.Ship ship = p.angar.ships[0];
@@ -93,10 +96,10 @@ public class PlayerTests
 		p.triggers.singleTriggers.First(t => t.name == haul.purchaseTrigger).handler.progressValue = 3;
 		p.vendors[1].reputation = 7;
 		p.achives[0].Watch = true;
-		p.SaveOnDisk();
-		Object.DestroyImmediate(p.gameObject);
+		Driver.Shutdown();
 
-		Player q = NewPlayer();
+		Driver.LoadLevel(1);
+		Player q = GameObject.Find("Player").GetComponent<Player>();
 		Assert.Equal(800, q.PT);
 		ship = q.angar.ships[0];
 		Assert.Equal("Light Armor", ship.armor.name);
@@ -113,6 +116,6 @@ public class PlayerTests
 		Assert.Equal(State.Purchased, q.achives.First(a => a.name == "Killer").bronz.State);
 		Assert.Equal(7, q.vendors[1].reputation);
 		Assert.True(q.achives[0].Watch);
-		Object.DestroyImmediate(q.gameObject);
+		TestSetup.Clean();
 	}
 }

@@ -97,7 +97,7 @@ public class TriggerHandlerTests
 		Player p = NewPlayer();
 		var trucker = p.GetComponent<THLongDistanceTrucker>();
 		trucker.silverUnivers = "Echidna Constellation";
-		trucker.silverVal = 5;
+		trucker.silverVal = 3;
 		var end = p.GetComponent<THEndOfFly>();
 		var hurt = p.GetComponent<RecievedDamageHandler>();
 		var total = p.GetComponent<LBTotalKM>();
@@ -113,6 +113,7 @@ public class TriggerHandlerTests
 		end.Freez();
 		Pub.GameUpdate();
 		Assert.Equal(3, trucker.progressSilver);
+		Assert.True(p.triggers.IsActive(p.angar.universes[2].unlockTrigger)); // Echidna's distance opens Tiphon
 		Assert.Equal(3, total.progressValue);
 		Assert.Equal("3", total.GetProgressString());
 		Assert.Equal(4, hurt.progressValue);

@@ -77,7 +77,7 @@ public sealed class GDADroidHealer : GDADroidRandomFlying
 		{
 			var curShip = player.angar.ships[PlayerPrefs.GetInt("SelectShip", 0)];
             // Max HP is the selected ship's hull plus armor, rounded up.
-            return Mathf.CeilToInt(curShip.hp + curShip.armor.hp);
+            return Mathf.CeilToInt(curShip.hp + (curShip.armor != null ? curShip.armor.hp : 0));
 		}
 	}
 	

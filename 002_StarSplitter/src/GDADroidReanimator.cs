@@ -114,7 +114,7 @@ public sealed class GDADroidReanimator : GDADroidRandomFlying
         get
         {
             var shipParams = player.angar.ships[PlayerPrefs.GetInt("SelectShip", 0)];
-            var maxHP = Mathf.CeilToInt(shipParams.hp + shipParams.armor.hp);
+            var maxHP = Mathf.CeilToInt(shipParams.hp + (shipParams.armor != null ? shipParams.armor.hp : 0));
             return maxHP;
         }
     }

@@ -56,6 +56,9 @@ public class IconInput : MonoBehaviour
 				Touch t = Input.GetTouch(i);
 				RaycastHit hit;
 				if (t.phase != TouchPhase.Began || !collider.Raycast(cam.ScreenPointToRay(t.position), out hit, cam.farClipPlane)) continue;
+				// A press within coldown seconds of the last one is not taken.
+				if (GameGlodal.GameTime < timer + coldown) continue;
+				timer = GameGlodal.GameTime;
 				hited = true;
 				finger = t.fingerId;
 				input.StartPosition = input.Position = lastInputPosition = t.position;

@@ -76,7 +76,9 @@ public class ShipInput : MonoBehaviour
 		if (ship == null && Mapper.mapper != null && Mapper.mapper.curShip != null)
 			ship = Mapper.mapper.curShip.transform;
 		isAccelerometer = PlayerPrefs.GetInt("ControlState", 1) == 1;
-		ControlSwitcher.ControlSwitched += OnControlSwitched;
+		// As ControlLayoutGUI: the switcher is followed on the first flight only.
+		if (PlayerPrefs.GetInt("IsFirstFlight", 1) == 1)
+			ControlSwitcher.ControlSwitched += OnControlSwitched;
 		PauseShow.SensitivityChanged += UpdateSense;
 		UpdateSense();
 	}
