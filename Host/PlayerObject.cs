@@ -9,20 +9,39 @@ namespace Host
         public static Player Build()
         {
             var go = new GameObject("Player");
-            var trucker = go.AddComponent<THLongDistanceTrucker>();
+            var trucker = Tiers<THLongDistanceTrucker>(go, 20, 50, 100);
             var totalKm = go.AddComponent<LBTotalKM>();
             trucker.totalKM = totalKm;
             trucker.bronzUnivers = "Charybdis Constellation";
             trucker.silverUnivers = "Echidna Constellation";
             trucker.goldUnivers = "Tiphon Constellation";
-            trucker.bronzVal = 500;
-            trucker.silverVal = 1000;
-            trucker.goldVal = 2000;
             totalKm.tableID = "TotalKM";
+            // Counts of kills and pick-ups, and km flown, at which each achievement's tiers are won.
+            Tiers<THFigther>(go, 20, 100, 500);
+            Tiers<THKiller>(go, 10, 25, 50);
+            Tiers<THLucky>(go, 5, 15, 30);
+            Tiers<THRam>(go, 10, 50, 200);
+            Tiers<THSpaceCleaner>(go, 50, 200, 1000);
+            Tiers<THSpaceWiper>(go, 10, 25, 50);
+            Tiers<THImpetuous>(go, 2, 5, 10);
+            Tiers<THInterpid>(go, 2, 5, 10);
+            Tiers<THLessSpeed>(go, 2, 5, 10);
+            Tiers<THNimble>(go, 2, 5, 10);
+            Tiers<THPeacekeeper>(go, 2, 5, 10);
+            Tiers<THSurvivable>(go, 3, 8, 15);
             var player = go.AddComponent<Player>();
             player.content = Resources.Load<Content>("Content");
             player.atlas = ScriptableObject.CreateInstance<exAtlas>();
             return player;
+        }
+
+        static T Tiers<T>(GameObject go, float bronz, float silver, float gold) where T : TriggerHandlerAchive
+        {
+            T handler = go.AddComponent<T>();
+            handler.bronzVal = bronz;
+            handler.silverVal = silver;
+            handler.goldVal = gold;
+            return handler;
         }
     }
 }

@@ -33,4 +33,15 @@ static class TestSetup
         Time.timeScale = 1f;
         UnityEngine.Random.seed = 1;
     }
+
+    /// <summary>A Player woken with the catalogue, as a scene holds it; it loads what an earlier one saved.</summary>
+    internal static Player NewPlayer()
+    {
+        var go = new GameObject("Player");
+        go.SetActive(false);
+        var player = go.AddComponent<Player>();
+        player.content = Resources.Load<Content>("Content");
+        go.SetActive(true);
+        return player;
+    }
 }

@@ -206,7 +206,7 @@ public class FlightTests
     [Fact]
     public void J26_TracksWatchedProgress()
     {
-        Fly(p => p.achives[0].Watch = true);
+        Fly(p => { p.achives[0].Watch = true; p.GetComponent<THRam>().bronzVal = 1; });
         Run("wait 2");
         Assert.Contains(Driver.Objects, o => o.name == "MissionTracker(Clone)");
         Spawn("Asteroid", Ship + Vector3.forward * 60).GetComponentInChildren<GameDamagerAsteroid>().hp = 10;

@@ -249,7 +249,7 @@ public class HangarTests : System.IDisposable
 		Fresh(1);
 		string shown = Run("tap GoButton", "wait 2");
 		Assert.Contains("PortalState1: LOCKED", shown);
-		Assert.Contains("PortalKmLeft1: 500 km", shown);
+		Assert.Contains("PortalKmLeft1: 20 km", shown);
 		Run("tap Portals", "wait 3");
 		Assert.Equal(2, AsyncLoader.level);
 		Assert.NotEqual(1, Application.loadedLevel);

@@ -11,27 +11,10 @@ public class PlayerTests
 
 	static string SaveFile { get { return Path.Combine(Application.persistentDataPath, "player.sav"); } }
 
-	static Player NewPlayer()
-	{
-		var go = new GameObject("Player");
-		go.SetActive(false);
-		var player = go.AddComponent<Player>();
-		player.content = Resources.Load<Content>("Content");
-		go.SetActive(true);
-		return player;
-	}
-
-	static Player FreshPlayer()
-	{
-		File.Delete(SaveFile);
-		Player.ptFactor = 1;
-		return NewPlayer();
-	}
-
 	[Fact]
 	public void BuyingTakesPointsOrIsRefused()
 	{
-		Player p = FreshPlayer();
+		Player p = TestSetup.NewPlayer();
 		Assert.Equal(State.Equiped, p.FindItem("Laser").State);
 		Assert.Equal(State.Locked, p.ChecState(p.FindItem("White Bomb")));
 		p.PT = 350;
@@ -62,7 +45,7 @@ public class PlayerTests
 	[Fact]
 	public void AmmoTakesPointsOnly()
 	{
-		Player p = FreshPlayer();
+		Player p = TestSetup.NewPlayer();
 		var rocket = (Player.EquipmentWeapon)p.FindItem("Rocket");
 		int ammo = rocket.curAmmo;
 		p.PT = 25;

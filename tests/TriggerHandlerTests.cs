@@ -10,17 +10,6 @@ public class TriggerHandlerTests
 
 	static Player.TriggerHandlerPublesher Pub { get { return Player.triggerHandlerPublesher; } }
 
-	static Player NewPlayer(bool fresh = true)
-	{
-		if (fresh) File.Delete(Path.Combine(Application.persistentDataPath, "player.sav"));
-		var go = new GameObject("Player");
-		go.SetActive(false);
-		var player = go.AddComponent<Player>();
-		player.content = Resources.Load<Content>("Content");
-		go.SetActive(true);
-		return player;
-	}
-
 	static GameDamager Damager(GameDamager.ConflictSide side)
 	{
 		var d = new GameObject("Enemy").AddComponent<GameDamager>();
@@ -32,7 +21,7 @@ public class TriggerHandlerTests
 	[Fact]
 	public void AchievementTiersAreWonAtTheirValues()
 	{
-		Player p = NewPlayer();
+		Player p = TestSetup.NewPlayer();
 		var killer = p.GetComponent<THKiller>();
 		killer.bronzVal = 2; killer.silverVal = 4; killer.goldVal = 6;
 		GameDamager ship = Damager(GameDamager.ConflictSide.Player), enemy = Damager(GameDamager.ConflictSide.Enemy);
@@ -63,7 +52,7 @@ public class TriggerHandlerTests
 	[Fact]
 	public void MissionCountsOnceAcceptedAndOneSessionResets()
 	{
-		Player p = NewPlayer();
+		Player p = TestSetup.NewPlayer();
 		var use = p.GetComponent<THMUseItem>();
 		use.itemNames = new System.Collections.Generic.List<string> { "Rocket" };
 		use.goal = 3;
@@ -94,7 +83,7 @@ public class TriggerHandlerTests
 	public void FlightFiguresAndSavesLastAcrossRuns()
 	{
 		PlayerPrefs.SetInt("curUniverse", 1);
-		Player p = NewPlayer();
+		Player p = TestSetup.NewPlayer();
 		var trucker = p.GetComponent<THLongDistanceTrucker>();
 		trucker.silverUnivers = "Echidna Constellation";
 		trucker.silverVal = 3;
@@ -124,7 +113,7 @@ public class TriggerHandlerTests
 		p.SaveOnDisk();
 		Object.DestroyImmediate(p.gameObject);
 
-		Player q = NewPlayer(false);
+		Player q = TestSetup.NewPlayer();
 		trucker = q.GetComponent<THLongDistanceTrucker>();
 		trucker.silverVal = 5;
 		Assert.Equal(3, trucker.progressSilver);
