@@ -327,7 +327,7 @@ namespace UnityEngine
                 return;
             }
             Rigidbody ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
-            if ((ra == null || ra.isKinematic) && (rbb == null || rbb.isKinematic)) return;
+            if (ra == null || ra.isKinematic || rbb == null || rbb.isKinematic) return;
             Vector3 point = a.ClosestPointOnBounds(b.bounds.center);
             Send(a.gameObject, "OnCollisionEnter", new Collision(b, point));
             if (!b.destroyed) Send(b.gameObject, "OnCollisionEnter", new Collision(a, point));
