@@ -5,13 +5,11 @@ public class HoldedIcon : MonoBehaviour
 {
 	public exSprite icon;
 	public Camera cam;
-	[HideInInspector] public Player.EquipmentItem item;
 
 	private ShipInput.CastomInput input;
 
 	public void Show(Player.EquipmentItem it, ShipInput.CastomInput finger)
 	{
-		item = it;
 		input = finger;
 		if (icon != null && it != null && it.atlas != null)
 			icon.SetSprite(it.atlas, it.atlas.GetIndexByName(it.textureName));
@@ -22,7 +20,6 @@ public class HoldedIcon : MonoBehaviour
 	public void Hide()
 	{
 		input = null;
-		item = null;
 		if (icon != null) icon.enabled = false;
 	}
 

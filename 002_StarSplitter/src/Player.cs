@@ -81,7 +81,6 @@ public class Player : MonoBehaviour
 	{
 		public Vector3 difficulty;
 		public float ptPerTic;
-		public string firstBCG, spownBD, lootBD;
 	}
 
 	public class Vendor : Item { public int reputation; }

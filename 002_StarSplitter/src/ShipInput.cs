@@ -25,7 +25,6 @@ public class ShipInput : MonoBehaviour
 		Vector2 position;
 
 		public CastomInput() { }
-		public CastomInput(Vector2 start) { StartPosition = position = start; }
 
 		public virtual Vector2 Position { get { return position; } set { position = value; } }
 
@@ -40,8 +39,8 @@ public class ShipInput : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The device tilt: Position is the accelerometer's x/y, DeltPosition its offset from the
-	/// calibrated rest.
+	/// The device tilt: Position is the accelerometer's x/y, DeltPosition its offset from
+	/// StartPosition.
 	/// </summary>
 	public class AccelerometrCastomInput : CastomInput
 	{
@@ -52,8 +51,6 @@ public class ShipInput : MonoBehaviour
 			get { return new Vector2(Input.acceleration.x, Input.acceleration.y); }
 			set { }
 		}
-
-		public void Calibrate() { StartPosition = Position; }
 	}
 
 	public JoystickInput joystick;
