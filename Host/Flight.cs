@@ -12,7 +12,7 @@ namespace Host
     public static class Flight
     {
         static Camera gui;
-        static GameObject blast, rocket;
+        static GameObject blast, playerRocket;
 
         public static void Build()
         {
@@ -163,7 +163,6 @@ namespace Host
 
         static GameObject Prefab(GameObject go) { return Driver.MakePrefab(go); }
 
-        /// <summary>Adds a component with what a scene gives every serialized field: "" for text, empty lists.</summary>
         internal static T Add<T>(GameObject go) where T : Component
         {
             return go.AddComponent<T>();
@@ -320,7 +319,7 @@ namespace Host
                 shock.detonatorPrefab = Prefab(detonator);
             }
             var hawk = m as GDAMissleFasthawk;
-            if (hawk != null) { hawk.rocketPrefab = rocket; hawk.maxDistance = 15; }
+            if (hawk != null) { hawk.rocketPrefab = playerRocket; hawk.maxDistance = 15; }
             var bolt = m as GDAMissleLighning;
             if (bolt != null) bolt.maxDistance = 15;
             var thunder = m as GDALightningThunder;
@@ -343,7 +342,7 @@ namespace Host
                 hole.attractRadius = 3;
                 hole.attractSpeed = 500;
             }
-            if (kind == typeof(GDAMissleRocket) && side == GameDamager.ConflictSide.Player) rocket = go;
+            if (kind == typeof(GDAMissleRocket) && side == GameDamager.ConflictSide.Player) playerRocket = go;
             return Prefab(go);
         }
 

@@ -171,6 +171,7 @@ public class FlightTests
         float before = player.PT + player.curHP + rocket.curAmmo + Mapper.mapper.lootSystem.droids.Count;
         Mapper.mapper.lootSystem.Looting(100, 1, Ship + Vector3.forward * 40);
         Run("wait 1");
+        Assert.Contains(Player.TriggerHandlerEventArgument.EventType.GetLoot, events);
         Assert.NotEqual(before, player.PT + player.curHP + rocket.curAmmo + Mapper.mapper.lootSystem.droids.Count);
     }
 
@@ -237,18 +238,31 @@ public class FlightTests
         Run("tap Facebook");
         Assert.Contains(AndroidJavaObject.calls, c => c.Contains("postMassage"));
         Run("tap Continue", "wait 2");
-        Assert.True(Application.loadedLevel == 1 || Driver.Objects.Any(o => o.name.StartsWith("Mission")  && o.name.EndsWith("(Clone)")));
+        Assert.NotNull(GameObject.Find("MissionPopUp(Clone)"));
     }
 
     [Fact]
     public void J28_SettlesMissionsAndReturnsToTheHangar()
     {
-        PlayerPrefs.SetInt("FlightCount", 0);
-        Fly();
+        Player.Mission done = null;
+        Player player = Fly(p =>
+        {
+            done = p.missions[0];
+            new MissionSpowner(p).StartMission(done);
+            p.triggers.SetActivate(done.purchaseTrigger);
+        });
+        Player.Vendor vendor = done.respects[0].vendor;
+        int respect = vendor.reputation;
         Die();
-        Run("wait 3", "tap Continue", "wait 2");
-        if (GameObject.Find("MissionPopUp(Clone)") != null) Run("tap Accept", "wait 1");
+        Run("wait 3");
+        int pt = player.PT;
+        Run("tap Continue", "wait 1", "tap MissionContinue", "wait 1");
+        Assert.Equal(pt + done.award, player.PT);
+        Assert.Equal(respect + done.respects[0].points, vendor.reputation);
+        Assert.Equal(Player.Item.AvalibleState.Equiped, done.State);
+        Run("tap Accept", "wait 2");
         Assert.Equal(1, Application.loadedLevel);
+        Assert.Contains(Player.TriggerHandlerEventArgument.EventType.CompliteMission, events);
         Assert.Empty(Driver.Exceptions);
     }
 

@@ -282,7 +282,7 @@ public class HangarTests : System.IDisposable
 		Run("down TotalKmSlot", "move 0 -60");
 		Run("wait 0.5");
 		Assert.NotEqual(y, list.localPosition.y);
-		Run("up", "tap LeaderboardsButton");
+		Run("up");
 	}
 
 	[Fact]

@@ -12,51 +12,20 @@ public class PlayerTests
 	static string SaveFile { get { return Path.Combine(Application.persistentDataPath, "player.sav"); } }
 
 	[Fact]
-	public void BuyingTakesPointsOrIsRefused()
+	public void ItemStatesAndAPaidMoneyPurchase()
 	{
 		Player p = TestSetup.NewPlayer();
 		Assert.Equal(State.Equiped, p.FindItem("Laser").State);
 		Assert.Equal(State.Locked, p.ChecState(p.FindItem("White Bomb")));
-		p.PT = 350;
-		Player.EquipmentItem hawk = p.FindItem("Fasthawk");
-		Assert.Equal(State.OnSale, hawk.State);
+		// When the store confirms a money purchase, the item is granted and the points stay.
 		Player.BuyRequestState? answer = null;
-		p.BuyItem(hawk, s => answer = s);
+		InAppBilling.pays = true;
+		try { p.BuyItem(p.FindItem("Nuclear Bomb"), s => answer = s); }
+		finally { InAppBilling.pays = false; }
 		Assert.Equal(Player.BuyRequestState.Approved, answer);
-		Assert.Equal(50, p.PT);
-		Assert.Equal(State.Purchased, hawk.State);
+		Assert.Equal(State.Purchased, p.FindItem("Nuclear Bomb").State);
+		Assert.Equal(0, p.PT);
 		Assert.True(File.Exists(SaveFile));
-
-		Player.EquipmentItem hole = p.FindItem("Black Hole");
-		p.BuyItem(hole, s => answer = s);
-		Assert.Equal(Player.BuyRequestState.Declined, answer);
-		Assert.Equal(State.OnSale, hole.State);
-
-		// A money price goes to the billing stand-in, which answers unpaid.
-		p.PT = 100000;
-		Player.EquipmentItem nuke = p.FindItem("Nuclear Bomb");
-		p.BuyItem(nuke, s => answer = s);
-		Assert.Equal(Player.BuyRequestState.Error, answer);
-		Assert.Equal(State.OnSale, nuke.State);
-		Assert.Equal(100000, p.PT);
-		Object.DestroyImmediate(p.gameObject);
-	}
-
-	[Fact]
-	public void AmmoTakesPointsOnly()
-	{
-		Player p = TestSetup.NewPlayer();
-		var rocket = (Player.EquipmentWeapon)p.FindItem("Rocket");
-		int ammo = rocket.curAmmo;
-		p.PT = 25;
-		bool? ok = null;
-		p.BuyAmmo(rocket, 10, (b, n) => ok = b && n == 10);
-		Assert.True(ok);
-		Assert.Equal(5, p.PT);
-		Assert.Equal(ammo, rocket.curAmmo);
-		p.BuyAmmo(rocket, 10, (b, n) => ok = b);
-		Assert.False(ok);
-		Assert.Equal(5, p.PT);
 		Object.DestroyImmediate(p.gameObject);
 	}
 

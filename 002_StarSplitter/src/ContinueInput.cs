@@ -15,8 +15,6 @@ public class ContinueInput : ButtonFeedbackInput
 	protected override void StopIt()
 	{
 		FeedbackOff();
-		// Once only: the missions' popups take over from here.
-		collider.enabled = false;
 		if (controller != null)
 			controller.MissionCompletionCheck();
 	}

@@ -16,7 +16,7 @@ public class FacebookInput : ButtonFeedbackInput
 	protected override void StopIt()
 	{
 		var map = new Hashtable();
-		map.Add("message", "I've just reached " + (km != null ? km.progressValue.ToString("0") : "0") + " km in Star Splitter");
+		map.Add("message", "I've just reached " + (km != null ? km.progressValue.ToString("0") : "0") + " km");
 		map.Add("link", "http://bit.ly/Nc1bJQ");
 		FacebookConector.PostMessage(gameObject, "OnPosted", map);
 		FeedbackOff();

@@ -30,7 +30,7 @@ public class GameDamagerShip : GameDamagerActive
 		if (enemy == null || enemy.side == side || dead || Mapper.mapper == null)
 			return;
 		Player player = Mapper.mapper.player;
-		// The shield hears GetDamag and passes on what it cannot hold.
+		// While a shield droid is up the hit goes to it (it hears GetDamag), not to the HP.
 		if (!Shielded)
 			player.curHP -= Mathf.CeilToInt(damag);
 		Player.triggerHandlerPublesher.GetDamag(enemy, damag);

@@ -202,11 +202,10 @@ public class Player : MonoBehaviour
 	readonly List<TriggerHandler> handlers = new List<TriggerHandler>();
 	int pt;
 
-	/// <summary>Gains are scaled by ptFactor (the point droid); spending is not.</summary>
 	public int PT
 	{
 		get { return pt; }
-		set { int gain = value - pt; pt = gain > 0 ? pt + Mathf.RoundToInt(gain * ptFactor) : value; }
+		set { pt = value; }
 	}
 
 	public string CurUniverse
@@ -220,7 +219,6 @@ public class Player : MonoBehaviour
 
 	void Awake()
 	{
-		if (content == null) content = Resources.Load<Content>("Content");
 		dontSave = true;
 		if (content != null && content.collector != null) Build(content.collector);
 		Load();
@@ -450,7 +448,6 @@ public class Player : MonoBehaviour
 		else pt -= item.costPoints;
 		triggers.SetActivate(item.purchaseTrigger, true);
 		item.State = Item.AvalibleState.Purchased;
-		triggerHandlerPublesher.BuyItem(item, 1);
 		syncPublesher.Synced();
 		try
 		{
@@ -514,15 +511,7 @@ public class Player : MonoBehaviour
 	{
 		if (!File.Exists(SavePath)) return;
 		Saves s;
-		try
-		{
-			using (FileStream f = File.OpenRead(SavePath)) s = (Saves)Serializer().ReadObject(f);
-		}
-		catch (Exception ex)
-		{
-			Debug.LogError("Save not read: " + ex.Message);
-			return;
-		}
+		using (FileStream f = File.OpenRead(SavePath)) s = (Saves)Serializer().ReadObject(f);
 		pt = s.pt;
 		foreach (GameTriggers.TriggerSingle t in s.triggers) triggers.SetActivate(t.name, t.state);
 		ParammSaver p;

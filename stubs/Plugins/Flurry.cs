@@ -1,13 +1,11 @@
-// Stand-in for the Flurry analytics plug-in: each event is printed with its parameters (and kept
-// in a list) instead of being sent.
+// Stand-in for the Flurry analytics plug-in: each event is printed with its parameters instead of
+// being sent.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 public static class Flurry
 {
-    internal static readonly List<string> events = new List<string>();
-
     /// <summary>Prints "Flurry: EVENT {key=value, ...}", keys in order.</summary>
     public static void DoEvent(string eventName, Hashtable parameters)
     {
@@ -16,7 +14,6 @@ public static class Flurry
             foreach (DictionaryEntry e in parameters) pairs.Add(e.Key + "=" + e.Value);
         pairs.Sort(StringComparer.Ordinal);
         string line = eventName + " {" + string.Join(", ", pairs) + "}";
-        events.Add(line);
         Console.WriteLine("Flurry: " + line);
     }
 }

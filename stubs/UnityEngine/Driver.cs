@@ -40,7 +40,7 @@ namespace UnityEngine
         public static void TouchDown(Vector2 position)
         {
             Input.touchList.Clear();
-            Input.touchList.Add(new Touch { fingerId = 0, position = position, phase = TouchPhase.Began, tapCount = 1 });
+            Input.touchList.Add(new Touch { fingerId = 0, position = position, phase = TouchPhase.Began });
         }
 
         public static void TouchMove(Vector2 delta)

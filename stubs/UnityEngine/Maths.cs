@@ -412,12 +412,11 @@ namespace UnityEngine
 
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
-    // Keys sorted by time, linear interpolation between them; outside the keys the wrap modes apply
-    // (Loop and PingPong over the span of the keys, anything else clamps).
+    // Keys sorted by time, linear interpolation between them; after the last key the wrap mode applies
+    // (Loop and PingPong over the span of the keys, anything else clamps); before the first it clamps.
     public class AnimationCurve
     {
         readonly List<float> times = new List<float>(), values = new List<float>();
-        public WrapMode preWrapMode { get; set; } = WrapMode.ClampForever;
         public WrapMode postWrapMode { get; set; } = WrapMode.ClampForever;
 
         // Index of the new key, or -1 when a key already sits at that time (as Unity).
@@ -437,7 +436,7 @@ namespace UnityEngine
             if (n == 0) return 0f;
             float t0 = times[0], t1 = times[n - 1], span = t1 - t0;
             if (n == 1 || span <= 0f) return values[0];
-            WrapMode mode = time < t0 ? preWrapMode : time > t1 ? postWrapMode : WrapMode.Clamp;
+            WrapMode mode = time > t1 ? postWrapMode : WrapMode.Clamp;
             if (mode == WrapMode.Loop) time = t0 + Mathf.Repeat(time - t0, span);
             else if (mode == WrapMode.PingPong) time = t0 + Mathf.PingPong(time - t0, span);
             if (time <= t0) return values[0];

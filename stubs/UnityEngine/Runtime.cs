@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount { get; private set; }
         public static float timeScale = 1f;
 
         internal static void Advance(float seconds)
@@ -22,7 +21,6 @@ namespace UnityEngine
             deltaTime = seconds * timeScale;
             time += deltaTime;
             realtimeSinceStartup += seconds;
-            frameCount++;
         }
     }
 
@@ -39,7 +37,6 @@ namespace UnityEngine
         public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
-        public int tapCount;
         public TouchPhase phase;
     }
 
