@@ -7,23 +7,12 @@ using State = Player.Item.AvalibleState;
 using Screen = AngarCameraControll.GUIScreen;
 
 // The splash and hangar jobs, typed at the Host's levels 0 and 1.
-public class HangarTests : System.IDisposable
+public class HangarTests
 {
-	/// <summary>Leaves no level, saves or settings behind for the next test.</summary>
-	public void Dispose()
-	{
-		Clean();
-	}
-
-	static void Clean()
-	{
-		TestSetup.Clean();
-	}
-
 	/// <summary>Loads level, with no saves left from an earlier test.</summary>
 	static void Fresh(int level)
 	{
-		Clean();
+		TestSetup.Clean();
 		Host.Levels.Register();
 		Driver.LoadLevel(level);
 		Run("wait 1");
