@@ -4,8 +4,8 @@
 // front of an orthographic camera behind the start (z = -1100), where 1 unit is 1 pixel.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
+using static Host.Gui;
 
 namespace Host
 {
@@ -16,30 +16,30 @@ namespace Host
 
         public static void Build()
         {
-            gui = Add<Camera>(Go("GuiCam", null, Gui(0, 0, -100)));
+            gui = Go("GuiCam", null, Gui(0, 0, -100)).AddComponent<Camera>();
             gui.orthographicSize = Screen.height / 2f;
-            var missions = Add<MissionFlightController>(gui.gameObject);
+            var missions = gui.gameObject.AddComponent<MissionFlightController>();
 
             Player player = PlayerObject.Build();
-            var endOfFly = Add<THEndOfFly>(player.gameObject);
-            var damage = Add<RecievedDamageHandler>(player.gameObject);
+            var endOfFly = player.gameObject.AddComponent<THEndOfFly>();
+            var damage = player.gameObject.AddComponent<RecievedDamageHandler>();
             var totalKm = player.GetComponent<LBTotalKM>();
             Hangar.Sounds();
 
             // The rig: camera and ship fly forward together.
             var rig = Go("Rig");
-            var controll = Add<ShipCamerControll>(rig);
-            var cam = Add<Camera>(Go("FlayerCam", rig.transform, new Vector3(0, 40, -150)));
+            var controll = rig.AddComponent<ShipCamerControll>();
+            var cam = Go("FlayerCam", rig.transform, new Vector3(0, 40, -150)).AddComponent<Camera>();
             cam.orthographic = false;
             cam.depth = 1;
             cam.farClipPlane = 5000;
 
-            var loot = Add<LootSystem>(Go("LootSystem"));
+            var loot = Go("LootSystem").AddComponent<LootSystem>();
             var cursor = Go("TargetCursor");
-            Add<TargetCursor>(cursor);
-            var hp = Add<HpViuwer>(Go("HP", null, Gui(-400, 280)));
-            hp.text = Add<exSpriteFont>(hp.gameObject);
-            var mapper = Add<Mapper>(Go("Mapper"));
+            cursor.AddComponent<TargetCursor>();
+            var hp = Go("HP", null, Gui(-400, 280)).AddComponent<HpViuwer>();
+            hp.text = hp.gameObject.AddComponent<exSpriteFont>();
+            var mapper = Go("Mapper").AddComponent<Mapper>();
             mapper.player = player;
             mapper.shipCam = cam;
             mapper.shipPivot = rig.transform;
@@ -65,7 +65,7 @@ namespace Host
             missions.missionPopUp = MissionPopup("MissionPopUp", player, MissionPopUp.PopupType.TakeMission);
             missions.missionCompletePopUp = MissionPopup("MissionCompletePopUp", player, MissionPopUp.PopupType.CompliteMission);
             missions.rateMyAppDialog = Prefab(Go("RateMyAppDialog", null, Gui(0, 100, -85)));
-            Add<exSpriteFont>(missions.rateMyAppDialog).text = "Rate this game";
+            missions.rateMyAppDialog.AddComponent<exSpriteFont>().text = "Rate this game";
 
             var ships = new List<GameObject>();
             foreach (string name in new[] { "Falcon", "Raptor", "Titan", "Phoenix" }) ships.Add(Ship(name, endPopup));
@@ -73,10 +73,10 @@ namespace Host
 
             // Space: the spawn table, the loot table and the station's sections.
             var asteroid = Asteroid("Asteroid");
-            var spown = Add<SpownSystem>(Go("SpownSystem"));
+            var spown = Go("SpownSystem").AddComponent<SpownSystem>();
             spown.flayer = rig.transform;
             spown.controll = controll;
-            spown.km = Add<exSpriteFont>(Go("Km", null, Gui(0, 280)));
+            spown.km = Go("Km", null, Gui(0, 280)).AddComponent<exSpriteFont>();
             spown.bd = Table(Entry(asteroid, 1, 2), Entry(Flyer<GDAFlying>("Flyer", enemyShot), 2, 2),
                 Entry(Flyer<GDAEnemyAgressive>("Agressive", enemyShot), 3, 3, 50), Entry(Flyer<GDAEnemyDestroyer>("Destroyer", enemyShot), 4, 4, 50),
                 Entry(Station(Table(Entry(Asteroid("StationPart"), 1, 1))), 6, 6, 30));
@@ -87,34 +87,34 @@ namespace Host
             // Controls.
             var laser = Button<ShotInputLaser>("LaserButton", 400, -250);
             var rocket = Button<ShotInputRocket>("RocketButton", 280, -250);
-            laser.countDownAnimator = Add<CountDownAnimator>(laser.gameObject);
-            rocket.countDownAnimator = Add<CountDownAnimator>(rocket.gameObject);
-            rocket.ammoCounters.Add(Font("RocketAmmo", rocket.transform, 0, 50));
+            laser.countDownAnimator = laser.gameObject.AddComponent<CountDownAnimator>();
+            rocket.countDownAnimator = rocket.gameObject.AddComponent<CountDownAnimator>();
+            rocket.ammoCounters.Add(Font("RocketAmmo", rocket.transform, new Vector3(0, 50, 0)));
             var next = Button<RocketSwitchInput>("RocketNext", 340, -160);
             var prev = Button<RocketSwitchInput>("RocketPrev", 220, -160);
             next.rocket = prev.rocket = rocket;
             prev.step = -1;
             rocket.buttonNext = next.gameObject;
             rocket.buttonPrev = prev.gameObject;
-            var placer = Add<ShotInputDroidPlacer>(Go("DroidPlacer", null, Gui(0, 0)));
+            var placer = Go("DroidPlacer", null, Gui(0, 0)).AddComponent<ShotInputDroidPlacer>();
             placer.droid1 = Button<ShotInputDroid>("Droid1", -420, -40);
             placer.droid2 = Button<ShotInputDroid>("Droid2", -420, -110);
             placer.droid3 = Button<ShotInputDroid>("Droid3", -420, -180);
             var joystick = Button<JoystickInput>("Joystick", -300, -230);
             joystick.stick = Go("Stick", joystick.transform, Vector3.zero);
             var speed = Button<SpeedControler>("Speed", -430, 150);
-            speed.screenPositioner = Add<exScreenPosition>(speed.gameObject);
+            speed.screenPositioner = speed.gameObject.AddComponent<exScreenPosition>();
             speed.sensiative = 1;
-            Add<Zoomer>(Go("Zoomer")).speedControler = speed;
-            var steer = Add<ShipInput>(Go("ShipInput"));
+            Go("Zoomer").AddComponent<Zoomer>().speedControler = speed;
+            var steer = Go("ShipInput").AddComponent<ShipInput>();
             steer.joystick = joystick;
-            var switcher = Add<ControlSwitcher>(Go("ControlSwitcher"));
+            var switcher = Go("ControlSwitcher").AddComponent<ControlSwitcher>();
             switcher.joystickButton = Button<IconInput>("ChooseJoystick", -100, 120);
             switcher.accelerometerButton = Button<IconInput>("ChooseTilt", 100, 120);
-            var layout = Add<ControlLayoutGUI>(Go("ControlLayout"));
+            var layout = Go("ControlLayout").AddComponent<ControlLayoutGUI>();
             layout.joystickObject = joystick.gameObject;
             layout.rocketPivot = rocket.gameObject;
-            Add<exScreenPosition>(rocket.gameObject);
+            rocket.gameObject.AddComponent<exScreenPosition>();
             foreach (var e in new[] { ControlLayoutGUI.ElementType.Laser, ControlLayoutGUI.ElementType.Rockets })
             {
                 var el = new ControlLayoutGUI.ControlGUIElement { elementType = e };
@@ -125,26 +125,26 @@ namespace Host
             var pause = Button<PauseInput>("PausePivit", 430, 280);
             pause.pausePrefab = PauseScreen();
             pause.shadowingPrefab = Prefab(Go("Shadowing", null, Gui(0, 0, -70)));
-            var fader = Add<OnDeathControllsFader>(Go("ControlsFader"));
+            var fader = Go("ControlsFader").AddComponent<OnDeathControllsFader>();
             fader.controls.AddRange(new[] { laser.gameObject, rocket.gameObject, joystick.gameObject, speed.gameObject, pause.gameObject });
 
-            var tracker = Add<MissionsControler>(Go("MissionsControler"));
+            var tracker = Go("MissionsControler").AddComponent<MissionsControler>();
             tracker.player = player;
             tracker.root = Go("Trackers", null, Gui(0, 220)).transform;
             var row = Go("MissionTracker");
-            var t = Add<MissionTracker>(row);
-            t.missionNameFont = Add<exSpriteFont>(row);
-            t.maxClip = Add<exSoftClip>(Go("Max", row.transform, Vector3.zero));
-            t.progressClip = Add<exSoftClip>(Go("Progress", row.transform, Vector3.zero));
+            var t = row.AddComponent<MissionTracker>();
+            t.missionNameFont = row.AddComponent<exSpriteFont>();
+            t.maxClip = Go("Max", row.transform, Vector3.zero).AddComponent<exSoftClip>();
+            t.progressClip = Go("Progress", row.transform, Vector3.zero).AddComponent<exSoftClip>();
             tracker.missionTrackerPrefab = Prefab(row);
             tracker.comlitePrefab = Prefab(Go("AchiveComplete", null, Gui(0, 150)));
-            Add<exSpriteFont>(tracker.comlitePrefab);
-            Add<exSprite>(Go("icon", tracker.comlitePrefab.transform));
+            tracker.comlitePrefab.AddComponent<exSpriteFont>();
+            Go("icon", tracker.comlitePrefab.transform).AddComponent<exSprite>();
 
             // Animated sprite sheet (the engine's glow).
             var glow = Go("EngineGlow", rig.transform, new Vector3(0, 0, -20));
-            Add<MeshRenderer>(glow);
-            var anim = Add<texture_animation_js>(glow);
+            glow.AddComponent<MeshRenderer>();
+            var anim = glow.AddComponent<texture_animation_js>();
             anim.uvAnimationTileX = 4;
             anim.uvAnimationTileY = 2;
         }
@@ -153,34 +153,14 @@ namespace Host
 
         static Vector3 Gui(float x, float y, float z = -90) { return new Vector3(x, y, z - 1000); }
 
-        static GameObject Go(string name, Transform parent = null, Vector3 local = default(Vector3))
-        {
-            var go = new GameObject(name);
-            if (parent != null) go.transform.parent = parent;
-            go.transform.localPosition = local;
-            return go;
-        }
-
         static GameObject Prefab(GameObject go) { return Driver.MakePrefab(go); }
-
-        internal static T Add<T>(GameObject go) where T : Component
-        {
-            return go.AddComponent<T>();
-        }
-
-        static exSpriteFont Font(string name, Transform parent, float x, float y, string text = "")
-        {
-            var f = Add<exSpriteFont>(Go(name, parent, new Vector3(x, y, 0)));
-            f.text = text;
-            return f;
-        }
 
         static T Button<T>(string name, float x, float y, Transform parent = null, float z = -90) where T : IconInput
         {
             var go = Go(name, parent, parent == null ? Gui(x, y, z) : new Vector3(x, y, 0));
-            Add<BoxCollider>(go).size = new Vector3(60, 60, 10);
-            var b = Add<T>(go);
-            b.sprite = Add<exSprite>(go);
+            go.AddComponent<BoxCollider>().size = new Vector3(60, 60, 10);
+            var b = go.AddComponent<T>();
+            b.sprite = go.AddComponent<exSprite>();
             b.cam = gui;
             return b;
         }
@@ -188,7 +168,7 @@ namespace Host
         static T Shower<T>(string name, float x, float y, Transform parent) where T : IconInput
         {
             var b = Button<T>(name, x, y, parent);
-            var s = Add<IconShower>(b.gameObject);
+            var s = b.gameObject.AddComponent<IconShower>();
             s.cam = gui;
             s.showPos = s.hidePos = new Vector2((x + parent.position.x) / Screen.width + 0.5f, (y + parent.position.y) / Screen.height + 0.5f);
             s.hidePos.y = -0.5f;
@@ -197,11 +177,11 @@ namespace Host
 
         static T Damager<T>(GameObject go, GameDamager.ConflictSide side, GameDamager.ConflictObject obj, float hp, float damag, float radius) where T : GameDamager
         {
-            var s = Add<SphereCollider>(go);
+            var s = go.AddComponent<SphereCollider>();
             s.radius = radius;
             s.isTrigger = true;
-            Add<Rigidbody>(go).isKinematic = true;
-            T d = Add<T>(go);
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            T d = go.AddComponent<T>();
             d.side = side;
             d.cObj = obj;
             d.hp = hp;
@@ -229,9 +209,9 @@ namespace Host
         {
             var go = Go(name);
             var ship = Damager<GameDamagerShip>(go, GameDamager.ConflictSide.Player, GameDamager.ConflictObject.Obj, 100, 30, 15);
-            ship.render = Add<MeshRenderer>(go);
+            ship.render = go.AddComponent<MeshRenderer>();
             ship.endOfFlightPopup = endPopup;
-            var m = Add<ShipMapper>(go);
+            var m = go.AddComponent<ShipMapper>();
             m.barrel1 = m.barrel3 = m.barrel5 = m.barrel7 = m.barrel9 = Go("barrel1", go.transform, new Vector3(-10, 0, 10)).transform;
             m.barrel2 = m.barrel4 = m.barrel6 = m.barrel8 = Go("barrel2", go.transform, new Vector3(10, 0, 10)).transform;
             return Prefab(go);
@@ -249,9 +229,9 @@ namespace Host
             // The scaler is the whole asteroid: it follows the body, and its Scaler grows the visual.
             a.scaler = go;
             var visual = Go("Visual", go.transform, Vector3.zero);
-            Add<MeshRenderer>(visual);
-            Add<Scaler>(go).obj = visual;
-            var w = Add<WidthCompensator>(go);
+            visual.AddComponent<MeshRenderer>();
+            go.AddComponent<Scaler>().obj = visual;
+            var w = go.AddComponent<WidthCompensator>();
             w.damager = a;
             w.minScale = 1;
             w.maxScale = 2;
@@ -262,7 +242,7 @@ namespace Host
         {
             var go = Go(name);
             var f = Damager<T>(go, GameDamager.ConflictSide.Enemy, GameDamager.ConflictObject.Obj, 30, 20, 15);
-            Add<MeshRenderer>(go);
+            go.AddComponent<MeshRenderer>();
             f.pt = 20;
             f.seeDistanse = 3;
             f.attackDistanse = 1.5f;
@@ -273,14 +253,14 @@ namespace Host
             f.lootChance = 30;
             f.lootWeight = 1;
             f.shuters.Add(new GDAFlying.Shuter { weaponIniter = go.transform, misslePrefab = shot });
-            Add<WidthCompensator>(go).damager = f;
+            go.AddComponent<WidthCompensator>().damager = f;
             return Prefab(go);
         }
 
         static GameObject Station(SpownObjectsBD sections)
         {
             var go = Go("Station");
-            var s = Add<SpownStationSystem>(go);
+            var s = go.AddComponent<SpownStationSystem>();
             s.bd = sections;
             s.triggerZone = Go("TriggerZone", go.transform, Vector3.zero);
             return Prefab(go);
@@ -289,21 +269,21 @@ namespace Host
         static GameObject Missile(string name, Type kind, GameDamager.ConflictSide side)
         {
             var go = Go(name);
-            var s = Add<SphereCollider>(go);
+            var s = go.AddComponent<SphereCollider>();
             s.radius = 5;
             s.isTrigger = true;
-            Add<Rigidbody>(go).isKinematic = true;
+            go.AddComponent<Rigidbody>().isKinematic = true;
             var m = (GDAMissle)go.AddComponent(kind);
             m.side = side;
             m.cObj = GameDamager.ConflictObject.Missle;
             m.root = go;
             m.speedMove = 2;
             m.colisionDamag = 10;
-            Add<MeshRenderer>(go);
+            go.AddComponent<MeshRenderer>();
             var laser = m as GDAMissleLaser;
-            if (laser != null) { laser.line = Add<LineRenderer>(go); laser.missTime = 0.5f; }
+            if (laser != null) { laser.line = go.AddComponent<LineRenderer>(); laser.missTime = 0.5f; }
             var mega = m as GDAMissleMegaLaser;
-            if (mega != null) { mega.line = Add<LineRenderer>(go); mega.missTime = 0.5f; }
+            if (mega != null) { mega.line = go.AddComponent<LineRenderer>(); mega.missTime = 0.5f; }
             // What each kind's prefab is given: blasts, the Fasthawk's rockets, reach (tics), the hole's swirl.
             var homing = m as GDAMissleRocket;
             if (homing != null) homing.smooth = 0.1f;
@@ -315,7 +295,7 @@ namespace Host
             if (shock != null)
             {
                 var detonator = Go("Detonator");
-                Add<BombDetonator>(detonator).blow = blast;
+                detonator.AddComponent<BombDetonator>().blow = blast;
                 shock.detonatorPrefab = Prefab(detonator);
             }
             var hawk = m as GDAMissleFasthawk;
@@ -326,7 +306,7 @@ namespace Host
             if (thunder != null)
             {
                 var flash = Go("ThunderBlow");
-                Add<DestroyerAfterTime>(flash).time = 1;
+                flash.AddComponent<DestroyerAfterTime>().time = 1;
                 thunder.blowPrefab = Prefab(flash);
                 thunder.maxCount = 5;
                 thunder.actionRadius = 3;
@@ -334,7 +314,7 @@ namespace Host
             var hole = m as GDABlackHole;
             if (hole != null)
             {
-                hole.hole = Add<TwirlHole>(Go("Twirl", go.transform));
+                hole.hole = Go("Twirl", go.transform).AddComponent<TwirlHole>();
                 hole.endScale = Vector3.one;
                 hole.distance = 1;
                 hole.scaleTime = 0.5f;
@@ -351,19 +331,19 @@ namespace Host
             var go = Go("Blow");
             var d = Damager<GameDamagerBlow>(go, GameDamager.ConflictSide.Player, GameDamager.ConflictObject.Obj, 1, 0, 0.5f);
             d.root = go;
-            Add<WidthCompensatorBlow>(go).damager = d;
+            go.AddComponent<WidthCompensatorBlow>().damager = d;
             return Prefab(go);
         }
 
         static GameObject Droid(string name)
         {
             var go = Go(name);
-            Add<SphereCollider>(go).radius = 10;
+            go.AddComponent<SphereCollider>().radius = 10;
             var d = (GDADroid)go.AddComponent(Type.GetType(name + ", Game"));
             d.side = GameDamager.ConflictSide.Player;
             d.cObj = GameDamager.ConflictObject.Obj;
             d.root = go;
-            Add<MeshRenderer>(go);
+            go.AddComponent<MeshRenderer>();
             var attacker = d as GDADroidAttacker;
             if (attacker != null) attacker.weapons.Add(go.transform);
             // The kinds' effects: barrel glow, healing beam, time indicator.
@@ -374,11 +354,11 @@ namespace Host
             if (healer != null || reanimator != null)
             {
                 var beam = Go("EnergyBeam");
-                Add<LineRenderer>(beam);
+                beam.AddComponent<LineRenderer>();
                 if (healer != null) healer.energyBeamPrefab = Prefab(beam); else reanimator.energyBeamPrefab = Prefab(beam);
             }
             var scaler = d as GDADroidTimeScaler;
-            if (scaler != null) scaler.countAnimator = Add<CountDownAnimator>(go);
+            if (scaler != null) scaler.countAnimator = go.AddComponent<CountDownAnimator>();
             return Prefab(go);
         }
 
@@ -386,9 +366,9 @@ namespace Host
         {
             var go = Go(name);
             var l = Damager<T>(go, GameDamager.ConflictSide.Non, GameDamager.ConflictObject.Loot, 1, 0, 15);
-            Add<MeshRenderer>(go);
+            go.AddComponent<MeshRenderer>();
             var popup = Go(name + "Popup");
-            Add<exSpriteFont>(popup);
+            popup.AddComponent<exSpriteFont>();
             l.dieBlow.Add(Prefab(popup));
             set(l);
             return Prefab(go);
@@ -399,7 +379,7 @@ namespace Host
         static GameObject PauseScreen()
         {
             var go = Go("PauseScreen", null, Gui(0, 0, -80));
-            var show = Add<PauseShow>(go);
+            var show = go.AddComponent<PauseShow>();
             show.accelSensePreference = "AccelerometrSense";
             show.joystickSensePreference = "JoystickSense";
             var resume = Shower<UnPauseInput>("ResumeButton", 0, 60, go.transform);
@@ -408,7 +388,7 @@ namespace Host
             show.exitButton.level = 1;
             show.sensitivityBar = Shower<ScrollInput>("Sensitivity", 0, -150, go.transform);
             show.sensitivityBar.pixelRange = new Vector2(300, 300);
-            show.calibrationButton = Add<IconShower>(Go("Calibration", go.transform, new Vector3(200, -150, 0)));
+            show.calibrationButton = Go("Calibration", go.transform, new Vector3(200, -150, 0)).AddComponent<IconShower>();
             show.PauseGui = new[] { resume.GetComponent<IconShower>(), show.exitButton.GetComponent<IconShower>(), show.sensitivityBar.GetComponent<IconShower>() };
             return Prefab(go);
         }
@@ -416,7 +396,7 @@ namespace Host
         static GameObject EndOfFlight(THEndOfFly hendler, RecievedDamageHandler damage, LBTotalKM km, MissionFlightController missions)
         {
             var go = Go("EndOfFlightPopup", null, Gui(0, 0, -80));
-            var p = Add<EndOfFlightPopup>(go);
+            var p = go.AddComponent<EndOfFlightPopup>();
             p.localizationContent = Resources.Load<LocalizationContent>("LocalizationContent");
             p.hendler = hendler;
             p.recievedDamage = damage;
@@ -425,7 +405,7 @@ namespace Host
             foreach (string f in new[] { "header", "totalKmText", "flyingTimeText", "damageDealtText", "pointsEarnedText", "shareResultsText",
                 "faceBookText", "twitterText", "continueText", "totalKm", "damageDealt", "totalTime", "pointsEarned",
                 "totalKmRecord", "damageDealtRecord", "totalTimeRecord", "pointsEarnedRecord" })
-                typeof(EndOfFlightPopup).GetField(f).SetValue(p, Font(f, go.transform, 0, y -= 20));
+                typeof(EndOfFlightPopup).GetField(f).SetValue(p, Font(f, go.transform, new Vector3(0, y -= 20, 0)));
             foreach (string f in new[] { "totalKmBlink", "damageDealtBlink", "totalTimeBlink", "pointsEarnedBlink" })
             {
                 var r = new EndOfFlightPopup.BlinkingRecord();
@@ -447,24 +427,24 @@ namespace Host
         static FadeInSprite Fade(string name, Transform parent)
         {
             var go = Go(name, parent, Vector3.zero);
-            var f = Add<FadeInSprite>(go);
-            f.sprite = Add<exSprite>(go);
+            var f = go.AddComponent<FadeInSprite>();
+            f.sprite = go.AddComponent<exSprite>();
             return f;
         }
 
         static GameObject MissionPopup(string name, Player player, MissionPopUp.PopupType type)
         {
             var go = Go(name, null, Gui(0, 0, -75));
-            var p = Add<MissionPopUp>(go);
+            var p = go.AddComponent<MissionPopUp>();
             p.type = type;
             p.player = player;
             p.localizationContent = Resources.Load<LocalizationContent>("LocalizationContent");
             p.yButtonPos = -60;
             float y = 150;
             foreach (string f in new[] { "descr", "rew", "missName", "completeDescription", "respectSS", "respectCor", "respectEarth", "respectRebels", "vendorname" })
-                typeof(MissionPopUp).GetField(f).SetValue(p, Font(f, go.transform, 0, y -= 20));
+                typeof(MissionPopUp).GetField(f).SetValue(p, Font(f, go.transform, new Vector3(0, y -= 20, 0)));
             foreach (string f in new[] { "missionIcon", "vendorIcon", "vendSS", "vendCor", "vendEarth", "vendRebels" })
-                typeof(MissionPopUp).GetField(f).SetValue(p, Add<exSprite>(Go(f, go.transform, Vector3.zero)));
+                typeof(MissionPopUp).GetField(f).SetValue(p, Go(f, go.transform, Vector3.zero).AddComponent<exSprite>());
             if (type == MissionPopUp.PopupType.TakeMission)
             {
                 p.inter.Add(Shower<MissionPopupInput>("Accept", 220, 0, go.transform).GetComponent<IconShower>());

@@ -39,7 +39,7 @@ namespace Host
 
         public static Vector3 At(float x, float y) { return new Vector3(x, y, Z); }
 
-        public static GameObject Go(string name, Transform parent, Vector3 local)
+        public static GameObject Go(string name, Transform parent = null, Vector3 local = default(Vector3))
         {
             var go = new GameObject(name);
             if (parent != null) go.transform.parent = parent;

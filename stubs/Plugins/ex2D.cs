@@ -1,6 +1,6 @@
 // Stand-in for the ex2D sprite plug-in: plain state, no drawing. Only the members the game's scripts
 // use: sprites keep their atlas, index, colour, scale and anchor; fonts their text and colours;
-// animations which clip and frame they are on; soft clips their size and clip list.
+// animations which clip plays, a set frame shown on the sprite; soft clips their size and clip list.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -104,7 +104,6 @@ public class exSpriteAnimation : MonoBehaviour
     public exSpriteAnimClip defaultAnimation;
     public List<exSpriteAnimClip> animations = new List<exSpriteAnimClip>();
     exSpriteAnimClip currentClip;
-    int currentFrame;
     bool playing;
 
     public void Play(string name) { Play(name, 0); }
@@ -129,7 +128,6 @@ public class exSpriteAnimation : MonoBehaviour
         exSpriteAnimClip clip = FindClip(name);
         if (clip == null) return false;
         currentClip = clip;
-        currentFrame = index;
         exSprite sprite = GetComponent<exSprite>();
         if (sprite != null && index >= 0 && index < clip.frameInfos.Count && clip.frameInfos[index] != null
             && clip.frameInfos[index].atlas != null)

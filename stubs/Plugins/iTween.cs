@@ -282,7 +282,7 @@ public class iTween : MonoBehaviour
     // ---- easing -----------------------------------------------------------------------------
 
     /// <summary>The eased fraction for t in [0, 1]: 0 at 0 and 1 at 1; some curves overshoot between.</summary>
-    public static float Ease(EaseType type, float t)
+    static float Ease(EaseType type, float t)
     {
         if (type == EaseType.linear) return t;
         if (type == EaseType.spring) return t >= 1f ? 1f : 1f - (1f - t) * (float)Math.Exp(-5.0 * t) * (float)Math.Cos(4.0 * Math.PI * t);

@@ -63,7 +63,7 @@ namespace UnityEngine
     public sealed class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
-        Transform parentTransform;
+        internal Transform parentTransform;
         public Vector3 localPosition = Vector3.zero;
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;

@@ -40,6 +40,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Whether a screen point, with its distance as z, is in front of the camera and on the screen.</summary>
+        internal static bool OnScreen(Vector3 s) { return s.z > 0 && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height; }
+
         // Half extents of the view at a distance z in front of the camera.
         Vector2 HalfView(float z)
         {
@@ -226,24 +229,21 @@ namespace UnityEngine
 
         public Material[] materials { get { return new[] { material }; } }
 
-        public bool isVisible
+        public bool isVisible { get { return VisibleFrom(Camera.mainCamera); } }
+
+        bool VisibleFrom(Camera cam)
         {
-            get
-            {
-                Camera cam = Camera.mainCamera;
-                if (cam == null || !enabled || !gameObject.activeInHierarchy) return false;
-                Vector3 s = cam.WorldToScreenPoint(transform.position);
-                return s.z > 0 && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height;
-            }
+            return cam != null && enabled && gameObject.activeInHierarchy && Camera.OnScreen(cam.WorldToScreenPoint(transform.position));
         }
 
         internal static void UpdateVisibility()
         {
+            Camera cam = Camera.mainCamera;
             foreach (GameObject go in Engine.objects.ToArray())
                 foreach (Component c in go.components.ToArray())
                     if (c is Renderer r && !r.destroyed && go.activeInHierarchy)
                     {
-                        bool v = r.isVisible;
+                        bool v = r.VisibleFrom(cam);
                         if (v != r.wasVisible) { r.wasVisible = v; go.SendMessage(v ? "OnBecameVisible" : "OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver); }
                     }
         }

@@ -78,7 +78,7 @@ namespace UnityEngine
             foreach (Camera cam in cameras)
             {
                 Vector3 s = cam.WorldToScreenPoint(target);
-                if (s.z <= 0 || s.x < 0 || s.x > Screen.width || s.y < 0 || s.y > Screen.height) continue;
+                if (!Camera.OnScreen(s)) continue;
                 if (col == null || col.Raycast(cam.ScreenPointToRay(s), out RaycastHit hit, cam.farClipPlane)) return new Vector2(s.x, s.y);
             }
             return null;

@@ -125,13 +125,13 @@ namespace UnityEngine
             if (y is IEnumerator nested) co.waitingFor = StartCoroutine(co.owner, nested, null);
         }
 
-        static void RunCoroutines(bool firstStep)
+        static void RunCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
                 if (!coroutines.Contains(co)) continue;
                 if (co.owner.destroyed) { coroutines.Remove(co); continue; }
-                if (co.waitingFor != null ? !co.waitingFor.done : Time.time < co.resumeAt || firstStep) continue;
+                if (co.waitingFor != null ? !co.waitingFor.done : Time.time < co.resumeAt) continue;
                 Step(co);
             }
         }
@@ -176,8 +176,7 @@ namespace UnityEngine
             if (original is ScriptableObject so)
             {
                 var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
-                var m = new Dictionary<Object, Object>();
-                CopyFields(so, copy, m);
+                CopyFields(so, copy, new Dictionary<Object, Object>());
                 copy.name = so.name + "(Clone)";
                 return copy;
             }
@@ -203,7 +202,7 @@ namespace UnityEngine
             ct.localPosition = st.localPosition;
             ct.localRotation = st.localRotation;
             ct.localScale = st.localScale;
-            if (parent != null) { typeof(Transform).GetField("parentTransform", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ct, parent); parent.children.Add(ct); }
+            if (parent != null) { ct.parentTransform = parent; parent.children.Add(ct); }
             foreach (Component c in source.components)
             {
                 if (c is Transform || c.destroyed) continue;
@@ -290,13 +289,11 @@ namespace UnityEngine
             foreach (GameObject go in objects)
                 if (go.activeInHierarchy)
                     foreach (Component c in go.components)
+                    {
                         if (c is Collider col && col.enabled && !col.destroyed) live.Add(col);
-            foreach (GameObject go in objects.ToArray())
-            {
-                Rigidbody rb = go.activeInHierarchy ? go.GetComponent<Rigidbody>() : null;
-                if (rb != null && !rb.isKinematic && rb.velocity != Vector3.zero)
-                    go.transform.position = go.transform.position + rb.velocity * Time.deltaTime;
-            }
+                        if (c is Rigidbody rb && !rb.isKinematic && rb.velocity != Vector3.zero)
+                            go.transform.position = go.transform.position + rb.velocity * Time.deltaTime;
+                    }
             var now = new List<(Collider, Collider)>();
             var nowSet = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
@@ -348,10 +345,11 @@ namespace UnityEngine
                     if (c is Behaviour b && b.enabled && !b.destroyed && b.awoken && go.activeInHierarchy) yield return b;
         }
 
+        // Live checks each behaviour as it is reached, so one that an earlier call disabled is skipped.
         static void Each(string message)
         {
             foreach (Behaviour b in Live())
-                if (b is MonoBehaviour && b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, message, null);
+                if (b is MonoBehaviour && b.started) Call(b, message, null);
         }
 
         internal static void Frame(float seconds)
@@ -364,7 +362,7 @@ namespace UnityEngine
             Each("Update");
             foreach (Invocation inv in invokes.ToArray())
                 if (Time.time >= inv.at) { invokes.Remove(inv); if (!inv.owner.destroyed) Call(inv.owner, inv.method, null); }
-            RunCoroutines(false);
+            RunCoroutines();
             Each("LateUpdate");
             Renderer.UpdateVisibility();
             foreach (var p in pendingDestroy.ToArray())

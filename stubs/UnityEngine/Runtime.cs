@@ -105,10 +105,7 @@ namespace UnityEngine
         internal static void Reload() { values = null; }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        internal int level;
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public static class Application
     {
@@ -130,7 +127,7 @@ namespace UnityEngine
         public static AsyncOperation LoadLevelAsync(int index)
         {
             Engine.pendingLevel = index;
-            return new AsyncOperation { level = index };
+            return new AsyncOperation();
         }
 
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); Driver.openedUrls.Add(url); }
