@@ -114,7 +114,6 @@ namespace Host
             // Inventory: weapons 0-3, laser 4, armour 5, droids 6-9.
             inventory.store = storeInput;
             inventory.positioner = inventory.gameObject.AddComponent<exViewportPosition>();
-            inventory.slots = new List<InventorySlot>();
             for (int i = 0; i < 10; i++)
             {
                 var slot = Gui.Button<InventorySlot>("Slot" + i, null, Gui.At(-300, 200 - 42 * i), gui, new Vector2(40, 40));
@@ -166,7 +165,6 @@ namespace Host
             var achivePanel = Gui.Go("AchivePanel", null, Gui.At(0, 0));
             var achives = new GameObject("Achives").AddComponent<AchiveControler>();
             achives.player = player;
-            achives.cur = new List<AchiveSlot>();
             achives.cameraControler = rig;
             achives.slotsObject = Gui.Go("AchiveSlots", Gui.Go("AchiveList", achivePanel.transform, new Vector3(0, 100, 0)).transform, Vector3.zero).transform;
             achives.soft = achives.slotsObject.gameObject.AddComponent<exSoftClip>();
@@ -224,7 +222,6 @@ namespace Host
                 universeGui.Add(Gui.Shower(Gui.Go("UniverseGui" + i, null, Gui.At(0, 0)), gui, new Vector2(0.9f, 0.1f * i), new Vector2(1.5f, 0.1f * i), false));
             rig.guiUniverse = universeGui.ToArray();
             rig.universeInput = Universe(world, main, texts, player, rig, shower, trucker);
-            rig.universeShips = new List<GameObject>();
             for (int i = 0; i < 4; i++)
             {
                 var ship = Gui.Go("UniverseShip" + i, null, Vector3.zero);
@@ -254,7 +251,6 @@ namespace Host
                 "Flight_Acheivment", "Flight_Mission", "EndOfFlyMedalGUI");
             keeper.AmbientSounds = Clips(10, "Hangar_Talks", "Hangar_Bubbles", "Hangar_Flight_Ambient");
             keeper.Musics = Clips(120, "Hangar_theme", "Space_theme", "Droid_theme", "Kakodemon_theme");
-            keeper.SoundsOnSight = new List<AudioClip>();
         }
 
         static List<AudioClip> Clips(float length, params string[] names)
@@ -338,7 +334,6 @@ namespace Host
             popup.type = MissionPopUp.PopupType.TakeMission;
             popup.player = player;
             popup.localizationContent = texts;
-            popup.inter = new List<IconShower>();
             popup.missionIcon = Gui.Sprite("MissionPopupIcon", t, new Vector3(-150, 100, -1));
             popup.vendorIcon = Gui.Sprite("MissionPopupVendor", t, new Vector3(150, 100, -1));
             popup.missName = Gui.Font("MissionPopupName", t, new Vector3(0, 120, -1));
@@ -367,13 +362,10 @@ namespace Host
             input.LDTHandler = trucker;
             input.worldScroll = go.AddComponent<Animation>();
             input.worldScroll.clips.Add(new AnimationClip { name = "PortalScroller", length = 5 });
-            input.lines = new UniverseInput.Lines();
             input.lines.ur = Gui.Go("LineUR", go.transform, Vector3.zero).AddComponent<LineRenderer>();
             input.lines.ul = Gui.Go("LineUL", go.transform, Vector3.zero).AddComponent<LineRenderer>();
             input.lines.dr = Gui.Go("LineDR", go.transform, Vector3.zero).AddComponent<LineRenderer>();
             input.lines.dl = Gui.Go("LineDL", go.transform, Vector3.zero).AddComponent<LineRenderer>();
-            input.locatorses = new List<UniverseInput.Locators>();
-            input.portals = new List<UniverseInput.Portal>();
             for (int i = 0; i < 4; i++)
             {
                 var portal = Gui.Go("Portal" + i, go.transform, new Vector3(20 * i, 0, 0));
