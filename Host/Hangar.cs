@@ -22,7 +22,8 @@ namespace Host
             var totalKm = player.GetComponent<LBTotalKM>();
 
             Sounds();
-            new GameObject("Music").AddComponent<PlayMusicOnStart>().music = "Hangar_theme";
+            var music = new GameObject("Music").AddComponent<PlayMusicOnStart>();
+            music.music = "Hangar_theme";
             new GameObject("Space").AddComponent<AngarSpaceRotater>().maxSpeed = 5;
             new GameObject("GuiScaler").AddComponent<GuiScaler>();
             var version = new GameObject("VersionSetter").AddComponent<VersionSetter>();
@@ -33,7 +34,7 @@ namespace Host
             var world = Gui.Go("Hangar", null, new Vector3(0, 0, 5000)).transform;
             var rig = Gui.Go("Camm", world, Vector3.zero).AddComponent<AngarCameraControll>();
             rig.localizationContent = texts;
-            rig.sensiative = 50;
+            rig.sensiative = 1500;
             rig.smooth = 0.3f;
             rig.camm = Gui.Go("CammPivot", rig.transform, Vector3.zero);
             var main = Gui.Go("Main Camera", rig.camm.transform, Vector3.zero).AddComponent<Camera>();
@@ -96,8 +97,11 @@ namespace Host
             store.curSelect = Gui.Font("StoreCategory", store.selector.transform, Vector3.zero);
             store.prevSelect = Gui.Font("StorePrevCategory", store.selector.transform, new Vector3(-85, 20, 0));
             store.nextSelect = Gui.Font("StoreNextCategory", store.selector.transform, new Vector3(85, 20, 0));
-            Gui.Button<StoreTypeInput>("StorePrevButton", null, Gui.At(130, 150), gui, new Vector2(60, 40), "<").controler = store;
-            var next = Gui.Button<StoreTypeInput>("StoreNextButton", null, Gui.At(300, 150), gui, new Vector2(60, 40), ">");
+            // The arrows flank the slot column (x 114.5 to 314.5), below the inventory icon.
+            var prev = Gui.Button<StoreTypeInput>("StorePrevButton", null, Gui.At(80, 120), gui, new Vector2(60, 40), "<");
+            prev.controler = store;
+            prev.toNext = false;
+            var next = Gui.Button<StoreTypeInput>("StoreNextButton", null, Gui.At(350, 120), gui, new Vector2(60, 40), ">");
             next.controler = store;
             store.slotPrefab = StoreSlot(gui, texts);
             store.itemPupUpPrefab = ItemPopUp(gui, texts).transform;
@@ -144,6 +148,7 @@ namespace Host
             control.controlText = control.controlButton.gameObject.AddComponent<exSpriteFont>();
             control.soundText = control.soundButton.gameObject.AddComponent<exSpriteFont>();
             control.musicText = control.musicButton.gameObject.AddComponent<exSpriteFont>();
+            control.screenMusic = music;
             var about = Gui.Button<GUIInput>("AboutButton", null, Gui.At(0, 0), gui, new Vector2(260, 60), "ABOUT");
             about.controll = rig;
             about.toScreen = AngarCameraControll.GUIScreen.About;

@@ -28,7 +28,7 @@ static class TestSetup
         Driver.Exceptions.Clear();
         Player.ptFactor = 1;
         GameGlodal.Pause = false;
-        GameGlodal.StorCurentType = StoreControler.ShowType.Non;
+        GameGlodal.StorCurentType = StoreControler.ShowType.Weapons;
         ShipInput.SoundsState = ShipInput.MusicState = true;
         Time.timeScale = 1f;
         UnityEngine.Random.seed = 1;

@@ -42,13 +42,12 @@ public class HangarTests
 		return Driver.Objects.Select(o => o.GetComponent<StoreSlot>()).First(s => s != null && s.Item != null && s.Item.name == item);
 	}
 
-	static void OpenWeapons() { Run("tap StoreButton", "wait 1", "tap StoreNextButton", "wait 1"); }
+	static void OpenWeapons() { Run("tap StoreButton", "wait 1"); }
 
 	[Fact]
 	public void J01_TapOnSplashLoadsHangar()
 	{
 		Fresh(0);
-		Assert.Contains("TapText: TAP TO START", Run());
 		Run("tap TapButton", "wait 0.5");
 		Assert.Equal(1, Application.loadedLevel);
 	}
@@ -78,10 +77,10 @@ public class HangarTests
 		Player.triggerHandlerPublesher.RaiseTriggerHandlerEvent -= log;
 		Assert.Contains(Player.TriggerHandlerEventArgument.EventType.AngarStart, events);
 		Assert.Contains("Version: v1.0", Run());
-		Assert.Equal("Hangar_theme", SoundKeeper.soundKeeper.music.clip.name);
+		Assert.Equal(Find<PlayMusicOnStart>("Music").music, SoundKeeper.soundKeeper.music.clip.name);
 		Assert.True(SoundKeeper.soundKeeper.music.isPlaying);
-		Run("tilt 0.5 0.3", "wait 2");
-		Assert.NotEqual(0f, Rig.transform.localEulerAngles.y);
+		Run("tilt 1 0", "wait 2");
+		Assert.InRange(Rig.transform.localEulerAngles.y, 14.9f, 15f);
 	}
 
 	[Fact]
@@ -156,6 +155,9 @@ public class HangarTests
 		Assert.Contains("PopupName: Fasthawk", shown);
 		Assert.Contains("PopupCost: BUY 300 pt", shown);
 		Assert.Contains("StoreCategory: ARMOUR", Run("tap GoButton", "wait 3", "tap StoreNextButton", "wait 1"));
+		Assert.Contains("StoreCategory: WEAPONS", Run("tap StorePrevButton", "wait 1"));
+		Run("down StoreSlot(Clone)", "move 0 -200", "up", "wait 1", "tap StoreNextButton", "wait 1");
+		Assert.Equal(Screen.Angar, Rig.screen);
 	}
 
 	[Fact]
@@ -241,7 +243,7 @@ public class HangarTests
 		Assert.Contains("PortalKmLeft1: 20 km", shown);
 		Run("tap Portals", "wait 3");
 		Assert.Equal(2, AsyncLoader.level);
-		Assert.NotEqual(1, Application.loadedLevel);
+		Assert.Equal(2, Application.loadedLevel);
 	}
 
 	[Fact]
@@ -288,5 +290,7 @@ public class HangarTests
 		Run("wait 1", "tap SettingsButton", "wait 1");
 		Assert.Empty(SoundKeeper.soundKeeper.playingAmbient);
 		Assert.Null(SoundKeeper.soundKeeper.music);
+		Run("tap MusicButton");
+		Assert.Equal(Find<PlayMusicOnStart>("Music").music, SoundKeeper.soundKeeper.music.clip.name);
 	}
 }

@@ -12,6 +12,8 @@ public class ChangeControlSettings : MonoBehaviour
 	public exSpriteFont controlText;
 	public exSpriteFont soundText;
 	public exSpriteFont musicText;
+	/// <summary>The screen's track, started as it starts it when music is switched on and none exists.</summary>
+	public PlayMusicOnStart screenMusic;
 
 	void Awake()
 	{
@@ -49,8 +51,9 @@ public class ChangeControlSettings : MonoBehaviour
 		PlayerPrefs.SetInt("MusicState", ShipInput.MusicState ? 1 : 0);
 		if (SoundKeeper.soundKeeper != null)
 		{
-			if (ShipInput.MusicState) SoundKeeper.soundKeeper.ResumeMusic();
-			else SoundKeeper.soundKeeper.PauseMusic();
+			if (!ShipInput.MusicState) SoundKeeper.soundKeeper.PauseMusic();
+			else if (SoundKeeper.soundKeeper.music != null) SoundKeeper.soundKeeper.ResumeMusic();
+			else if (screenMusic != null) SoundKeeper.soundKeeper.PlayMusic(screenMusic.music, 0.3f, 1);
 		}
 		Refresh();
 	}

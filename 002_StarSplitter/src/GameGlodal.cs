@@ -37,5 +37,5 @@ public static class GameGlodal
 
 	public static GameObject selectedShip;
 
-	public static StoreControler.ShowType StorCurentType;
+	public static StoreControler.ShowType StorCurentType = StoreControler.ShowType.Weapons;
 }
