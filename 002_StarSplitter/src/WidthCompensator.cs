@@ -12,15 +12,13 @@ public class WidthCompensator : MonoBehaviour
 	public float startTicZ;
 	public float endTicZ;
 	public GameDamager damager;
-	public Transform fitted;
 	public float minScale = 1f;
 	public float maxScale = 1f;
 
 	public virtual void Ini()
 	{
 		float k = maxWidth > minWidth ? Mathf.InverseLerp(minWidth, maxWidth, width) : 1f;
-		Transform t = fitted != null ? fitted : transform;
-		t.localScale = t.localScale * Mathf.Lerp(minScale, maxScale, k);
+		transform.localScale = transform.localScale * Mathf.Lerp(minScale, maxScale, k);
 		if (damager != null)
 			damager.Ini();
 	}
