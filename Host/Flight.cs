@@ -66,6 +66,7 @@ namespace Host
             missions.missionCompletePopUp = MissionPopup("MissionCompletePopUp", player, MissionPopUp.PopupType.CompliteMission);
             missions.rateMyAppDialog = Prefab(Go("RateMyAppDialog", null, Gui(0, 100, -85)));
             missions.rateMyAppDialog.AddComponent<exSpriteFont>().text = "Rate this game";
+            Button<LoadLevelInput>("RateLater", 0, -60, missions.rateMyAppDialog.transform).level = 1;
 
             var ships = new List<GameObject>();
             foreach (string name in new[] { "Falcon", "Raptor", "Titan", "Phoenix" }) ships.Add(Ship(name, endPopup));
@@ -83,6 +84,7 @@ namespace Host
             loot.bd = Table(Entry(Loot<GDLHp>("LootHp", l => l.hp = 20), 0.5f, 1.5f), Entry(Loot<GDLPt>("LootPt", l => l.pt = 50), 0.5f, 1.5f),
                 Entry(Loot<GDLAmmo>("LootAmmo", l => { l.weaponName = "Rocket"; l.countMin = 1; l.countMax = 5; }), 0.5f, 1.5f),
                 Entry(Loot<GDLDroid>("LootDroid", l => l.droidName = "Healer Droid"), 0.5f, 1.5f));
+            player.GetComponent<THMAdditionalLoot>().bd = Table(Entry(Loot<GDLAdditional>("LostCargo", l => { }), 0.5f, 1.5f));
 
             // Controls.
             var laser = Button<ShotInputLaser>("LaserButton", 400, -250);
@@ -128,9 +130,9 @@ namespace Host
             var fader = Go("ControlsFader").AddComponent<OnDeathControllsFader>();
             fader.controls.AddRange(new[] { laser.gameObject, rocket.gameObject, joystick.gameObject, speed.gameObject, pause.gameObject });
 
-            var tracker = Go("MissionsControler").AddComponent<MissionsControler>();
+            var tracker = Go("MissionsControler", null, Gui(0, 220)).AddComponent<MissionsControler>();
             tracker.player = player;
-            tracker.root = Go("Trackers", null, Gui(0, 220)).transform;
+            tracker.root = tracker.transform;
             var row = Go("MissionTracker");
             var t = row.AddComponent<MissionTracker>();
             t.missionNameFont = row.AddComponent<exSpriteFont>();
@@ -263,6 +265,12 @@ namespace Host
             var s = go.AddComponent<SpownStationSystem>();
             s.bd = sections;
             s.triggerZone = Go("TriggerZone", go.transform, Vector3.zero);
+            s.triggerZone.AddComponent<TriggerZone>();
+            // One section deep (50 units) before the station scales it to its sections.
+            var zone = s.triggerZone.AddComponent<BoxCollider>();
+            zone.isTrigger = true;
+            zone.size = new Vector3(100, 100, 50);
+            zone.center = new Vector3(0, 0, 25);
             return Prefab(go);
         }
 

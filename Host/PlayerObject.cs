@@ -1,5 +1,6 @@
 // The Player as both the hangar and the flight scenes hold it: the catalogue, and the handler
 // components whose settings a scene gives them (the distances at which universes open).
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Host
@@ -29,6 +30,21 @@ namespace Host
             Tiers<THNimble>(go, 2, 5, 10);
             Tiers<THPeacekeeper>(go, 2, 5, 10);
             Tiers<THSurvivable>(go, 3, 8, 15);
+            // Armor tiers from the catalogue's armors; the missions' zone, weapons and goals.
+            var ironclad = go.AddComponent<THIronclad>();
+            ironclad.bronzArmors = new List<string> { "Light Armor" };
+            ironclad.silverArmors = new List<string> { "Heavy Armor" };
+            ironclad.goldDArmors = new List<string> { "Light Armor", "Heavy Armor" };
+            var explorer = go.AddComponent<THMExploration>();
+            explorer.zomeName = "TriggerZone";
+            explorer.goal = 2;
+            var hunter = go.AddComponent<THMHuntNCheck>();
+            hunter.itemNames = new List<string> { "Laser", "Laser Mk2", "Mega Laser" };
+            hunter.goal = 5;
+            var fieldTest = go.AddComponent<THMUseItem>();
+            fieldTest.itemNames = new List<string> { "Rocket", "Fasthawk" };
+            fieldTest.goal = 5;
+            go.AddComponent<THMAdditionalLoot>().goal = 5;
             var player = go.AddComponent<Player>();
             player.content = Resources.Load<Content>("Content");
             player.atlas = ScriptableObject.CreateInstance<exAtlas>();

@@ -40,10 +40,11 @@ public class FlightTests
 
     static Vector3 Ship { get { return Mapper.mapper.curShip.transform.position; } }
 
-    static GameObject Spawn(string prefab, Vector3 at)
+    static GameObject Spawn(string prefab, Vector3 at, float width = 0)
     {
         var bd = Comp<SpownSystem>().bd;
         var obj = (GameObject)Object.Instantiate(bd.bd.First(o => o.prefab.name == prefab).prefab, at, Quaternion.identity);
+        obj.GetComponent<WidthCompensator>().width = width;
         obj.GetComponent<WidthCompensator>().Ini();
         foreach (GameDamager d in obj.GetComponentsInChildren<GameDamager>()) TargetCursor.potentialEnemys.Add(new TargetCursor.PotentialEnemy(d));
         return obj;
@@ -168,11 +169,20 @@ public class FlightTests
     {
         Player player = Fly();
         var rocket = (Player.EquipmentWeapon)player.FindItem("Rocket");
-        float before = player.PT + player.curHP + rocket.curAmmo + Mapper.mapper.lootSystem.droids.Count;
-        Mapper.mapper.lootSystem.Looting(100, 1, Ship + Vector3.forward * 40);
-        Run("wait 1");
-        Assert.Contains(Player.TriggerHandlerEventArgument.EventType.GetLoot, events);
-        Assert.NotEqual(before, player.PT + player.curHP + rocket.curAmmo + Mapper.mapper.lootSystem.droids.Count);
+        int pt = player.PT, hp = player.curHP, ammo = rocket.curAmmo;
+        // One of each kind in the ship's path: each is published once and removed.
+        float z = 40;
+        foreach (SpownObjectsBD.SpownObject entry in Mapper.mapper.lootSystem.bd.bd)
+        {
+            var loot = ((GameObject)Object.Instantiate(entry.prefab, Ship + Vector3.forward * (z += 20), Quaternion.identity)).GetComponent<GameDamagerLoot>();
+            if (loot is GDLAmmo a) { a.Weight = 1; a.MinWeight = 0.5f; a.MaxWeight = 1.5f; }
+            loot.Ini();
+        }
+        Run("wait 2");
+        Assert.Equal(4, events.Count(e => e == Player.TriggerHandlerEventArgument.EventType.GetLoot));
+        Assert.DoesNotContain(Driver.Objects, o => o.activeInHierarchy && o.GetComponent<GameDamagerLoot>() != null);
+        Assert.True(player.PT > pt && player.curHP > hp && rocket.curAmmo > ammo);
+        Assert.NotEmpty(Mapper.mapper.lootSystem.droids);
     }
 
     [Fact]
@@ -189,6 +199,7 @@ public class FlightTests
         Assert.True(Ship.z > z);
         Run("tap PausePivit", "wait 2", "tap ExitButton", "wait 0.1");
         Assert.Equal(1, Application.loadedLevel);
+        Assert.Single(events, e => e == Player.TriggerHandlerEventArgument.EventType.GameEnd);
     }
 
     [Fact]
@@ -207,12 +218,17 @@ public class FlightTests
     [Fact]
     public void J26_TracksWatchedProgress()
     {
+        Fly();
         Fly(p => { p.achives[0].Watch = true; p.GetComponent<THRam>().bronzVal = 1; });
         Run("wait 2");
         Assert.Contains(Driver.Objects, o => o.name == "MissionTracker(Clone)");
         Spawn("Asteroid", Ship + Vector3.forward * 60).GetComponentInChildren<GameDamagerAsteroid>().hp = 10;
         Run("wait 1");
-        Assert.Contains(Driver.Objects, o => o.name == "AchiveComplete(Clone)");
+        // Only this flight's controller pops it up; the next tier's row joins the list.
+        Assert.Single(Driver.Objects, o => o.name == "AchiveComplete(Clone)");
+        Run("wait 3");
+        Transform list = Comp<MissionsControler>().root;
+        Assert.All(Driver.Objects.Where(o => o.name == "MissionTracker(Clone)"), o => Assert.Same(list, o.transform.parent));
     }
 
     static void Die()
@@ -245,6 +261,7 @@ public class FlightTests
     public void J28_SettlesMissionsAndReturnsToTheHangar()
     {
         Player.Mission done = null;
+        PlayerPrefs.SetInt("FlightCount", 4);
         Player player = Fly(p =>
         {
             done = p.missions[0];
@@ -261,9 +278,53 @@ public class FlightTests
         Assert.Equal(respect + done.respects[0].points, vendor.reputation);
         Assert.Equal(Player.Item.AvalibleState.Equiped, done.State);
         Run("tap Accept", "wait 2");
-        Assert.Equal(1, Application.loadedLevel);
         Assert.Contains(Player.TriggerHandlerEventArgument.EventType.CompliteMission, events);
+        // The fifth flight asks for a rating first.
+        Assert.NotNull(GameObject.Find("RateMyAppDialog(Clone)"));
+        Run("tap RateLater", "wait 1");
+        Assert.Equal(1, Application.loadedLevel);
         Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void J29_MissionsAndArmorProgressByTheirRulesInFlight()
+    {
+        Player player = Fly(p =>
+        {
+            foreach (Player.Mission m in p.missions) new MissionSpowner(p).StartMission(m);
+            p.angar.ships[0].armor = (Player.EqupmentArmor)p.FindItem("Light Armor");
+            p.angar.ships[0].weapons[0] = (Player.EquipmentWeapon)p.FindItem("Rocket");
+            p.curHP = 100000;
+        });
+        var hunter = player.GetComponent<THMHuntNCheck>();
+        var fieldTest = player.GetComponent<THMUseItem>();
+        var scavenger = player.GetComponent<THMAdditionalLoot>();
+        var explorer = player.GetComponent<THMExploration>();
+        Assert.True(player.triggers.IsActive("Ironclad Bronze"));
+        Assert.False(player.triggers.IsActive("Ironclad Silver"));
+
+        // Hunter: a laser kill counts, a ram does not. Field Test: the rocket counts, the laser does not.
+        GameObject rock = Spawn("Asteroid", Ship + Vector3.forward * 60);
+        rock.GetComponentInChildren<GameDamagerAsteroid>().hp = 10;
+        rock.GetComponentInChildren<GameDamagerAsteroid>().lootChance = 0;
+        Run("wait 1");
+        Assert.Equal(0, hunter.progressValue);
+        GameObject enemy = Spawn("Flyer", Ship + new Vector3(40, 0, 400));
+        enemy.GetComponent<GameDamager>().hp = 1;
+        enemy.GetComponent<GDAFlying>().lootChance = 0;
+        Run("wait 0.5", "tap LaserButton", "wait 4", "tap RocketButton");
+        Assert.Equal(1, hunter.progressValue);
+        Assert.Equal(1, fieldTest.progressValue);
+
+        // Scavenger: the lost cargo drops with any loot roll and counts when picked.
+        Mapper.mapper.lootSystem.Looting(0, 1, Ship + Vector3.forward * 40);
+        Run("wait 1");
+        Assert.Equal(1, scavenger.progressValue);
+
+        // Explorer: once through a station's zone.
+        Spawn("Station", Ship + Vector3.forward * 100, 6);
+        Run("wait 15");
+        Assert.Equal(1, explorer.progressValue);
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A pickup: the ship touching it picks it (OnPicked), anything else may still destroy it.
+/// A pickup: the ship touching it picks it (OnPicked), which is published and removes it; anything
+/// else may still destroy it.
 /// </summary>
 public class GameDamagerLoot : GameDamagerActive
 {
@@ -33,11 +34,11 @@ public class GameDamagerLoot : GameDamagerActive
 			return;
 		dead = true;
 		OnPicked();
+		Player.triggerHandlerPublesher.GetLoot(this);
+		Destroy(root);
 	}
 
 	public virtual void OnPicked()
 	{
-		Player.triggerHandlerPublesher.GetLoot(this);
-		Destroy(root);
 	}
 }

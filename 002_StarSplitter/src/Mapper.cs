@@ -46,7 +46,7 @@ public class Mapper : MonoBehaviour
 
 	void Start()
 	{
-		int u = PlayerPrefs.GetInt("curUniverse", 0);
+		int u = PlayerPrefs.GetInt("curUniverse", 0), ship = PlayerPrefs.GetInt("SelectShip", 0);
 		if (u < player.angar.universes.Count)
 		{
 			Dificult = player.angar.universes[u].difficulty;
@@ -54,10 +54,15 @@ public class Mapper : MonoBehaviour
 		}
 		PlayerPrefs.SetInt("FlightCount", PlayerPrefs.GetInt("FlightCount", 0) + 1);
 		Player.triggerHandlerPublesher.GameStart();
+		// The armor fitted is used for the whole flight.
+		if (ship < player.angar.ships.Count && player.angar.ships[ship].armor != null)
+			Player.triggerHandlerPublesher.UseItem(player.angar.ships[ship].armor);
 	}
 
 	void OnDestroy()
 	{
+		// A flight left without dying ends with its scene, while the Player's handlers still listen.
+		Player.triggerHandlerPublesher.GameEnd();
 		if (mapper == this)
 			mapper = null;
 	}

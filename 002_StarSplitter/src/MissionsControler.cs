@@ -142,6 +142,11 @@ public class MissionsControler : MonoBehaviour
 		}
 	}
 	
+	void OnDestroy ()
+	{
+		Player.triggerHandlerPublesher.RaiseTriggerHandlerEvent -= TriggerHandleEvent;
+	}
+	
 	IEnumerator		 AchivePackUpdater ()
 	{
 		

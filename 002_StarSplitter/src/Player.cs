@@ -144,6 +144,7 @@ public class Player : MonoBehaviour
 	{
 		public event EventHandler<TriggerHandlerEventArgument> RaiseTriggerHandlerEvent;
 		internal readonly List<TriggerHandler> handlers = new List<TriggerHandler>();
+		bool inGame;
 
 		void Raise(ET type, Action<TriggerHandler> on, Item item = null, float count = 0, GameDamager emiter = null)
 		{
@@ -157,9 +158,10 @@ public class Player : MonoBehaviour
 		public void AngarStart() { Raise(ET.AngarStart, h => h.OnAngarStart()); }
 		public void AngarUpdate() { Raise(ET.AngarUpdate, h => h.OnAngarUpdate()); }
 		public void AngarEnd() { Raise(ET.AngarEnd, h => h.OnAngarEnd()); }
-		public void GameStart() { Raise(ET.GameStart, h => h.OnGameStart()); }
+		public void GameStart() { inGame = true; Raise(ET.GameStart, h => h.OnGameStart()); }
 		public void GameUpdate() { Raise(ET.GameUpdate, h => h.OnGameUpdate()); }
-		public void GameEnd() { Raise(ET.GameEnd, h => h.OnGameEnd()); }
+		/// <summary>Once a flight, however it ends: by death, or by its scene going.</summary>
+		public void GameEnd() { if (!inGame) return; inGame = false; Raise(ET.GameEnd, h => h.OnGameEnd()); }
 		public void DestroyObj(GameDamager emiter, GameDamager target) { Raise(ET.DestroyObj, h => h.OnDestroyObj(emiter, target), null, 0, emiter); }
 		public void SetDamag(GameDamager emiter, GameDamager target, float count) { Raise(ET.SetDamag, h => h.OnSetDamag(emiter, target, count), null, count, emiter); }
 		public void GetDamag(GameDamager damager, float count) { Raise(ET.GetDamag, h => h.OnGetDamag(damager, count), null, count, damager); }
@@ -241,6 +243,8 @@ public class Player : MonoBehaviour
 
 	void OnDestroy()
 	{
+		// A flight left without dying ends here if its Mapper has not ended it yet.
+		triggerHandlerPublesher.GameEnd();
 		SaveOnDisk();
 		triggerHandlerPublesher.handlers.RemoveAll(h => handlers.Any(m => ReferenceEquals(m, h)));
 	}

@@ -173,6 +173,7 @@ namespace UnityEngine
 
         internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
         {
+            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             if (original is ScriptableObject so)
             {
                 var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
