@@ -29,7 +29,7 @@ namespace Host
             // The rig: camera and ship fly forward together.
             var rig = Go("Rig");
             var controll = rig.AddComponent<ShipCamerControll>();
-            var cam = Go("FlayerCam", rig.transform, new Vector3(0, 40, -150)).AddComponent<Camera>();
+            var cam = Go("FlayerCam", rig.transform, new Vector3(0, 0, -150)).AddComponent<Camera>();
             cam.orthographic = false;
             cam.depth = 1;
             cam.farClipPlane = 5000;
@@ -87,8 +87,8 @@ namespace Host
             // Controls.
             var laser = Button<ShotInputLaser>("LaserButton", 400, -250);
             var rocket = Button<ShotInputRocket>("RocketButton", 280, -250);
-            laser.countDownAnimator = laser.gameObject.AddComponent<CountDownAnimator>();
-            rocket.countDownAnimator = rocket.gameObject.AddComponent<CountDownAnimator>();
+            laser.countDownAnimator = CountDown(laser.gameObject);
+            rocket.countDownAnimator = CountDown(rocket.gameObject);
             rocket.ammoCounters.Add(Font("RocketAmmo", rocket.transform, new Vector3(0, 50, 0)));
             var next = Button<RocketSwitchInput>("RocketNext", 340, -160);
             var prev = Button<RocketSwitchInput>("RocketPrev", 220, -160);
@@ -108,6 +108,8 @@ namespace Host
             Go("Zoomer").AddComponent<Zoomer>().speedControler = speed;
             var steer = Go("ShipInput").AddComponent<ShipInput>();
             steer.joystick = joystick;
+            // The ship stays in FlayerCam's view: 150 ahead of it, the 60-degree view reaches 86.6 up and down, 1.5 times that sideways.
+            steer.bounds = new Vector2(129, 86);
             var switcher = Go("ControlSwitcher").AddComponent<ControlSwitcher>();
             switcher.joystickButton = Button<IconInput>("ChooseJoystick", -100, 120);
             switcher.accelerometerButton = Button<IconInput>("ChooseTilt", 100, 120);
@@ -253,6 +255,8 @@ namespace Host
             f.lootChance = 30;
             f.lootWeight = 1;
             f.shuters.Add(new GDAFlying.Shuter { weaponIniter = go.transform, misslePrefab = shot });
+            var agressive = f as GDAEnemyAgressive;
+            if (agressive != null) agressive.xOffset = 0.3f; // the dive's reach to each side, in tics
             go.AddComponent<WidthCompensator>().damager = f;
             return Prefab(go);
         }
@@ -302,6 +306,8 @@ namespace Host
             if (hawk != null) { hawk.rocketPrefab = playerRocket; hawk.maxDistance = 15; }
             var bolt = m as GDAMissleLighning;
             if (bolt != null) bolt.maxDistance = 15;
+            // Bolts and the grab strike what they reach in code; a touch would strike it again.
+            if (bolt != null || m is GDAMissleTelekinesis) s.enabled = false;
             var thunder = m as GDALightningThunder;
             if (thunder != null)
             {
@@ -316,11 +322,36 @@ namespace Host
             {
                 hole.hole = Go("Twirl", go.transform).AddComponent<TwirlHole>();
                 hole.endScale = Vector3.one;
-                hole.distance = 1;
+                hole.distance = 0.5f;
                 hole.scaleTime = 0.5f;
                 hole.actionTime = 3;
                 hole.attractRadius = 3;
                 hole.attractSpeed = 500;
+            }
+            var ram = m as GDAMissleRam;
+            // The shield grows to 8 times its size and lasts its hold through what it rams.
+            if (ram != null) { ram.startScale = Vector3.one; ram.endScale = Vector3.one * 8; ram.hp = 500; }
+            var grab = m as GDAMissleTelekinesis;
+            if (grab != null)
+            {
+                grab.maxDistance = 15;
+                grab.actionTime = 3;
+                grab.chargeTime = 1;
+                grab.enemyDistance = 0.3f;
+                grab.factor = 1;
+                grab.maxEnemyCount = 3;
+                grab.maxCaptureTime = 1;
+                grab.captureSmooth = 0.3f;
+                grab.throwTime = 1;
+                grab.throwSpeed = 1;
+                grab.throwDistance = 2;
+            }
+            var nuclear = m as GDABombNuclear;
+            if (nuclear != null)
+            {
+                var plane = Go("WhitePlane");
+                plane.AddComponent<exSprite>();
+                nuclear.whitePlane = Prefab(plane);
             }
             if (kind == typeof(GDAMissleRocket) && side == GameDamager.ConflictSide.Player) playerRocket = go;
             return Prefab(go);
@@ -335,6 +366,20 @@ namespace Host
             return Prefab(go);
         }
 
+        /// <summary>A cooldown display: a sprite on go whose animation's frames step with the countdown.</summary>
+        static CountDownAnimator CountDown(GameObject go)
+        {
+            var clip = ScriptableObject.CreateInstance<exSpriteAnimClip>();
+            clip.name = "CountDown";
+            var atlas = ScriptableObject.CreateInstance<exAtlas>();
+            for (int i = 0; i < 8; i++) clip.frameInfos.Add(new exSpriteAnimClip.FrameInfo { atlas = atlas, index = i });
+            var anim = Sprite("CountDown", go.transform, Vector3.zero).gameObject.AddComponent<exSpriteAnimation>();
+            anim.animations.Add(clip);
+            var countDown = go.AddComponent<CountDownAnimator>();
+            countDown.parts = new List<CountDownAnimator.Part> { new CountDownAnimator.Part { anim = anim, animName = clip.name, frames = clip.frameInfos.Count } };
+            return countDown;
+        }
+
         static GameObject Droid(string name)
         {
             var go = Go(name);
@@ -345,7 +390,7 @@ namespace Host
             d.root = go;
             go.AddComponent<MeshRenderer>();
             var attacker = d as GDADroidAttacker;
-            if (attacker != null) attacker.weapons.Add(go.transform);
+            if (attacker != null) { attacker.weapons.Add(go.transform); attacker.attackDistance = 1500; attacker.seeDistance = 3000; }
             // The kinds' effects: barrel glow, healing beam, time indicator.
             var modifier = d as GDADroidAttackModifier;
             if (modifier != null) modifier.barelIlluminationPrefab = Prefab(Go("BarrelGlow"));
@@ -358,7 +403,7 @@ namespace Host
                 if (healer != null) healer.energyBeamPrefab = Prefab(beam); else reanimator.energyBeamPrefab = Prefab(beam);
             }
             var scaler = d as GDADroidTimeScaler;
-            if (scaler != null) scaler.countAnimator = go.AddComponent<CountDownAnimator>();
+            if (scaler != null) scaler.countAnimator = CountDown(go);
             return Prefab(go);
         }
 

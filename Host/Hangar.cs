@@ -248,7 +248,7 @@ namespace Host
             var keeper = new GameObject("SoundKeeper").AddComponent<SoundKeeper>();
             keeper.Sounds = Clips(2, "Hangar_Rails", "Hangar_LiftUp", "Hangar_LiftDown", "Hangar_PushButton", "Hangar_Error", "Hangar_Doors",
                 "Hangar_Doorsclose", "Hangar_FieldAppears", "Hangar_FieldGoesBack", "Hangar_StoreAcheivmentScroll", "Hangar_PalletScroll", "Flight_Acceleration",
-                "Flight_Acheivment", "Flight_Mission", "EndOfFlyMedalGUI");
+                "Flight_Acheivment", "Flight_Mission", "EndOfFlyMedalGUI", "Flight_BlastBirth1", "Flight_BlastBirth2", "Flight_BlastBirth3");
             keeper.AmbientSounds = Clips(10, "Hangar_Talks", "Hangar_Bubbles", "Hangar_Flight_Ambient");
             keeper.Musics = Clips(120, "Hangar_theme", "Space_theme", "Droid_theme", "Kakodemon_theme");
         }
