@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The flight's jobs (J03, J17-J28, J32), run through the Host's levels and typed commands.
-public class FlightTests
+public partial class FlightTests
 {
     public FlightTests() { TestSetup.Clean(); }
 

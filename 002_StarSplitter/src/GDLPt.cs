@@ -10,7 +10,7 @@ public class GDLPt:GameDamagerLoot
         //защита от неналичия лута, в случае  столкновения с астероидом
         if (Mapper.mapper != null)
         {
-            // PT is added as is; only the popup text below is scaled by ptFactor.
+            // Player scales the gain by ptFactor, as the popup text below does.
             Mapper.mapper.player.PT += pt;
             Player.syncPublesher.Synced();
         }

@@ -202,10 +202,11 @@ public class Player : MonoBehaviour
 	readonly List<TriggerHandler> handlers = new List<TriggerHandler>();
 	int pt;
 
+	/// <summary>Gains are scaled by ptFactor (the point droid); spending is not.</summary>
 	public int PT
 	{
 		get { return pt; }
-		set { pt = value; }
+		set { int gain = value - pt; pt = gain > 0 ? pt + Mathf.RoundToInt(gain * ptFactor) : value; }
 	}
 
 	public string CurUniverse

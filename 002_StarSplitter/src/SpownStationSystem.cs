@@ -187,9 +187,6 @@ public class SpownStationSystem : WidthCompensator
                         wid.startTicZ = startTicZ;
                         wid.endTicZ = endTicZ;
                         wid.Ini();
-                        // The component's own damager is registered here. Damagers in children are
-                        // registered below as well, so the same one may be added twice.
-                        TargetCursor.potentialEnemys.Add(new TargetCursor.PotentialEnemy(wid.damager));
                     }
                     GameDamager[] damagers = obj.GetComponentsInChildren<GameDamager>();
                     foreach (GameDamager d in damagers)
@@ -213,7 +210,6 @@ public class SpownStationSystem : WidthCompensator
                         wid.startTicZ = startTicZ;
                         wid.endTicZ = endTicZ;
                         wid.Ini();
-                        TargetCursor.potentialEnemys.Add(new TargetCursor.PotentialEnemy(wid.damager));
                     }
                     GameDamager[] damagers = obj.GetComponentsInChildren<GameDamager>();
                     foreach (GameDamager d in damagers)
@@ -237,7 +233,6 @@ public class SpownStationSystem : WidthCompensator
                         wid.startTicZ = startTicZ;
                         wid.endTicZ = endTicZ;
                         wid.Ini();
-                        TargetCursor.potentialEnemys.Add(new TargetCursor.PotentialEnemy(wid.damager));
                     }
                     GameDamager[] damagers = obj.GetComponentsInChildren<GameDamager>();
                     foreach (GameDamager d in damagers)
@@ -261,7 +256,6 @@ public class SpownStationSystem : WidthCompensator
                         wid.startTicZ = startTicZ;
                         wid.endTicZ = endTicZ;
                         wid.Ini();
-                        TargetCursor.potentialEnemys.Add(new TargetCursor.PotentialEnemy(wid.damager));
                     }
                     GameDamager[] damagers = obj.GetComponentsInChildren<GameDamager>();
                     foreach (GameDamager d in damagers)

@@ -1,0 +1,43 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Weapons and droids (J21, J22): what they pay.
+public partial class FlightTests
+{
+    [Fact]
+    public void J21_ThunderPaysEachStationPartOnce()
+    {
+        Player player = Fly(p => p.angar.ships[0].weapons[0] = (Player.EquipmentWeapon)p.FindItem("Lightning Thunder"));
+        GameObject prefab = Comp<SpownSystem>().bd.bd.First(o => o.prefab.name == "Station").prefab;
+        var station = ((GameObject)Object.Instantiate(prefab, Ship + new Vector3(80, 0, 400), Quaternion.identity)).GetComponent<SpownStationSystem>();
+        station.width = 6;
+        station.Ini();
+        var parts = TargetCursor.potentialEnemys.Select(e => e.gObject).Distinct().ToList();
+        int pt = player.PT;
+        Run("wait 2", "tap RocketButton", "wait 0.5");
+        var killed = parts.Where(p => p == null).ToList();
+        Assert.NotEmpty(killed);
+        Assert.Equal(pt + killed.Sum(p => p.pt), player.PT);
+    }
+
+    [Fact]
+    public void J22_PointDroidScalesPtGains()
+    {
+        Player.EqupmentDroid droid = null;
+        Player player = Fly(p =>
+        {
+            droid = (Player.EqupmentDroid)p.FindItem("PtModifier Droid");
+            p.angar.ships[0].droids.Clear();
+            p.angar.ships[0].droids.Add(droid);
+        });
+        Run("wait 2", "tap Droid1", "wait 0.5");
+        int pt = player.PT;
+        var rock = Spawn("Asteroid", Ship + new Vector3(60, 0, 600)).GetComponentInChildren<GameDamagerAsteroid>();
+        rock.hp = 10;
+        rock.lootChance = 0;
+        Run("wait 0.1", "tap LaserButton", "wait 1.5");
+        Assert.True(rock == null);
+        Assert.Equal(pt + Mathf.RoundToInt(rock.pt * droid.pointModifier), player.PT);
+    }
+}
