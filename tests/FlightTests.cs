@@ -303,7 +303,7 @@ public partial class FlightTests
         Assert.True(player.triggers.IsActive("Ironclad Bronze"));
         Assert.False(player.triggers.IsActive("Ironclad Silver"));
 
-        // Hunter: a laser kill counts, a ram does not. Field Test: the rocket counts, the laser does not.
+        // Hunter: a laser kill counts, a ram does not.
         GameObject rock = Spawn("Asteroid", Ship + Vector3.forward * 60);
         rock.GetComponentInChildren<GameDamagerAsteroid>().hp = 10;
         rock.GetComponentInChildren<GameDamagerAsteroid>().lootChance = 0;
@@ -312,9 +312,8 @@ public partial class FlightTests
         GameObject enemy = Spawn("Flyer", Ship + new Vector3(40, 0, 400));
         enemy.GetComponent<GameDamager>().hp = 1;
         enemy.GetComponent<GDAFlying>().lootChance = 0;
-        Run("wait 0.5", "tap LaserButton", "wait 4", "tap RocketButton");
+        Run("wait 0.5", "tap LaserButton", "wait 4");
         Assert.Equal(1, hunter.progressValue);
-        Assert.Equal(1, fieldTest.progressValue);
 
         // Scavenger: the lost cargo drops with any loot roll and counts when picked.
         Mapper.mapper.lootSystem.Looting(0, 1, Ship + Vector3.forward * 40);
@@ -325,6 +324,10 @@ public partial class FlightTests
         Spawn("Station", Ship + Vector3.forward * 100, 6);
         Run("wait 15");
         Assert.Equal(1, explorer.progressValue);
+
+        // Field Test: the rocket counts, the laser does not.
+        Run("tap RocketButton");
+        Assert.Equal(1, fieldTest.progressValue);
     }
 
     [Fact]
