@@ -9,10 +9,7 @@ public partial class FlightTests
     public void J21_ThunderPaysEachStationPartOnce()
     {
         Player player = Fly(p => p.angar.ships[0].weapons[0] = (Player.EquipmentWeapon)p.FindItem("Lightning Thunder"));
-        GameObject prefab = Comp<SpownSystem>().bd.bd.First(o => o.prefab.name == "Station").prefab;
-        var station = ((GameObject)Object.Instantiate(prefab, Ship + new Vector3(80, 0, 400), Quaternion.identity)).GetComponent<SpownStationSystem>();
-        station.width = 6;
-        station.Ini();
+        Spawn("Station", Ship + new Vector3(80, 0, 400), 6);
         var parts = TargetCursor.potentialEnemys.Select(e => e.gObject).Distinct().ToList();
         int pt = player.PT;
         Run("wait 2", "tap RocketButton", "wait 0.5");
