@@ -245,8 +245,11 @@ namespace Host
         static GameObject Flyer<T>(string name, GameObject shot) where T : GDAFlying
         {
             var go = Go(name);
-            var f = Damager<T>(go, GameDamager.ConflictSide.Enemy, GameDamager.ConflictObject.Obj, 30, 20, 15);
-            go.AddComponent<MeshRenderer>();
+            // The AI moves the root; the damager's free body on a child is what throws and blasts push.
+            var body = Go("Body", go.transform, Vector3.zero);
+            var f = Damager<T>(body, GameDamager.ConflictSide.Enemy, GameDamager.ConflictObject.Obj, 30, 20, 15);
+            f.rigidbody.isKinematic = false;
+            body.AddComponent<MeshRenderer>();
             f.pt = 20;
             f.seeDistanse = 3;
             f.attackDistanse = 1.5f;
@@ -256,7 +259,7 @@ namespace Host
             f.chansToHit = 25;
             f.lootChance = 30;
             f.lootWeight = 1;
-            f.shuters.Add(new GDAFlying.Shuter { weaponIniter = go.transform, misslePrefab = shot });
+            f.shuters.Add(new GDAFlying.Shuter { weaponIniter = body.transform, misslePrefab = shot });
             var agressive = f as GDAEnemyAgressive;
             if (agressive != null) agressive.xOffset = 0.3f; // the dive's reach to each side, in tics
             go.AddComponent<WidthCompensator>().damager = f;

@@ -30,7 +30,7 @@ namespace Host
             Tiers<THNimble>(go, 2, 5, 10);
             Tiers<THPeacekeeper>(go, 2, 5, 10);
             Tiers<THSurvivable>(go, 3, 8, 15);
-            // Armor tiers from the catalogue's armors; the missions' zone, weapons and goals.
+            // Armor tiers and the droid collector's droids from the catalogue; the missions' zone, weapons and goals.
             var ironclad = go.AddComponent<THIronclad>();
             ironclad.bronzArmors = new List<string> { "Light Armor" };
             ironclad.silverArmors = new List<string> { "Heavy Armor" };
@@ -45,6 +45,8 @@ namespace Host
             fieldTest.itemNames = new List<string> { "Rocket", "Fasthawk" };
             fieldTest.goal = 5;
             go.AddComponent<THMAdditionalLoot>().goal = 5;
+            go.AddComponent<THUseGroupDroids>().itemNames = new List<string> { "Attacker Droid", "AttackModifier Droid", "Healer Droid",
+                "Reanimator Droid", "HpModifier Droid", "Speeder Droid", "Stealth Droid", "TimeScaler Droid", "LootModifier Droid", "PtModifier Droid" };
             var player = go.AddComponent<Player>();
             player.content = Resources.Load<Content>("Content");
             player.atlas = ScriptableObject.CreateInstance<exAtlas>();

@@ -108,9 +108,9 @@ public partial class FlightTests
     public void J20_AimsAndFiresTheLaser()
     {
         Player player = Fly();
-        GameObject enemy = Spawn("Flyer", Ship + new Vector3(0, 0, 1500));
+        var enemy = Spawn("Flyer", Ship + new Vector3(0, 0, 1500)).GetComponentInChildren<GameDamager>();
         Run("wait 0.1");
-        Assert.Same(enemy.GetComponent<GameDamager>(), TargetCursor.Enemy.gObject);
+        Assert.Same(enemy, TargetCursor.Enemy.gObject);
         Run("wait 1", "tap LaserButton");
         string laser = player.angar.ships[0].laser.name;
         GameObject shot = Driver.Objects.FirstOrDefault(o => o.name == laser);
@@ -151,7 +151,7 @@ public partial class FlightTests
     public void J22_DeploysADroid()
     {
         Player.EqupmentDroid droid = null;
-        Fly(p =>
+        Player player = Fly(p =>
         {
             droid = (Player.EqupmentDroid)p.FindItem("PtModifier Droid");
             p.angar.ships[0].droids.Clear();
@@ -159,6 +159,7 @@ public partial class FlightTests
         });
         Run("wait 2", "tap Droid1", "wait 0.5");
         Assert.True(droid.gameActive);
+        Assert.False(player.triggers.IsActive("Droid collector")); // one droid of ten
         Assert.Contains(Driver.Objects, o => o.name == droid.name);
         Run("wait " + (droid.time + 1));
         Assert.False(droid.gameActive);
@@ -188,7 +189,13 @@ public partial class FlightTests
     [Fact]
     public void J24_PausesChangesSensitivityResumesAndQuits()
     {
-        Fly(p => PlayerPrefs.SetInt("ControlState", 1));
+        Fly(p =>
+        {
+            PlayerPrefs.SetInt("ControlState", 1);
+            foreach (Player.Mission m in p.missions) new MissionSpowner(p).StartMission(m);
+        });
+        var loot = Mapper.mapper.lootSystem;
+        Assert.NotEmpty(loot.additionalBds);
         Run("tap PausePivit", "wait 2");
         Assert.True(GameGlodal.Pause);
         float z = Ship.z;
@@ -200,6 +207,8 @@ public partial class FlightTests
         Run("tap PausePivit", "wait 2", "tap ExitButton", "wait 0.1");
         Assert.Equal(1, Application.loadedLevel);
         Assert.Single(events, e => e == Player.TriggerHandlerEventArgument.EventType.GameEnd);
+        // The end reached the scavenger's handler: its table went with the flight.
+        Assert.Empty(loot.additionalBds);
     }
 
     [Fact]
@@ -275,7 +284,8 @@ public partial class FlightTests
         int pt = player.PT;
         Run("tap Continue", "wait 1", "tap MissionContinue", "wait 1");
         Assert.Equal(pt + done.award, player.PT);
-        Assert.Equal(respect + done.respects[0].points, vendor.reputation);
+        // Each flight raises every vendor by one, then the mission pays its respect.
+        Assert.Equal(respect + 1 + done.respects[0].points, vendor.reputation);
         Assert.Equal(Player.Item.AvalibleState.Equiped, done.State);
         Run("tap Accept", "wait 2");
         Assert.Contains(Player.TriggerHandlerEventArgument.EventType.CompliteMission, events);
@@ -301,6 +311,7 @@ public partial class FlightTests
         var scavenger = player.GetComponent<THMAdditionalLoot>();
         var explorer = player.GetComponent<THMExploration>();
         Assert.True(player.triggers.IsActive("Ironclad Bronze"));
+        Assert.Contains(Driver.Objects, o => o.name == "AchiveComplete(Clone)");
         Assert.False(player.triggers.IsActive("Ironclad Silver"));
 
         // Hunter: a laser kill counts, a ram does not.
@@ -310,8 +321,8 @@ public partial class FlightTests
         Run("wait 1");
         Assert.Equal(0, hunter.progressValue);
         GameObject enemy = Spawn("Flyer", Ship + new Vector3(40, 0, 400));
-        enemy.GetComponent<GameDamager>().hp = 1;
-        enemy.GetComponent<GDAFlying>().lootChance = 0;
+        enemy.GetComponentInChildren<GameDamager>().hp = 1;
+        enemy.GetComponentInChildren<GDAFlying>().lootChance = 0;
         Run("wait 0.5", "tap LaserButton", "wait 4");
         Assert.Equal(1, hunter.progressValue);
 

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Weapons and droids (J21, J22): what they pay.
+// Weapons and droids (J21, J22): what they pay and how they move their targets.
 public partial class FlightTests
 {
     [Fact]
@@ -16,6 +16,29 @@ public partial class FlightTests
         var killed = parts.Where(p => p == null).ToList();
         Assert.NotEmpty(killed);
         Assert.Equal(pt + killed.Sum(p => p.pt), player.PT);
+    }
+
+    [Fact]
+    public void J21_TelekinesisPaysAHeldKillOnceAndThrowsAhead()
+    {
+        Player player = Fly(p => p.angar.ships[0].weapons[0] = (Player.EquipmentWeapon)p.FindItem("Telekinesis"));
+        var held = Spawn("Flyer", Ship + new Vector3(0, 0, 600)).GetComponentInChildren<GDAFlying>();
+        held.hp = 1;
+        held.lootChance = 0;
+        Run("wait 2", "tap RocketButton", "wait 1");
+        Assert.Equal(GameDamager.ConflictSide.Undead, held.side);
+        int pt = player.PT;
+        Run("tap LaserButton", "wait 2");
+        Assert.True(held == null);
+        Assert.Equal(pt + held.pt, player.PT);
+
+        var enemy = Spawn("Flyer", Ship + new Vector3(0, 0, 600)).GetComponentInChildren<GDAFlying>();
+        Run("wait 1", "tap RocketButton", "wait 3");
+        float ahead = enemy.transform.position.z - Ship.z;
+        Assert.True(ahead > 0);
+        // Thrown after actionTime: it flies on ahead of the ship, not back to the origin.
+        Run("wait 0.5");
+        Assert.True(enemy.transform.position.z - Ship.z > ahead);
     }
 
     [Fact]

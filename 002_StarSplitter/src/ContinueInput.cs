@@ -16,6 +16,9 @@ public class ContinueInput : ButtonFeedbackInput
 	{
 		FeedbackOff();
 		if (controller != null)
+		{
+			controller.SetReputation();
 			controller.MissionCompletionCheck();
+		}
 	}
 }

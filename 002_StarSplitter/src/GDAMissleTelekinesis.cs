@@ -133,9 +133,6 @@ public sealed class GDAMissleTelekinesis : GDAMissle
 					enemyRigidbody = enemyRb;
 				}
 
-				// This subscription must be paired with the removal in OnDestroy.
-				CapturedEnemy.gObject.OnDie += OnEnemyDie;
-				
 				enemyPos = EnemyTransform.position;				
 
 				// Add reads CapturedEnemy, so it has to be set before this call.
@@ -164,14 +161,6 @@ public sealed class GDAMissleTelekinesis : GDAMissle
 
 			targetVector =  (Mapper.mapper.targetCursor.position - ShipPosition).normalized * distance + ShipPosition;
 		}
-	}
-
-	private void OnEnemyDie(GameDamager sender)
-	{
-		Mapper.mapper.player.PT += sender.pt;
-
-		Player.triggerHandlerPublesher.DestroyObj(this, sender);
-		Player.syncPublesher.Synced();
 	}
 
 	private void SpawnSphere()
@@ -496,14 +485,6 @@ public sealed class GDAMissleTelekinesis : GDAMissle
 
 	private void OnDestroy()
 	{
-		if(CapturedEnemy != null)
-		{
-			if(CapturedEnemy.gObject != null)
-			{
-				CapturedEnemy.gObject.OnDie -= OnEnemyDie;
-			}
-		}
-		
 		if(Player.triggerHandlerPublesher != null)
 		{
 			Player.triggerHandlerPublesher.RaiseTriggerHandlerEvent -= OnPlayerDead;

@@ -16,8 +16,8 @@ public class MissionsControler : MonoBehaviour
 	void Start ()
 	{	
 		// Refreshes achievement states every 0.03 s for as long as this object lives.
-		StartCoroutine("AchivePackUpdater");
 		Player.triggerHandlerPublesher.RaiseTriggerHandlerEvent += TriggerHandleEvent;
+		StartCoroutine("AchivePackUpdater");
 		
 		int time = 0;
 		// Each watched pack shows only its lowest locked tier: bronze, else silver, else gold.

@@ -149,7 +149,7 @@ public class Player : MonoBehaviour
 		void Raise(ET type, Action<TriggerHandler> on, Item item = null, float count = 0, GameDamager emiter = null)
 		{
 			foreach (TriggerHandler h in handlers.ToArray())
-				if (h != null && h.Active) on(h);
+				if (!ReferenceEquals(h, null) && h.Active) on(h);
 			EventHandler<TriggerHandlerEventArgument> e = RaiseTriggerHandlerEvent;
 			if (e != null) e(this, new TriggerHandlerEventArgument { type = type, item = item, count = count, damagerEmiter = emiter });
 		}
