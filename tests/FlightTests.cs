@@ -207,12 +207,15 @@ public partial class FlightTests
     {
         PlayerPrefs.SetInt("IsFirstFlight", 1);
         Fly();
+        Vector3 laser = GameObject.Find("LaserButton").transform.localPosition;
         Run("tap ChooseJoystick");
         Assert.Equal(0, PlayerPrefs.GetInt("ControlState", 1));
         Assert.NotNull(GameObject.Find("Joystick"));
         Run("tap ChooseTilt");
         Assert.Equal(1, PlayerPrefs.GetInt("ControlState", 0));
         Assert.Null(GameObject.Find("Joystick"));
+        // With no rocket fitted, the laser keeps its own place rather than taking the rocket's.
+        Assert.Equal(laser, GameObject.Find("LaserButton").transform.localPosition);
     }
 
     [Fact]

@@ -31,11 +31,9 @@ public sealed class ControlLayoutGUI : MonoBehaviour
 	/// </summary>
 	void RearrangeElements(bool isAccel)
 	{
-		// Declared outside the loop, so an element whose component is missing reuses the previous
-		// element's object and moves it to this element's offset.
-		GameObject objToMove = null;
 		foreach (var item in pivotElements)
 		{
+			GameObject objToMove = null;
 			switch (item.elementType)
 			{
 				case ElementType.Droids:
