@@ -79,6 +79,11 @@ public class HangarTests
 		Assert.Contains("Version: v1.0", Run());
 		Assert.Equal(Find<PlayMusicOnStart>("Music").music, SoundKeeper.soundKeeper.music.clip.name);
 		Assert.True(SoundKeeper.soundKeeper.music.isPlaying);
+		// Output is read once a frame: about 40 % of a tilt step after 0.2 s (two reads made it 80 %).
+		Run("wait 1", "tilt 0.2 0", "wait 0.2");
+		float early = Rig.transform.localEulerAngles.y;
+		Run("wait 2");
+		Assert.InRange(early / Rig.transform.localEulerAngles.y, 0.3f, 0.5f);
 		Run("tilt 1 0", "wait 2");
 		Assert.InRange(Rig.transform.localEulerAngles.y, 14.9f, 15f);
 	}
@@ -129,6 +134,7 @@ public class HangarTests
 	{
 		Fresh(1);
 		Run("tap AchievementsButton", "wait 3");
+		Assert.Single(Driver.Objects, o => o.name == "Audio" && o.GetComponent<AudioSource>().clip.name == "Hangar_FieldAppears");
 		var slots = Driver.Objects.Select(o => o.GetComponent<AchiveSlot>()).Where(s => s != null && s.gameObject.activeInHierarchy).ToList();
 		Assert.Equal(Player.achives.Count, slots.Count);
 		AchiveSlot first = slots.First(s => s.Achive == Player.achives[0]);

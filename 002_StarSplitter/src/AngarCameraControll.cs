@@ -207,7 +207,8 @@ public class AngarCameraControll : MonoBehaviour
         // The universe screen allows only ±5 degrees of tilt, the others ±15. The device y axis
         // drives pitch and is negated; the x axis drives yaw.
         float clampVal = (this.screen != GUIScreen.Universe) ? 15F : 5F;
-		vecc = new Vector3(Mathf.Clamp(-Output.y, -clampVal, clampVal), Mathf.Clamp(Output.x, -clampVal, clampVal), 0) * smoother;
+		Vector2 output = Output;
+		vecc = new Vector3(Mathf.Clamp(-output.y, -clampVal, clampVal), Mathf.Clamp(output.x, -clampVal, clampVal), 0) * smoother;
 
 		if (!moving)
 		{
@@ -1138,9 +1139,8 @@ public class AngarCameraControll : MonoBehaviour
 
 	private void ShowAchiveGui()
 	{
-		// Two timers play the field sound at 2.3 s and at 2.5 s. Nothing is their required
+		// A timer plays the field sound at 2.3 s, as the slots appear. Nothing is its required
 		// onupdate sink.
-		iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", 1.0f, "onupdate",  "Nothing", "time", 2.5f, "oncomplete", "PlayTheSound"));
 		iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", 1.0f, "onupdate",  "Nothing", "time", 2.3f, "oncomplete", "PlayTheSound"));
 		foreach (var icon in guiAchivment)
 		{
