@@ -238,6 +238,9 @@ public class HangarTests
 		Assert.Same(Player.FindItem("Fasthawk"), Player.angar.ships[0].weapons[1]);
 		Run("down Slot1", "move 300 0", "up", "wait 1");
 		Assert.Null(Player.angar.ships[0].weapons[1]);
+		Run("down Slot4", "move 300 0", "up", "wait 1");
+		Assert.Null(Player.angar.ships[0].laser);
+		Assert.Equal(State.Purchased, Player.FindItem("Laser").State);
 	}
 
 	[Fact]
