@@ -57,16 +57,16 @@ public sealed class GDADriodShield : GDADroid
 		if (eventArgs.type == Player.TriggerHandlerEventArgument.EventType.GetDamag)
 		{
 			StartCoroutine(SetDamagColor());
+			// The shield's hp before the hit: only what it could not hold is passed to the ship.
+			float held = hp;
 			InDamage(eventArgs.count, eventArgs.damagerEmiter, Vector3.zero);
 			
-			// hp is read after InDamage, so the amount passed to the ship is based on the shield's
-			// hp after the hit.
-			if (eventArgs.count > hp)
+			if (eventArgs.count > held)
 			{
 				GameDamagerShip gameDamagerShip = Mapper.mapper.curShip.GetComponent<GameDamagerShip>();
 				if (gameDamagerShip != null)
 				{
-					gameDamagerShip.InDamage(eventArgs.count-hp, eventArgs.damagerEmiter, Vector3.zero);	
+					gameDamagerShip.InDamage(eventArgs.count-held, eventArgs.damagerEmiter, Vector3.zero);	
 				}
 			}
 		}

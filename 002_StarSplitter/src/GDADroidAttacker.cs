@@ -159,8 +159,6 @@ public sealed class GDADroidAttacker : GDADroidRandomFlying
 				else
 					missle.targetVector = TargetEnemy.gObject.transform.position + missedSize;
 				missle.owner = GDAMissle.WeaponOwner.Droid;
-				// This assignment runs after both branches and replaces their targetVector.
-				missle.targetVector = missedVector;
 				// Total weapon damage is split evenly across the active barrels.
 				missle.colisionDamag = droidItem.weapon.damag/shooters.Count;
 				missle.speedMove = droidItem.weapon.speed;

@@ -60,9 +60,7 @@ public sealed class GDALightningThunder : GDAMissleLighning
 
         if (TargetCursor.Enemy != null)
         {
-            // GetTargets is a lazy iterator. Both this loop and SetDamag enumerate it again, so
-            // the set is recalculated and may differ if enemies moved in between.
-            targets = GetTargets(TargetCursor.Enemy.gObject.transform.position);
+            targets = GetTargets(TargetCursor.Enemy.gObject.transform.position).ToList();
             foreach (var target in targets)
             {
                 trails.Add(new TrailInfo(ShipTransform, target.gObject.transform, linePrefab));

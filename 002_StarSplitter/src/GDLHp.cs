@@ -34,9 +34,7 @@ public class GDLHp:GameDamagerLoot
                     exSpriteFont spr = e.GetComponent<exSpriteFont> ();
                     if (spr != null)
                     {
-                        // The popup scales by ptFactor while the real gain above does not, so the
-                        // two numbers can differ.
-                        spr.text = Mathf.RoundToInt (hp * Player.ptFactor).ToString () + " HP";
+                        spr.text = Mathf.CeilToInt (hp).ToString () + " HP";
                         spr.renderCamera = Mapper.ShipCam;
                     }
                     //двіжение

@@ -231,6 +231,10 @@ public class GameDamagerActive:GameDamager
 
     public override void Swamp (float time, GameDamager enemy)
     {
+        // A squash is a death: it is paid once, and no later hit or squash pays again.
+        if (dead)
+            return;
+        dead = true;
         //буває такий компонент, цей компонент бере volume на себе
         Scaler scaler = root.GetComponent<Scaler> ();
         if (scaler != null)
@@ -245,7 +249,6 @@ public class GameDamagerActive:GameDamager
         //нак раз устал, якшо роздавів він
         if (enemy.side == ConflictSide.Player)
         {
-            // PT is added here as well as any hit reports, and Swamp has no dead check.
             Mapper.mapper.player.PT += pt;
             Player.triggerHandlerPublesher.DestroyObj(enemy, this);
             Player.syncPublesher.Synced();

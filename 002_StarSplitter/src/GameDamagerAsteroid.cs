@@ -102,7 +102,7 @@ public class GameDamagerAsteroid : GameDamager,IIntellectual
     {
         
         //то ніхрена не робимо
-        if (enemy.side == side)
+        if (enemy.side == side || dead)
             return;
 
         base.InDamage (damag, enemy, pos);
@@ -122,7 +122,7 @@ public class GameDamagerAsteroid : GameDamager,IIntellectual
                 enemyPos = pos;
             }
 
-            // There is no dead check, so a hit after hp reaches 0 calls Die again.
+            dead = true;
             Die ();
         }
     }

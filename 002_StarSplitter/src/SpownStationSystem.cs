@@ -148,7 +148,7 @@ public class SpownStationSystem : WidthCompensator
 
         // Gives one of four base rotations in 90-degree steps, shared by every section. Each slot
         // then adds its own fixed offset.
-        int sect = UnityEngine.Random.Range(0, 3);
+        int sect = UnityEngine.Random.Range(0, 4);
         // With no sections the object is destroyed, but the code below still runs this frame with
         // a Z scale of zero.
         if (sections.Count == 0)
@@ -318,12 +318,9 @@ public class SpownStationSystem : WidthCompensator
                 }
             }
             // If every side came out closed, exactly one side that l allows is forced open.
-            // Random.Range with ints leaves out the upper bound, so with 3 allowed sides kk is 0
-            // or 1 and the last allowed side is never picked. With 1 allowed side, Range(0,0)
-            // returns 0.
             if (!x.Any(b => b))
             {
-                int kk = UnityEngine.Random.Range(0, l.Count(b => b) - 1);
+                int kk = UnityEngine.Random.Range(0, l.Count(b => b));
                 for (int ij = 0; ij < 4; ij++)
                 {
                     if (!l[ij])
