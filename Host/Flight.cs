@@ -400,8 +400,9 @@ namespace Host
             d.cObj = GameDamager.ConflictObject.Obj;
             d.root = go;
             go.AddComponent<MeshRenderer>();
+            // A missed shot lands within a quarter of the distance to its target.
             var attacker = d as GDADroidAttacker;
-            if (attacker != null) { attacker.weapons.Add(go.transform); attacker.attackDistance = 1500; attacker.seeDistance = 3000; }
+            if (attacker != null) { attacker.weapons.Add(go.transform); attacker.attackDistance = 1500; attacker.seeDistance = 3000; attacker.accuracy = 75; }
             // The kinds' effects: barrel glow, healing beam, time indicator.
             var modifier = d as GDADroidAttackModifier;
             if (modifier != null) modifier.barelIlluminationPrefab = Prefab(Go("BarrelGlow"));
