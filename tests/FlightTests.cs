@@ -150,13 +150,8 @@ public partial class FlightTests
     [Fact]
     public void J22_DeploysADroid()
     {
-        Player.EqupmentDroid droid = null;
-        Player player = Fly(p =>
-        {
-            droid = (Player.EqupmentDroid)p.FindItem("PtModifier Droid");
-            p.angar.ships[0].droids.Clear();
-            p.angar.ships[0].droids.Add(droid);
-        });
+        Player player = FlyWith("PtModifier Droid");
+        var droid = (Player.EqupmentDroid)player.FindItem("PtModifier Droid");
         Run("wait 2", "tap Droid1", "wait 0.5");
         Assert.True(droid.gameActive);
         Assert.False(player.triggers.IsActive("Droid collector")); // one droid of ten

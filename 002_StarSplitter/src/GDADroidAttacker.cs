@@ -129,12 +129,6 @@ public sealed class GDADroidAttacker : GDADroidRandomFlying
 		// chanceToHit is clamped to 0–100; for example, 70 gives the homing branch on about 70% of
 		// rolls.
 		bool isMissed = Random.Range(0, 100) < droidItem.chanceToHit;
-		Vector3 missedVector = Vector3.zero;
-		if (TargetEnemy != null)
-		{
-			missedVector = TargetEnemy.gObject.transform.position;
-		}
-		
 		Vector3 missedSize = Vector3.zero;
 		if (!isMissed && TargetEnemy != null)
 		{
