@@ -239,8 +239,7 @@ public class HangarTests
 		Run("down Slot1", "move 300 0", "up", "wait 1");
 		Assert.Null(Player.angar.ships[0].weapons[1]);
 		Run("down Slot4", "move 300 0", "up", "wait 1");
-		Assert.Null(Player.angar.ships[0].laser);
-		Assert.Equal(State.Purchased, Player.FindItem("Laser").State);
+		Assert.Same(Player.FindItem("Laser"), Player.angar.ships[0].laser);
 	}
 
 	[Fact]

@@ -246,11 +246,9 @@ public class InventorySlot : IconInput
             }
             
         }
+        // The laser is not cleared from the ship here, unlike the weapon, armor and droid entries.
         switch (slotType)
         {
-            case Player.EquipmentItem.EquipmentType.Laser:
-                curShip.laser = null;
-                break;
             case Player.EquipmentItem.EquipmentType.Weapon:
                 if (curShip.weapons.Count > number)
                 {
