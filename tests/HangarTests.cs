@@ -58,6 +58,10 @@ public class HangarTests
 		Fresh(0);
 		Assert.Contains("ExitText: Do you really want to exit?", Run("key Escape", "wait 1"));
 		Assert.DoesNotContain("ExitText", Run("tap NoButton", "wait 1"));
+		// A popup without its texts still closes on No.
+		Find<SplashScreen>("SplashScreen").exitPopupPrefab.GetComponent<ExitPopup>().localizationContent = null;
+		Assert.Contains("ExitText", Run("wait 1", "key Escape", "wait 1"));
+		Assert.DoesNotContain("ExitText", Run("tap NoButton", "wait 1"));
 		Fresh(1);
 		Assert.Contains("NoButton: NO", Run("key Escape", "wait 1"));
 		Assert.Equal(Screen.Exit, Rig.screen);

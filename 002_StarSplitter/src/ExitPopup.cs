@@ -25,6 +25,15 @@ public sealed class ExitPopup : MonoBehaviour
 
 	void Awake()
 	{
+		// Subscribed before the localization early return, so the buttons work without texts.
+		if (yesButton != null)
+		{
+			yesButton.OnStopIt += Yes;
+		}
+		if (noButton != null)
+		{
+			noButton.OnStopIt += No;
+		}
 
 		ButtonsInfo info = null;
 		if (localizationContent != null)
@@ -45,15 +54,6 @@ public sealed class ExitPopup : MonoBehaviour
 		if (descriptionText != null)
 		{
 			descriptionText.text = info.exitText;
-		}
-
-		if (yesButton != null)
-		{
-			yesButton.OnStopIt += Yes;
-		}
-		if (noButton != null)
-		{
-			noButton.OnStopIt += No;
 		}
 	}
 
