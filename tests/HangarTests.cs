@@ -123,6 +123,17 @@ public class HangarTests
 	}
 
 	[Fact]
+	public void J06_SettingsFromTheItemPopupWaitForTheMove()
+	{
+		Fresh(1);
+		OpenWeapons();
+		Tap(StoreSlotOf("Rocket"));
+		Run("wait 1", "tap SettingsButton");
+		Assert.True(Rig.moving);
+		Assert.Contains("GoButton: BACK", Run("wait 3"));
+	}
+
+	[Fact]
 	public void J07_AboutScrollsAndBackReturnsToSettings()
 	{
 		Fresh(1);

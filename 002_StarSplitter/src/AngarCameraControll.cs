@@ -814,14 +814,6 @@ public class AngarCameraControll : MonoBehaviour
 		// The resting yaw of -45 matches the Rotate target in ShowSettingsGui, so the tilt
 		// continues from the final pose.
 		idleAngles = new Vector3(0, -45, 0);
-		if (platforms != null)
-			platforms.collider.enabled = false;
-
-		if (back != null)
-			back.text = waitText;
-
-		mainControlText = backText;
-		moving = true;
 		switch (screen)
 		{
 			case GUIScreen.Angar:
@@ -867,6 +859,14 @@ public class AngarCameraControll : MonoBehaviour
 				throw new ArgumentOutOfRangeException();
 		}
 
+		if (platforms != null)
+			platforms.collider.enabled = false;
+
+		if (back != null)
+			back.text = waitText;
+
+		mainControlText = backText;
+		moving = true;
 		screen = GUIScreen.Setting;
 
 		ShowSettingsGui();
@@ -896,14 +896,6 @@ public class AngarCameraControll : MonoBehaviour
 		SoundKeeper.soundKeeper.PlayMusic("Space_theme", 0.4f, 1);
 
 		idleAngles = new Vector3(0, 0, 0);
-		if (platforms != null)
-			platforms.collider.enabled = false;
-
-		if (back != null)
-			back.text = waitText;
-
-		mainControlText = backText;
-		moving = true;
 		switch (screen)
 		{
 			case GUIScreen.Angar:
@@ -949,6 +941,14 @@ public class AngarCameraControll : MonoBehaviour
 				throw new ArgumentOutOfRangeException();
 		}
 
+		if (platforms != null)
+			platforms.collider.enabled = false;
+
+		if (back != null)
+			back.text = waitText;
+
+		mainControlText = backText;
+		moving = true;
 		screen = GUIScreen.Universe;
 
 		ShowUniverseGui();
@@ -1078,14 +1078,6 @@ public class AngarCameraControll : MonoBehaviour
 		
 		// Matches the Rotate target in ShowAchiveGui.
 		idleAngles = new Vector3(-15, 45, 0);
-		if (platforms != null)
-			platforms.collider.enabled = false;
-
-		if (back != null)
-		back.text = waitText;
-		
-		mainControlText = backText;
-		moving = true;
 		switch (screen)
 		{
 			case GUIScreen.Angar:
@@ -1131,6 +1123,14 @@ public class AngarCameraControll : MonoBehaviour
 				throw new ArgumentOutOfRangeException();
 		}
 
+		if (platforms != null)
+			platforms.collider.enabled = false;
+
+		if (back != null)
+		back.text = waitText;
+		
+		mainControlText = backText;
+		moving = true;
 		screen = GUIScreen.Achivment;
 
 		ShowAchiveGui();
