@@ -316,4 +316,14 @@ public class HangarTests
 		Run("tap MusicButton");
 		Assert.Equal(Find<PlayMusicOnStart>("Music").music, SoundKeeper.soundKeeper.music.clip.name);
 	}
+
+	[Fact]
+	public void J33_BackClosesTheMessagePopup()
+	{
+		Fresh(1);
+		Rig.ShowMessagePopup("Restored");
+		Assert.Contains("MessageText: Restored", Run("wait 1"));
+		Assert.DoesNotContain("MessageText", Run("key Escape", "wait 1"));
+		Assert.Equal(Screen.Angar, Rig.screen);
+	}
 }

@@ -394,6 +394,8 @@ public class AngarCameraControll : MonoBehaviour
 		{
 			exitPopupScript.Hide();
 		}
+		if (messagePopupObject != null)
+			Destroy(messagePopupObject.gameObject);
 		FastToAngar();
 	}
 
