@@ -489,11 +489,9 @@ public class AngarCameraControll : MonoBehaviour
 	private void OnContinueClick()
 	{
 		FastToAngar();
-		if (messagePopupPrefab != null)
+		if (messagePopupObject != null)
 		{
-			// The handler is removed from the prefab, not from the instance messagePopupObject it
-			// was added to.
-			messagePopupPrefab.OnContinueClick -= OnContinueClick;
+			messagePopupObject.OnContinueClick -= OnContinueClick;
 		}
 
 		GameObject buyShipButton = GameObject.Find("BuyShipButton");
