@@ -38,6 +38,7 @@ public sealed class JoystickInput : IconInput
 
     void OnDrawGizmos()
     {
+        me = transform;
         Gizmos.color = Color.red;
         Gizmos.DrawLine(new Vector3(me.position.x - stickRestriction.x/2, me.position.y - stickRestriction.y/2, 0),
                         new Vector3(me.position.x + stickRestriction.x/2, me.position.y - stickRestriction.y/2, 0));
