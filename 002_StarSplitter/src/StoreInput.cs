@@ -183,7 +183,7 @@ public class StoreInput : IconInput
 		removed = true;
 		iTween.ValueTo(
 			gameObject,
-			iTween.Hash("name","HideInv",
+			iTween.Hash("name","ShowInv",
 				"from",1f,
 				"to",1.5f,
 				"time",0.1f,
