@@ -420,8 +420,6 @@ public class UniverseInput : IconInput
 	    }
 	    SoundKeeper.soundKeeper.PlaySound("Flight_Acceleration", base.transform, 1f);
 	    this.movement = UniverseInput.MovementType.Go;
-	    // Scrolling stays locked from here on; only the scene load ends this state.
-	    this.canScroll = false;
 	    // Saved before the null checks below, so the choice persists even if the ship cannot fly.
 	    PlayerPrefs.SetInt("curUniverse", this.curUniverse);
 	    UniversePlatformMapper universePlatformMapper = null;
@@ -437,6 +435,8 @@ public class UniverseInput : IconInput
 	    {
 	        return;
 	    }
+	    // Scrolling stays locked from here on; only the scene load ends this state.
+	    this.canScroll = false;
 	    if (this.cameraControll != null)
 	    {
 	        if (this.cameraControll.back != null)
