@@ -498,9 +498,8 @@ public class UniverseInput : IconInput
 	    }
 	    GameGlodal.Pause = false;
 	    Player.triggerHandlerPublesher.AngarEnd();
-	    // Scene 4 is loaded with AsyncLoader.level set to 2, which is hard-coded here rather than
-	    // taken from the level field.
-	    AsyncLoader.level = 2;
+	    // Scene 4 is loaded with AsyncLoader.level set to the level field.
+	    AsyncLoader.level = this.level;
 	    Application.LoadLevel(4);
 	}
 
