@@ -59,11 +59,11 @@ public class PauseShow : MonoBehaviour
         if (PauseGui == null)
             return;
 		
+		// ControlState 1 means accelerometer and is the default; the calibration button shows
+		// only in that mode.
+		isAccelerometer = (PlayerPrefs.GetInt("ControlState", 1) == 1);
 		if(calibrationButton != null)
 		{
-			// ControlState 1 means accelerometer and is the default; the calibration button shows
-			// only in that mode.
-			isAccelerometer = (PlayerPrefs.GetInt("ControlState", 1) == 1);
 			calibrationButton.gameObject.SetActiveRecursively(isAccelerometer);
 		}
 		
