@@ -117,6 +117,7 @@ public class InventorySlot : IconInput
     {
         
         UnEquip();
+        item = null;
         if (i == null)
         {
             return false;
