@@ -81,9 +81,11 @@ public class InventorySlot : IconInput
                     if (slotType != Player.EquipmentItem.EquipmentType.Arbalet)
                     {
                         // UnEquip must have set the item back to Purchased; any other state ends
-                        // the drop while the held icon and highlights stay on screen.
+                        // the drop.
                         if (item.State != Player.Item.AvalibleState.Purchased)
                         {
+                            controler.holded.Hide();
+                            controler.inventory.UnHighlightSlots();
                             break;
                         }
                         Player.EquipmentItem eqItem = item;

@@ -255,6 +255,8 @@ public class StoreSlot : IconInput {
                 // The state is checked again in case the item changed during the drag.
                 if(Item.State != Player.Item.AvalibleState.Purchased)
                 {
+                    controler.holded.Hide();
+                    controler.inventory.UnHighlightSlots();
                     break;
                 }
                 else
