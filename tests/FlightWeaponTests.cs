@@ -112,6 +112,23 @@ public partial class FlightTests
     }
 
     [Fact]
+    public void J21_TelekinesisLetsASquashedHoldGo()
+    {
+        Player player = Fly(p => p.angar.ships[0].weapons[0] = (Player.EquipmentWeapon)p.FindItem("Telekinesis"));
+        var rock = Spawn("Asteroid", Ship + new Vector3(0, 0, 600)).GetComponentInChildren<GameDamagerAsteroid>();
+        rock.lootChance = 0;
+        Run("wait 2", "tap RocketButton", "wait 1");
+        Assert.Equal(GameDamager.ConflictSide.Undead, rock.side);
+        int pt = player.PT;
+        rock.Swamp(0.1f, Mapper.mapper.curShip.GetComponent<GameDamagerShip>()); // as a black hole's touch squashes it
+        Run("wait 1");
+        // A squashed asteroid pays nothing, and the grab ends without killing it a second time.
+        Assert.True(rock == null);
+        Assert.Equal(pt, player.PT);
+        Assert.DoesNotContain(Driver.Objects, o => o.activeInHierarchy && o.GetComponent<GDAMissleTelekinesis>() != null);
+    }
+
+    [Fact]
     public void J22_PointDroidScalesPtGains()
     {
         Player player = FlyWith("PtModifier Droid");

@@ -116,7 +116,7 @@ public sealed class GDAMissleTelekinesis : GDAMissle
 						GameDamagerAsteroid asteroid = asteroids[0];
 						
 						TargetCursor.PotentialEnemy enemy =
-							PotentialEnemies.First(potEnemy => potEnemy.gObject == asteroid);
+							PotentialEnemies.FirstOrDefault(potEnemy => potEnemy.gObject == asteroid);
 
 						if(enemy != null)
 						{
@@ -474,7 +474,7 @@ public sealed class GDAMissleTelekinesis : GDAMissle
 
 		OnDestroy();
 
-		if(CapturedEnemy != null)
+		if(CapturedEnemy != null && CapturedEnemy.gObject != null)
 		{
 			//Умирает враг
 			CapturedEnemy.gObject.InDamage(CapturedEnemy.gObject.hp, this, root.transform.position);
@@ -639,11 +639,11 @@ public sealed class GDAMissleTelekinesis : GDAMissle
 					break;
 				
 				case 5:
-					float x1 = (temp[0].MaxSize + temp[1].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
-					float x2 = (temp[0].MaxSize + temp[2].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
+					float x1 = (temp[0].MaxSize + temp[2].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
+					float x2 = (temp[0].MaxSize + temp[4].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
 
-					float y1 = (temp[0].MaxSize + temp[3].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
-					float y2 = (temp[0].MaxSize + temp[4].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
+					float y1 = (temp[0].MaxSize + temp[1].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
+					float y2 = (temp[0].MaxSize + temp[3].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
 					
 					temp[0].Offset = new Vector3(0, 0, temp[0].MaxSize / 2f);
 					temp[1].Offset = new Vector3(0, y1, temp[1].MaxSize / 2f);
