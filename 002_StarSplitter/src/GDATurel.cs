@@ -119,11 +119,9 @@ public class GDATurel : GameDamagerActive,IIntellectual
         if (turel == null)
             return;
 
-        if (turel.animation == null)
-            return;
-
         // The rotate clip is sampled by hand in Rotate, so its weight is fixed at full here.
-        turel.animation ["rotate"].weight = 1;
+        if (turel.animation != null)
+            turel.animation ["rotate"].weight = 1;
         idleHipAng = transform.localEulerAngles;
         // Base barrel angles; Rotate adds the body yaw on top of these each frame.
         iniAngle = turel.transform.localEulerAngles;        
@@ -312,9 +310,12 @@ public class GDATurel : GameDamagerActive,IIntellectual
     /// </summary>
     public void IdleHip ()
     {
-        // Eases the hip back to its Start angles over about 0.3 s; velRotHip2 holds the damping
-        // state between frames.
-        transform.localEulerAngles = Vector3.SmoothDamp (transform.localEulerAngles, idleHipAng, ref velRotHip2, 0.3f);
+        // Eases the hip back to its Start angles over about 0.3 s, each axis the short way across
+        // 0/360; velRotHip2 holds the damping state between frames.
+        float x = Mathf.SmoothDampAngle (transform.localEulerAngles.x, idleHipAng.x, ref velRotHip2.x, 0.3f);
+        float y = Mathf.SmoothDampAngle (transform.localEulerAngles.y, idleHipAng.y, ref velRotHip2.y, 0.3f);
+        float z = Mathf.SmoothDampAngle (transform.localEulerAngles.z, idleHipAng.z, ref velRotHip2.z, 0.3f);
+        transform.localEulerAngles = new Vector3(x,y,z);
     }
 
     /// <summary>
