@@ -129,6 +129,22 @@ public partial class FlightTests
     }
 
     [Fact]
+    public void J21_BlackHolePullsAtItsSpeedASecond()
+    {
+        Fly(p => p.angar.ships[0].weapons[0] = (Player.EquipmentWeapon)p.FindItem("Black Hole"));
+        var enemy = Spawn("Flyer", Ship + new Vector3(0, 0, 1500)).GetComponentInChildren<GDAFlying>();
+        Run("wait 2", "tap RocketButton");
+        float step = 0;
+        for (int i = 0; i < 60 && enemy != null; i++)
+        {
+            Vector3 at = enemy.transform.position;
+            Run("wait 0.03");
+            step = Mathf.Max(step, Vector3.Distance(at, enemy.transform.position));
+        }
+        Assert.InRange(step, 1, Comp<GDABlackHole>().attractSpeed * Host.Commands.Frame * 1.01f);
+    }
+
+    [Fact]
     public void J22_PointDroidScalesPtGains()
     {
         Player player = FlyWith("PtModifier Droid");

@@ -121,8 +121,8 @@ public sealed class GDABlackHole : GDAMissle {
 		}
 		else
 		if (!isActivated && Vector3.Distance(root.transform.position,ShipPosition) > Tic.UnitFromTic(distance)) {
-			// Runs once. Enemies already overlapping the hole are slowed, and Undead ones are
-			// recorded with their current scale and position.
+			// Runs once. Enemies already overlapping the hole are slowed, and the Undead ones among
+			// them are recorded with their current scale and position.
 			isActivated = true;			
 			
 			foreach (var enemy in TargetCursor.potentialEnemys) {
@@ -130,12 +130,10 @@ public sealed class GDABlackHole : GDAMissle {
 				if (collider!=null && enemy.gObject!=null &&  enemy.gObject.collider!=null) {
 					if (collider.bounds.Intersects(enemy.gObject.collider.bounds)) {
 						enemy.gObject.Swamp(swampTime, this);
-					}
-				}
-				
-				if (enemy.gObject!=null) {
-					if (enemy.gObject.side == GameDamager.ConflictSide.Undead) {
-						undeadEnemies.Add(new EnemyInfo(enemy));
+						
+						if (enemy.gObject.side == GameDamager.ConflictSide.Undead) {
+							undeadEnemies.Add(new EnemyInfo(enemy));
+						}
 					}
 				}
 			}
@@ -266,16 +264,16 @@ public sealed class GDABlackHole : GDAMissle {
 				
 				var flyingObj =  enemy.gObject as GDAFlying;
 				if (flyingObj!=null) {
-					// Flying and other enemies move attractSpeed per frame, not per second.
+					// Flying and other enemies move attractSpeed per second, as asteroids do.
 					flyingObj.root.transform.position 
-						= Vector3.MoveTowards(flyingObj.root.transform.position,root.transform.position,attractSpeed);
+						= Vector3.MoveTowards(flyingObj.root.transform.position,root.transform.position,attractSpeed*Time.deltaTime);
 					
 					flyingObj.transform.position 
-						= Vector3.MoveTowards(flyingObj.transform.position,flyingObj.root.transform.position,attractSpeed);
+						= Vector3.MoveTowards(flyingObj.transform.position,flyingObj.root.transform.position,attractSpeed*Time.deltaTime);
 				}
 				else
 					enemy.gObject.transform.position 
-						= Vector3.MoveTowards(enemy.gObject.transform.position,root.transform.position,attractSpeed);
+						= Vector3.MoveTowards(enemy.gObject.transform.position,root.transform.position,attractSpeed*Time.deltaTime);
 				
 				
 			}
