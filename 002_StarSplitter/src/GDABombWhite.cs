@@ -21,13 +21,14 @@ public sealed class GDABombWhite : GDABomb
 	Vector3 attractPos;
 	float dist;
 	float timer;
+	HashSet<TargetCursor.PotentialEnemy> attracted = new HashSet<TargetCursor.PotentialEnemy>();
 
 	List<TargetCursor.PotentialEnemy> PotentialEnemies
 	{
 		get
 		{
 			// Recomputed every call around the bomb's current position, so enemies that leave the
-			// radius drop out, and their AI is not restored in Die.
+			// radius drop out; Die restores them from attracted.
 			return TargetCursor.potentialEnemys.Where((enemy) => enemy.gObject != null 
 			                                          	&& enemy.gObject.side != GameDamager.ConflictSide.Undead
 			                                          	&& enemy.gObject.side != GameDamager.ConflictSide.Player
@@ -72,6 +73,7 @@ public sealed class GDABombWhite : GDABomb
 	{
 		foreach(TargetCursor.PotentialEnemy enemy in PotentialEnemies)
 		{
+			attracted.Add(enemy);
 			if (enemy.gObject is IIntellectual && (((IIntellectual)enemy.gObject).AiEnabled))
 				((IIntellectual)enemy.gObject).AiEnabled = false;
 			if (enemy.gObject is GameDamagerActive)
@@ -137,18 +139,19 @@ public sealed class GDABombWhite : GDABomb
 					comp.Ini();
 				}
 			}
-			foreach (TargetCursor.PotentialEnemy enemy in PotentialEnemies)
+		}
+		// AI is turned back on for enemies in range and for those attracted earlier that are still
+		// there and not held by telekinesis.
+		foreach (TargetCursor.PotentialEnemy enemy in PotentialEnemies.Union(attracted.Where(enemy => enemy.gObject != null && enemy.gObject.side != GameDamager.ConflictSide.Undead)))
+		{
+			if (enemy.gObject is IIntellectual &&
+				(!((IIntellectual)enemy.gObject).AiEnabled))
+				((IIntellectual)enemy.gObject).AiEnabled = true;
+			if (enemy.gObject is GameDamagerActive)
 			{
-				// AI is turned back on only for enemies still in range at the moment of death.
-				if (enemy.gObject is IIntellectual &&
-					(!((IIntellectual)enemy.gObject).AiEnabled))
-					((IIntellectual)enemy.gObject).AiEnabled = true;
-				if (enemy.gObject is GameDamagerActive)
-				{
-					Vector3 pos = enemy.gObject.transform.position;
-					(enemy.gObject as GameDamagerActive).root.transform.position = pos;
-					enemy.gObject.transform.localPosition = Vector3.zero;
-				}
+				Vector3 pos = enemy.gObject.transform.position;
+				(enemy.gObject as GameDamagerActive).root.transform.position = pos;
+				enemy.gObject.transform.localPosition = Vector3.zero;
 			}
 		}
 		base.Die();

@@ -57,10 +57,10 @@ public sealed class GDAMissleRam : GDAMissle
 	private void IncreseScale(float value)
 	{ 
 		// The distance from the ship updates on every tween step, but the scale is applied at most
-		// once per delta seconds of frame time.
+		// once per delta seconds of frame time, and always at the tween's last step.
 		relativeDist = Mathf.Lerp(emitDistance, distance, value) * Tic.ticUnit;
 
-		if(scaleTimer < delta)
+		if(scaleTimer < delta && value < 1f)
 		{
 			scaleTimer += Time.deltaTime;
 			
