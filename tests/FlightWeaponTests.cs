@@ -141,6 +141,7 @@ public partial class FlightTests
             Run("wait 0.03");
             step = Mathf.Max(step, Vector3.Distance(at, enemy.transform.position));
         }
+        // Pulled in, a frame's step is the hole's attractSpeed over that frame, not attractSpeed itself.
         Assert.InRange(step, 1, Comp<GDABlackHole>().attractSpeed * Host.Commands.Frame * 1.01f);
     }
 
