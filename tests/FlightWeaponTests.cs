@@ -112,6 +112,40 @@ public partial class FlightTests
     }
 
     [Fact]
+    public void J21_TelekinesisLetsASquashedHoldGo()
+    {
+        Player player = Fly(p => p.angar.ships[0].weapons[0] = (Player.EquipmentWeapon)p.FindItem("Telekinesis"));
+        var rock = Spawn("Asteroid", Ship + new Vector3(0, 0, 600)).GetComponentInChildren<GameDamagerAsteroid>();
+        rock.lootChance = 0;
+        Run("wait 2", "tap RocketButton", "wait 1");
+        Assert.Equal(GameDamager.ConflictSide.Undead, rock.side);
+        int pt = player.PT;
+        rock.Swamp(0.1f, Mapper.mapper.curShip.GetComponent<GameDamagerShip>()); // as a black hole's touch squashes it
+        Run("wait 1");
+        // A squashed asteroid pays nothing, and the grab ends without killing it a second time.
+        Assert.True(rock == null);
+        Assert.Equal(pt, player.PT);
+        Assert.DoesNotContain(Driver.Objects, o => o.activeInHierarchy && o.GetComponent<GDAMissleTelekinesis>() != null);
+    }
+
+    [Fact]
+    public void J21_BlackHolePullsAtItsSpeedASecond()
+    {
+        Fly(p => p.angar.ships[0].weapons[0] = (Player.EquipmentWeapon)p.FindItem("Black Hole"));
+        var enemy = Spawn("Flyer", Ship + new Vector3(0, 0, 1500)).GetComponentInChildren<GDAFlying>();
+        Run("wait 2", "tap RocketButton");
+        float step = 0;
+        for (int i = 0; i < 60 && enemy != null; i++)
+        {
+            Vector3 at = enemy.transform.position;
+            Run("wait 0.03");
+            step = Mathf.Max(step, Vector3.Distance(at, enemy.transform.position));
+        }
+        // Pulled in, a frame's step is the hole's attractSpeed over that frame, not attractSpeed itself.
+        Assert.InRange(step, 1, Comp<GDABlackHole>().attractSpeed * Host.Commands.Frame * 1.01f);
+    }
+
+    [Fact]
     public void J22_PointDroidScalesPtGains()
     {
         Player player = FlyWith("PtModifier Droid");
