@@ -213,7 +213,7 @@ public sealed class GDAEnemyAgressive : GDAFlying
 			// branch and the first dive.
 			if (distance <= attackDistanse*Tic.ticUnit && IsShipVisible)
 			{
-			    StartCoroutine(StartAttackTimer());
+			    StartCoroutine("StartAttackTimer");
 			    isOnStartPoint = true;
 			}
 			else if (distance <= seeDistanse*Tic.ticUnit && IsShipVisible)

@@ -142,7 +142,7 @@ public sealed class GDAEnemyDestroyer : GDAFlying
         // exactly zero.
         if (Mathf.Approximately(attackTimer, 0f))
         {
-            StartCoroutine(StartAttack());
+            StartCoroutine("StartAttack");
         }
 
         if (attackTimer < attackTime)  // Attack time
