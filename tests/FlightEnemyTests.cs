@@ -45,4 +45,21 @@ public partial class FlightTests
         }
         Assert.Contains(ahead, z => z > 0);
     }
+
+    [Fact]
+    public void J22_ShieldBrokenByAHitDiesOnceWhenTheFlightEnds()
+    {
+        Player player = FlyWith("HpModifier Droid");
+        ((Player.EqupmentDroid)player.FindItem("HpModifier Droid")).hp = 15;
+        Run("wait 2", "tap Droid1", "wait 0.5");
+        var shield = GameObject.Find("HpModifier Droid").GetComponent<GDADriodShield>();
+        int deaths = 0;
+        shield.OnDie += d => deaths++;
+        Spawn("Asteroid", Ship + Vector3.forward * 60);
+        Run("wait 1");
+        Assert.True(shield == null);
+        Die();
+        Assert.Contains(Player.TriggerHandlerEventArgument.EventType.GameEnd, events);
+        Assert.Equal(1, deaths);
+    }
 }

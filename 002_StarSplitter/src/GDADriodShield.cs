@@ -79,12 +79,13 @@ public sealed class GDADriodShield : GDADroid
 		renderer.material.SetColor(ShaderColorName, normalColor);
 	}
 	
-	public void OnDestroy()
+	public override void OnDestroy()
 	{
 		if (Player.triggerHandlerPublesher != null)
 		{
 			Player.triggerHandlerPublesher.RaiseTriggerHandlerEvent -= OnGetDamag;
 		}
+		base.OnDestroy();
 	}
 	
 	public override void Die()

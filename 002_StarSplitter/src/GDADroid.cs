@@ -77,7 +77,7 @@ public class GDADroid : GameDamagerActive
 		droidItem.gameActive = false;
 		base.Die();
 	}	
-	void OnDestroy()
+	public virtual void OnDestroy()
 	{
 		if (Player.triggerHandlerPublesher != null)
 		{
