@@ -37,7 +37,7 @@ public sealed class GDADroidStealth : GDADroid
     /// <param name="value">The value.</param>
     void MakeInvisibleColor(float value)
     {
-        if (shipDamager.render != null && shipDamager.render.material != null)
+        if (shipDamager != null && shipDamager.render != null && shipDamager.render.material != null)
         {
             shipDamager.render.material.color = Color.Lerp(currentColor, shipDamager.invisibleColor, value);
         }

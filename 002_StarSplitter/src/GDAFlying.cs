@@ -200,7 +200,10 @@ public class GDAFlying:GameDamagerActive,IIntellectual
 			if(missle != null) {
 				if(ch <= chansToHit) {
 					//попали
-					missle.targetTransform = Mapper.mapper.curShip.transform;
+					if(Mapper.mapper != null && Mapper.mapper.curShip != null)
+						missle.targetTransform = Mapper.mapper.curShip.transform;
+					else
+						missle.targetVector = ShipPosition;
 				} else {
 					//не попали
 					float dist = Vector3.Distance(shooter.weaponIniter.position, ShipPosition);
