@@ -39,10 +39,12 @@ public sealed class GDADriodShield : GDADroid
 		
 		if (particleEmitter != null)
 		{
-			// This indexes emiterParams without the length check used for the scale, so
-			// CurrentShip must be in range.
-			particleEmitter.maxSize = emiterParams[CurrentShip].EmitMaxSize;
-			particleEmitter.minSize = emiterParams[CurrentShip].EmitMinSize;
+			// Sizes come from the ship's entry, under the same length check as the scale.
+			if (emiterParams.Length > CurrentShip)
+			{
+				particleEmitter.maxSize = emiterParams[CurrentShip].EmitMaxSize;
+				particleEmitter.minSize = emiterParams[CurrentShip].EmitMinSize;
+			}
 			for (int i = 0; i < 5; ++i)
 			{
 				particleEmitter.Emit();

@@ -17,7 +17,7 @@ public class GDADroid : GameDamagerActive
 			Player.triggerHandlerPublesher.RaiseTriggerHandlerEvent += OnTriggerEvent; 	
 		}
 		
-		// Without droidItem the droid stays inactive, but Update and Die still use droidItem.
+		// Without droidItem the droid stays inactive: moveActive stays off, so Update does not read it.
 		if (droidItem == null)
 			return;
 		hp = droidItem.hp;
@@ -74,7 +74,8 @@ public class GDADroid : GameDamagerActive
 	}
 	public override void Die()
 	{
-		droidItem.gameActive = false;
+		if (droidItem != null)
+			droidItem.gameActive = false;
 		base.Die();
 	}	
 	public virtual void OnDestroy()

@@ -125,6 +125,10 @@ public sealed class GDADroidReanimator : GDADroidRandomFlying
         // No beam while the player is dead or at 0 HP.
         if (player.curHP <= 0)
         {
+            if (energyBeam != null)
+            {
+                Destroy(energyBeam);
+            }
             return;
         }
         if (player.curHP < MaxHP)

@@ -163,7 +163,7 @@ public sealed class GDAEnemyAgressive : GDAFlying
             else if (!isMovingToShip && path!=null)
             {
 				//look at negative point
-                SmoothLook(FastSmooth, path[path.Length-1]);
+                SmoothLook(FastSmooth, path[path.Length-1] - root.transform.position);
             }
 
 			//shuting when i was close to ship

@@ -161,7 +161,7 @@ public class GDAFlying:GameDamagerActive,IIntellectual
 	{
 		dir = Vector3.SmoothDamp (dir, ShipPosition, ref vel2, 1);
 		mSpeed = cSpeed * seeMoveSpeed;
-		if(audio != null && audio.enabled){
+		if(audio != null && audio.enabled && !audio.isPlaying){
 			audio.Play ();
 		}
 	}
