@@ -161,7 +161,7 @@ public class GDAFlying:GameDamagerActive,IIntellectual
 	{
 		dir = Vector3.SmoothDamp (dir, ShipPosition, ref vel2, 1);
 		mSpeed = cSpeed * seeMoveSpeed;
-		if(audio != null && audio.enabled){
+		if(audio != null && audio.enabled && !audio.isPlaying){
 			audio.Play ();
 		}
 	}
@@ -200,7 +200,10 @@ public class GDAFlying:GameDamagerActive,IIntellectual
 			if(missle != null) {
 				if(ch <= chansToHit) {
 					//попали
-					missle.targetTransform = Mapper.mapper.curShip.transform;
+					if(Mapper.mapper != null && Mapper.mapper.curShip != null)
+						missle.targetTransform = Mapper.mapper.curShip.transform;
+					else
+						missle.targetVector = ShipPosition;
 				} else {
 					//не попали
 					float dist = Vector3.Distance(shooter.weaponIniter.position, ShipPosition);
