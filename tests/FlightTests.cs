@@ -295,6 +295,17 @@ public partial class FlightTests
     }
 
     [Fact]
+    public void J28_MissionsAreOfferedAgainAfterASearchWhoseRollsAllMissed()
+    {
+        Player player = Fly();
+        MissionSpowner spawner = Comp<MissionFlightController>().spawner;
+        foreach (Player.Mission m in player.missions) m.chanceToBorn = 0;
+        Assert.Null(spawner.GetMission());
+        foreach (Player.Mission m in player.missions) m.chanceToBorn = 100;
+        Assert.NotNull(spawner.GetMission());
+    }
+
+    [Fact]
     public void J29_MissionsAndArmorProgressByTheirRulesInFlight()
     {
         Player player = Fly(p =>
