@@ -182,6 +182,18 @@ public partial class FlightTests
     }
 
     [Fact]
+    public void J23_LootDropsAgainAfterADropWhoseRollsAllMissed()
+    {
+        Fly();
+        LootSystem loot = Mapper.mapper.lootSystem;
+        foreach (SpownObjectsBD.SpownObject entry in loot.bd.bd) entry.chanceBorn = 0;
+        loot.Looting(100, 1, Ship + Vector3.forward * 500);
+        foreach (SpownObjectsBD.SpownObject entry in loot.bd.bd) entry.chanceBorn = 100;
+        loot.Looting(100, 1, Ship + Vector3.forward * 500);
+        Assert.Single(Driver.Objects, o => o.activeInHierarchy && o.GetComponent<GameDamagerLoot>() != null);
+    }
+
+    [Fact]
     public void J24_PausesChangesSensitivityResumesAndQuits()
     {
         Fly(p =>

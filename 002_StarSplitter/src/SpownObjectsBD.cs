@@ -186,7 +186,11 @@ public class SpownObjectsBD : ScriptableObject
         }
 
         if (resultObj == null)
+        {
+            // Nothing left: the rejected set clears, so the next call sees every entry again.
+            used.Clear();
             return null;
+        }
 
         int r = Random.Range(0, 100);
         // Chance e.g. chanceBorn 40 with mno 0.5 gives 70%. An entry still on cooldown always
