@@ -80,6 +80,32 @@ public class TriggerHandlerTests
 	}
 
 	[Fact]
+	public void DistanceMissionWithListedItemsCountsOnceTheyAreFitted()
+	{
+		Player p = TestSetup.NewPlayer();
+		var km = p.GetComponent<THMKM>();
+		km.ignorItemName = false;
+		km.itemNames = new System.Collections.Generic.List<string> { "Laser Mk2" };
+		p.GetComponent<THNimble>().Active = false; // it reads the flight's Mapper, absent here
+		Player.Ship ship = p.angar.ships[0];
+		ship.armor = (Player.EqupmentArmor)p.FindItem("Light Armor");
+		ship.weapons[0] = ship.weapons[1] = (Player.EquipmentWeapon)p.FindItem("Rocket");
+		new MissionSpowner(p).StartMission(p.missions.First(m => m.purchaseTrigger == km.trigger));
+		ShipCamerControll.Speed = Tic.UnitFromTic(1);
+
+		Pub.GameStart();
+		Pub.GameUpdate();
+		Assert.Equal(0, km.progressValue);
+		// The next flight starts with the listed laser fitted.
+		ship.laser = (Player.EqupmentLaser)p.FindItem("Laser Mk2");
+		Pub.GameStart();
+		Pub.GameUpdate();
+		Assert.Equal(1, km.progressValue);
+		ShipCamerControll.Speed = 0;
+		Object.DestroyImmediate(p.gameObject);
+	}
+
+	[Fact]
 	public void FlightFiguresAndSavesLastAcrossRuns()
 	{
 		PlayerPrefs.SetInt("curUniverse", 1);

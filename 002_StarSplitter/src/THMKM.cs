@@ -15,8 +15,8 @@ public class THMKM:TriggerHandlerMission {
 
 
 	/// <summary>
-	/// Both flags start true and are only ever lowered, so a failed check persists for the
-	/// handler's life.
+	/// Both flags start true, and each game start checks them again for that game's ship and
+	/// universe.
 	/// </summary>
 	bool equpedItems = true;
 	bool actualUniverse = true;
@@ -25,6 +25,7 @@ public class THMKM:TriggerHandlerMission {
 
 	public override void OnGameStart() {
 		if (!ignorItemName) {
+			equpedItems = true;
 			var curSh = PlayerPrefs.GetInt("SelectShip",0);
 			if (player.angar.ships.Count>curSh) {
 				var ship = player.angar.ships[curSh];
