@@ -250,6 +250,26 @@ public partial class FlightTests
         Assert.All(Driver.Objects.Where(o => o.name == "MissionTracker(Clone)"), o => Assert.Same(list, o.transform.parent));
     }
 
+    [Fact]
+    public void J26_TheNextTiersRowJoinsTheRows()
+    {
+        MissionsControler rows = null;
+        Fly(p =>
+        {
+            p.achives.First(a => a.name == "Ram").Watch = true;
+            p.GetComponent<THRam>().bronzVal = 1;
+            // The rows sit on their own object under the controller.
+            rows = Comp<MissionsControler>();
+            rows.root = new GameObject("Rows").transform;
+            rows.root.parent = rows.transform;
+        });
+        Spawn("Asteroid", Ship + Vector3.forward * 60).GetComponentInChildren<GameDamagerAsteroid>().hp = 10;
+        Run("wait 1");
+        MissionTracker silver = rows.trackers.Single();
+        Assert.Equal("Ram Silver", silver.trigger);
+        Assert.Same(rows.root, silver.transform.parent);
+    }
+
     static void Die()
     {
         Mapper.mapper.player.curHP = 1;

@@ -172,7 +172,7 @@ public class MissionsControler : MonoBehaviour
 			GameObject GO = Instantiate(missionTrackerPrefab) as GameObject;
 			if(GO != null)
 			{
-				GO.transform.parent = transform;
+				GO.transform.parent = root;
 				GO.transform.localPosition = new Vector3(-300,tracker.transform.localPosition.y,0);
 				MissionTracker newTracker = GO.GetComponent<MissionTracker>();
 				if(newTracker != null)
@@ -199,8 +199,8 @@ public class MissionsControler : MonoBehaviour
 						}
 					
 					}
-					newTracker.Rebuild(2f);
 					trackers.Add(newTracker);
+					newTracker.Rebuild(2f);
 					
 					trackers.Remove (tracker);
 					tracker.Remove(0f);
