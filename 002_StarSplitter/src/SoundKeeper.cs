@@ -131,6 +131,8 @@ using System.Collections.Generic;
                 return;
             }
 
+            // Loops destroyed with their caller no longer count toward the three.
+            playingAmbient.RemoveAll(ambient => ambient == null);
             if (playingAmbient.Count >= 3)
             {
                 return;
@@ -148,7 +150,7 @@ using System.Collections.Generic;
             var gameObject = new GameObject("AmbientAudio");
 
             // Parented to the caller, so destroying that object also destroys the loop and leaves
-            // a null entry in the list.
+            // a null entry in the list until the next request.
             gameObject.transform.parent = transf;
             gameObject.transform.position = transf.position;
 
@@ -173,8 +175,7 @@ using System.Collections.Generic;
         }
 
         /// <summary>
-        /// The duplicate check compares the object name, which is always "OnSightAudio", against
-        /// the tag.
+        /// A cue whose clip is still playing from an earlier request is not started again.
         /// </summary>
         public void PlaySoundOnSight(string soundTag, Transform transf, float volume)
         {
@@ -182,7 +183,7 @@ using System.Collections.Generic;
             foreach (var ambient in playingOnSight)
             {
                 if (ambient != null)
-                    if (ambient.name == soundTag)
+                    if (ambient.clip.name == soundTag)
                     {
                         return;
                     }
@@ -221,6 +222,7 @@ using System.Collections.Generic;
             onSightAudioSource.rolloffMode = AudioRolloffMode.Linear; //Быстро затухает
             onSightAudioSource.dopplerLevel = 0f;
             onSightAudioSource.Play(); // проиграть звук и уничтожить объект-источник через время равное длинне аудиоклипа
+            playingOnSight.Add(onSightAudioSource);
             Destroy(onSightAudioSource.gameObject, onSightAudioSource.clip.length);
         }
 
@@ -287,7 +289,7 @@ using System.Collections.Generic;
                             music.clip = go;
                 }
                 music.volume = volume;
-                // Only scene 1 loops; a looping track is still destroyed after one clip length.
+                // Only scene 1 loops; a track that does not loop is destroyed after one clip length.
                 if(Application.loadedLevel == 1)
                     music.loop = true;
                 else
@@ -297,7 +299,8 @@ using System.Collections.Generic;
                 startingTime = Time.time;
                 // Destroys the component, not the object, so the MusicPlayer is reused for the
                 // next track.
-                Destroy(music, music.clip.length);
+                if (!music.loop)
+                    Destroy(music, music.clip.length);
                 curPriority = priority;
             }
         }
