@@ -19,16 +19,16 @@ public class PlayAnimationIgnoreTimeScale : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The clip is advanced by real time, so it still plays when Time.timeScale is 0. Disabling the
-	/// state around Sample stops the normal update from also moving it.
+	/// The clip is advanced by real time, so it still plays when Time.timeScale is 0. The state is
+	/// enabled only for Sample, which stops the normal update from also moving it.
 	/// </summary>
 	void Update () {
 		if(state != null)
 		{
 			state.time = Time.realtimeSinceStartup - startTime;
-			state.enabled = false;
-			animation.Sample();
 			state.enabled = true;
+			animation.Sample();
+			state.enabled = false;
 		}
 	}
 }

@@ -29,10 +29,10 @@ public class SpriteAnimationScale : MonoBehaviour
         float l = anim.defaultAnimation.length;
         float s = anim.defaultAnimation.speed;
         clip = new AnimationCurve();
-        for (int i = 0; i < k; i++)
+        for (int i = 0; i <= k; i++)
         {
             // Maps real time to frame index. With l=1, k=10 and s=1, frame i begins at 0.1*i
-            // seconds.
+            // seconds. The last key, one past the last frame at l/s, sets the loop's length.
             clip.AddKey(l / k * i / s, i);
         }
         // Start time of frame st, so the paused playback is in phase with where Play started.
@@ -41,11 +41,13 @@ public class SpriteAnimationScale : MonoBehaviour
     }
     void Update()
     {
+        if (anim == null)
+            return;
         if (GameGlodal.Pause)
         {
-            if (!anim.enabled)
+            if (anim.enabled)
             {
-                anim.enabled = true;
+                anim.enabled = false;
             }
             if (anim.defaultAnimation != null)
             {
@@ -60,8 +62,7 @@ public class SpriteAnimationScale : MonoBehaviour
         }
         else
         {
-            // anim.enabled is set to true in both branches, so the Play here only runs if
-            // something else has disabled it.
+            // The paused branch disables anim, so the first frame after the pause plays it again.
             if (!anim.enabled)
             {
                 anim.enabled = true;
