@@ -249,10 +249,12 @@ public class EndOfFlightPopup : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Indexes universes without the bounds check Start does.
+	/// Checks the universe index as Start does; past the list the counter is left as it is.
 	/// </summary>
 	private void Set(int counter)
 	{
+		if (hendler.universes.Count <= hendler.curUniverse)
+			return;
 		switch (counter)
 		{
 			case 1:

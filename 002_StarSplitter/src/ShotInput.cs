@@ -202,12 +202,14 @@ public class ShotInput : IconInput
 				// A missing prefab or barrel triggers one rebuild; if it is still missing the
 				// barrel is skipped.
 				RebuildProps();
+				item = shuters[i];
 				if(item.misslePrefab==null)
 					continue;
 			}
 			if(item.weaponIniter==null)
 			{	
 				RebuildProps();
+				item = shuters[i];
 				if(item.weaponIniter==null)
 					continue;
 			}
