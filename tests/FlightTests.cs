@@ -182,6 +182,18 @@ public partial class FlightTests
     }
 
     [Fact]
+    public void J23_LootDropsAgainAfterADropWhoseRollsAllMissed()
+    {
+        Fly();
+        LootSystem loot = Mapper.mapper.lootSystem;
+        foreach (SpownObjectsBD.SpownObject entry in loot.bd.bd) entry.chanceBorn = 0;
+        loot.Looting(100, 1, Ship + Vector3.forward * 500);
+        foreach (SpownObjectsBD.SpownObject entry in loot.bd.bd) entry.chanceBorn = 100;
+        loot.Looting(100, 1, Ship + Vector3.forward * 500);
+        Assert.Single(Driver.Objects, o => o.activeInHierarchy && o.GetComponent<GameDamagerLoot>() != null);
+    }
+
+    [Fact]
     public void J24_PausesChangesSensitivityResumesAndQuits()
     {
         Fly(p =>
@@ -238,6 +250,26 @@ public partial class FlightTests
         Assert.All(Driver.Objects.Where(o => o.name == "MissionTracker(Clone)"), o => Assert.Same(list, o.transform.parent));
     }
 
+    [Fact]
+    public void J26_TheNextTiersRowJoinsTheRows()
+    {
+        MissionsControler rows = null;
+        Fly(p =>
+        {
+            p.achives.First(a => a.name == "Ram").Watch = true;
+            p.GetComponent<THRam>().bronzVal = 1;
+            // The rows sit on their own object under the controller.
+            rows = Comp<MissionsControler>();
+            rows.root = new GameObject("Rows").transform;
+            rows.root.parent = rows.transform;
+        });
+        Spawn("Asteroid", Ship + Vector3.forward * 60).GetComponentInChildren<GameDamagerAsteroid>().hp = 10;
+        Run("wait 1");
+        MissionTracker silver = rows.trackers.Single();
+        Assert.Equal("Ram Silver", silver.trigger);
+        Assert.Same(rows.root, silver.transform.parent);
+    }
+
     static void Die()
     {
         Mapper.mapper.player.curHP = 1;
@@ -292,6 +324,17 @@ public partial class FlightTests
         Run("tap RateLater", "wait 1");
         Assert.Equal(1, Application.loadedLevel);
         Assert.Empty(Driver.Exceptions);
+    }
+
+    [Fact]
+    public void J28_MissionsAreOfferedAgainAfterASearchWhoseRollsAllMissed()
+    {
+        Player player = Fly();
+        MissionSpowner spawner = Comp<MissionFlightController>().spawner;
+        foreach (Player.Mission m in player.missions) m.chanceToBorn = 0;
+        Assert.Null(spawner.GetMission());
+        foreach (Player.Mission m in player.missions) m.chanceToBorn = 100;
+        Assert.NotNull(spawner.GetMission());
     }
 
     [Fact]
