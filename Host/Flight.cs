@@ -339,6 +339,8 @@ namespace Host
                 hole.attractRadius = 3;
                 hole.attractSpeed = 500;
             }
+            var white = m as GDABombWhite;
+            if (white != null) { white.distance = 0.5f; white.actionTime = 3; }
             var ram = m as GDAMissleRam;
             // The shield grows to 8 times its size and lasts its hold through what it rams.
             if (ram != null) { ram.startScale = Vector3.one; ram.endScale = Vector3.one * 8; ram.hp = 500; }

@@ -90,9 +90,10 @@ public sealed class GDADroidTimeScaler : GDADroid
     }
 
 	/// <summary>Called when [destroy].</summary>
-	public void OnDestroy()
+	public override void OnDestroy()
     {
         Time.timeScale = 1f;
+        base.OnDestroy();
     }
 
 	/// <summary>Updates this instance.</summary>
