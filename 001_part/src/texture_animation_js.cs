@@ -15,8 +15,6 @@ public class texture_animation_js : MonoBehaviour {
 		uvAnimationTileX = 1;
 		uvAnimationTileY = 1;
 		framesPerSecond = 12;
-		Tiled = 1;
-		par = "_MainTex";
 	}
 
 	public void  Update ()
