@@ -15,7 +15,7 @@ public class AchiveControler : MonoBehaviour {
 	public 	float	 			slotHeight	= 36;
 	
 	public 	int	 				counter		= 0;
-	private Vector3 			vel1		= Vector3.zero;
+	private Vector3 			scrollVelocity		= Vector3.zero;
 	public	float				max			= 0;
 	public 	int					uper		= 0;
 	[HideInInspector]
@@ -148,7 +148,7 @@ public class AchiveControler : MonoBehaviour {
 		}
 		scroledPos.y	= Mathf.Clamp(scroledPos.y, -slotHeight/2, max+slotHeight/2-1);
 		// Eases the list toward the target over about 0.2s instead of jumping.
-		if (slotsObject!=null) slotsObject.transform.localPosition = Vector3.SmoothDamp(slotsObject.transform.localPosition, scroledPos, ref vel1, 0.2f);
+		if (slotsObject!=null) slotsObject.transform.localPosition = Vector3.SmoothDamp(slotsObject.transform.localPosition, scroledPos, ref scrollVelocity, 0.2f);
 	}
 	#endregion
 	
@@ -166,10 +166,10 @@ public class AchiveControler : MonoBehaviour {
 				slot.controler = this;
 				// Slots above the current top row show at once; each later row waits a further
 				// 0.1s.
-				int del	= counter-uper;
-				if (del<0) del = 0;
+				int rowDelay	= counter-uper;
+				if (rowDelay<0) rowDelay = 0;
 				slot.Rebuild();
-				slot.Show(del/10f + delay);
+				slot.Show(rowDelay/10f + delay);
 				cur.Add(slot);
 			}
 		}
@@ -196,11 +196,11 @@ public class AchiveControler : MonoBehaviour {
 	}
 	public void LockSlots() {
 		if (cur==null) return;
-		foreach(AchiveSlot aks in cur)aks.gameObject.collider.enabled = false;
+		foreach(AchiveSlot slot in cur)slot.gameObject.collider.enabled = false;
 	}
 	
 	public void UnlockSlots() {
 		if (cur==null) return;
-		foreach(AchiveSlot aks in cur)aks.gameObject.collider.enabled = true;
+		foreach(AchiveSlot slot in cur)slot.gameObject.collider.enabled = true;
 	}
 }

@@ -16,11 +16,11 @@ public class AchivePopUp : MonoBehaviour {
 	/// Texts stay null if no localization content or buttons info is found.
 	/// </summary>
 	void Awake() {
-		ButtonsInfo bi 	= null;
-		if (localizationContent != null) bi= localizationContent.GetButtonsInfo();
-		if (bi==null) return;
-		progressText = bi.progressText;
-		achievedText = bi.achievedText;
+		ButtonsInfo buttonsInfo 	= null;
+		if (localizationContent != null) buttonsInfo= localizationContent.GetButtonsInfo();
+		if (buttonsInfo==null) return;
+		progressText = buttonsInfo.progressText;
+		achievedText = buttonsInfo.achievedText;
 	}
 	public void Show (Player.Achive ach, AchiveControler store) {
 		Show(ach, store, 0);
