@@ -14,15 +14,15 @@ public class AutochangeCamToSprite : MonoBehaviour
 	/// </summary>
 	void Start()
 	{
-		GameObject c = GameObject.Find(cameraName);
+		GameObject cameraObject = GameObject.Find(cameraName);
 		// With no object of that name, sprites keep their current render camera.
-		if (c == null)
+		if (cameraObject == null)
 			return;
-		Camera cam = c.camera;
-		foreach (var item in sprites)
+		Camera cam = cameraObject.camera;
+		foreach (var sprite in sprites)
 		{
-			if (item != null && cam != null)
-				item.renderCamera = cam;
+			if (sprite != null && cam != null)
+				sprite.renderCamera = cam;
 		}
 	}
 }

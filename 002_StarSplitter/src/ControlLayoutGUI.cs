@@ -109,9 +109,9 @@ public sealed class ControlLayoutGUI : MonoBehaviour
 		}
 		else
 		{
-			bool state = PlayerPrefs.GetInt("ControlState", 1) == 1;
+			bool isAccel = PlayerPrefs.GetInt("ControlState", 1) == 1;
 
-			RearrangeElements(state);
+			RearrangeElements(isAccel);
 		}
 	}
 

@@ -12,10 +12,10 @@ public class DebugingLine : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		string derp = "Bronze = " + longDistanceTrucker.progressBronz.ToString("0.0");
-		derp += "\nSilver = " + longDistanceTrucker.progressSilver.ToString("0.0");
-		derp += "\nGold = " + longDistanceTrucker.progressGold.ToString("0.0");
+		string progressText = "Bronze = " + longDistanceTrucker.progressBronz.ToString("0.0");
+		progressText += "\nSilver = " + longDistanceTrucker.progressSilver.ToString("0.0");
+		progressText += "\nGold = " + longDistanceTrucker.progressGold.ToString("0.0");
 
-		texter.text = derp;
+		texter.text = progressText;
 	}
 }
