@@ -41,8 +41,8 @@ public class AngarCameraControll : MonoBehaviour
 	public GameObject universeShipCur; 
 
 	public exSpriteFont back;
-	private Vector3 vel;
-	private Vector2 t;
+	private Vector3 tiltVelocity;
+	private Vector2 smoothedTilt;
 
 
 
@@ -67,7 +67,7 @@ public class AngarCameraControll : MonoBehaviour
 
 	/// <summary>
 	/// Smoothed tilt offset taken from the device input. It is zero while paused or when no input
-	/// exists. Reading this property advances the SmoothDamp state, so each read changes t and vel.
+	/// exists. Reading this property advances the SmoothDamp state, so each read changes smoothedTilt and tiltVelocity.
 	/// </summary>
 	public Vector2 Output
 	{
@@ -81,11 +81,11 @@ public class AngarCameraControll : MonoBehaviour
 				case ShipInput.AccelerometrType.Inet:
 					// The Inet type scales by 1/100 and the Absolute type by 1/1000. With
 					// sensiative 50 and a delta of 2, the target is 1.0 here and 0.1 for Absolute.
-					t = Vector3.SmoothDamp(t, (input.DeltPosition* sensiative / 100), ref vel, smooth);
+					smoothedTilt = Vector3.SmoothDamp(smoothedTilt, (input.DeltPosition* sensiative / 100), ref tiltVelocity, smooth);
 					break;
 
 				case ShipInput.AccelerometrType.Absolute:
-					t = Vector3.SmoothDamp(t, (input.DeltPosition * sensiative / 1000), ref vel, smooth);
+					smoothedTilt = Vector3.SmoothDamp(smoothedTilt, (input.DeltPosition * sensiative / 1000), ref tiltVelocity, smooth);
 					break;
 
 				default:
@@ -94,12 +94,12 @@ public class AngarCameraControll : MonoBehaviour
 					throw new ArgumentOutOfRangeException();
 			}
 
-			return t;
+			return smoothedTilt;
 		}
 	}
 
 
-	private Vector3 vecc = Vector3.zero;
+	private Vector3 tiltAngles = Vector3.zero;
 
 	/// <summary>
 	/// Multiplies the tilt. StopMoving sets it to 0 and ramps it back to 1 over two seconds, so the
@@ -208,17 +208,17 @@ public class AngarCameraControll : MonoBehaviour
         // drives pitch and is negated; the x axis drives yaw.
         float clampVal = (this.screen != GUIScreen.Universe) ? 15F : 5F;
 		Vector2 output = Output;
-		vecc = new Vector3(Mathf.Clamp(-output.y, -clampVal, clampVal), Mathf.Clamp(output.x, -clampVal, clampVal), 0) * smoother;
+		tiltAngles = new Vector3(Mathf.Clamp(-output.y, -clampVal, clampVal), Mathf.Clamp(output.x, -clampVal, clampVal), 0) * smoother;
 
 		if (!moving)
 		{
 			// The tilt is added to the resting angles of the current screen. Skipping this while
 			// moving keeps it from fighting the iTween rotation.
-			this.transform.localEulerAngles = vecc + idleAngles;
+			this.transform.localEulerAngles = tiltAngles + idleAngles;
 		    foreach (var shipName in shipNames)
 		    {
                 if (shipName == null) continue;
-                shipName.transform.localEulerAngles = vecc + idleAngles;
+                shipName.transform.localEulerAngles = tiltAngles + idleAngles;
 		    }
 			
 		}
@@ -418,13 +418,13 @@ public class AngarCameraControll : MonoBehaviour
 		exitPopupTimer = 0;
 		HideAngarGui();
 		
-		GameObject ePopup = (GameObject)Instantiate(exitPopup, Vector3.zero, Quaternion.identity);
+		GameObject popupObject = (GameObject)Instantiate(exitPopup, Vector3.zero, Quaternion.identity);
 
-		if (ePopup != null)
+		if (popupObject != null)
 		{
 			if (platforms != null)
 				platforms.collider.enabled = false;
-			exitPopupScript = ePopup.GetComponent<ExitPopup>();
+			exitPopupScript = popupObject.GetComponent<ExitPopup>();
 
 			if (exitPopupScript !=null)
 			{
@@ -1016,14 +1016,14 @@ public class AngarCameraControll : MonoBehaviour
 	/// Replaces any spawned ship. The new ship starts 20 units below and rises into place. An index
 	/// out of range leaves no ship.
 	/// </summary>
-	private void ShowUniverseShip(int i)
+	private void ShowUniverseShip(int shipIndex)
 	{
 		if (universeShipCur != null)
 			Destroy(universeShipCur);
 
-        if (universeShips.Count > i)
+        if (universeShips.Count > shipIndex)
         {
-            universeShipCur = (GameObject)Instantiate(universeShips[i], new Vector3(0, -20, 0), Quaternion.identity);
+            universeShipCur = (GameObject)Instantiate(universeShips[shipIndex], new Vector3(0, -20, 0), Quaternion.identity);
             if (universeInput != null)
             {
                 universeInput.universeShipCur = universeShipCur;
@@ -1219,9 +1219,9 @@ public class AngarCameraControll : MonoBehaviour
 		moving = false;
 	}
 
-	private void SmoothreEdit(float tF)
+	private void SmoothreEdit(float value)
 	{
-		smoother = tF;
+		smoother = value;
 	}
 
 	/// <summary>
