@@ -46,7 +46,7 @@ public class EndOfFlightPopup : MonoBehaviour
 
 	private GameObject pauseShow;
 
-	private GameObject derp;
+	private GameObject scrollTimer;
 
 	public float yButtonPos = -46;
 
@@ -110,23 +110,23 @@ public class EndOfFlightPopup : MonoBehaviour
 
 	void Start()
 	{
-		var a = new Hashtable();
+		var eventParams = new Hashtable();
 
 		// Points earned are added to the player once at popup start, from distance flown in Tic
 		// units; the result is synced right after.
 		Mapper.mapper.player.PT += Mathf.FloorToInt(Mapper.mapper.PTFromTic * Tic.TicFromUnit(Mapper.mapper.curShip.transform.position.z));
 		Player.syncPublesher.Synced();
 
-		foreach (var d1 in inter)
+		foreach (var shower in inter)
 		{
 			// Each button row is placed at the fixed world y yButtonPos, converted to a fraction
 			// of screen height.
 			Vector3 butonPos = new Vector3(0, yButtonPos, 0);
-			Vector3 thBpos = Camera.mainCamera.WorldToScreenPoint(butonPos);
-			float thBround = thBpos.y / Screen.height;
-			d1.showPos.y = thBround;
-			d1.hidePos.y = thBround;
-			d1.Show();
+			Vector3 buttonScreenPos = Camera.mainCamera.WorldToScreenPoint(butonPos);
+			float buttonScreenY = buttonScreenPos.y / Screen.height;
+			shower.showPos.y = buttonScreenY;
+			shower.hidePos.y = buttonScreenY;
+			shower.Show();
 		}
 
 		// Each counter spins for 0.5 seconds longer than the previous one, 0.5 to 2 seconds, then
@@ -139,15 +139,15 @@ public class EndOfFlightPopup : MonoBehaviour
 		// Checked because curUniverse may be past the list; then only damage received is reported.
 		if (hendler.universes.Count > hendler.curUniverse)
 		{
-			a.Add("universe", hendler.curUniverse.ToString("0"));
+			eventParams.Add("universe", hendler.curUniverse.ToString("0"));
 			// The format string "0,00" groups digits and shows at least three digits.
-			a.Add("total km", hendler.universes[hendler.curUniverse].tKm.progressValue.ToString("0,00"));
-			a.Add("total time", hendler.universes[hendler.curUniverse].tTime.progressValue.ToString("0,00"));
-			a.Add("damage dealt", hendler.universes[hendler.curUniverse].tDamag.progressValue.ToString("0,00"));
-			a.Add("earned points", hendler.universes[hendler.curUniverse].tPt.progressValue.ToString("0,00"));
+			eventParams.Add("total km", hendler.universes[hendler.curUniverse].tKm.progressValue.ToString("0,00"));
+			eventParams.Add("total time", hendler.universes[hendler.curUniverse].tTime.progressValue.ToString("0,00"));
+			eventParams.Add("damage dealt", hendler.universes[hendler.curUniverse].tDamag.progressValue.ToString("0,00"));
+			eventParams.Add("earned points", hendler.universes[hendler.curUniverse].tPt.progressValue.ToString("0,00"));
 		}
-		a.Add("damage recieved", recievedDamage.progressValue.ToString("0,00"));
-		Flurry.DoEvent(endOfFlightEvent, a);
+		eventParams.Add("damage recieved", recievedDamage.progressValue.ToString("0,00"));
+		Flurry.DoEvent(endOfFlightEvent, eventParams);
 
 		pauseShow = GameObject.Find("PausePivit");
 		// Pause control is removed so the game cannot be resumed under the results.
@@ -217,12 +217,12 @@ public class EndOfFlightPopup : MonoBehaviour
 
 	}
 
-	private void ForScrolling(float timeToScroll, int counter, int setTheThings)
+	private void ForScrolling(float timeToScroll, int counter, int counterToSet)
 	{
 		// An empty object tweened by zero only serves as a timer: iTween calls RandomNumbers every
 		// update and Set at the end on this object.
-		derp = new GameObject();
-		iTween.ScaleBy(derp, iTween.Hash("amount", new Vector3(0, 0, 0), "onupdate", "RandomNumbers", "onupdateparams", counter, "onupdatetarget", gameObject, "time", timeToScroll, "oncomplete", "Set", "oncompleteparams", setTheThings, "oncompletetarget", gameObject, "ignoretimescale", true));
+		scrollTimer = new GameObject();
+		iTween.ScaleBy(scrollTimer, iTween.Hash("amount", new Vector3(0, 0, 0), "onupdate", "RandomNumbers", "onupdateparams", counter, "onupdatetarget", gameObject, "time", timeToScroll, "oncomplete", "Set", "oncompleteparams", counterToSet, "oncompletetarget", gameObject, "ignoretimescale", true));
 	}
 
 	/// <summary>
