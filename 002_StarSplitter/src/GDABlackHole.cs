@@ -23,7 +23,7 @@ public sealed class GDABlackHole : GDAMissle {
 	
 	const string WebName = "web01";
 	
-	private Vector3 vel;
+	private Vector3 moveVelocity;
 	private bool isActivated;
 	private Vector3 initPos;
 	private float distToShip;
@@ -32,7 +32,7 @@ public sealed class GDABlackHole : GDAMissle {
 	private float timer;
 	
 	Vector3 undeadScale = Vector3.one * 0.2f;
-	List<EnemyInfo> undeadEnemies = new List<global::GDABlackHole.EnemyInfo>();
+	List<EnemyInfo> undeadEnemies = new List<EnemyInfo>();
 	
 	List<TargetCursor.PotentialEnemy> enemies = new List<TargetCursor.PotentialEnemy>();
 	
@@ -49,14 +49,14 @@ public sealed class GDABlackHole : GDAMissle {
 		{
 			// Aims 4 tics beyond the cursor along the emitter line, so the hole goes a little past
 			// the point aimed at.
-			float mag = (Mapper.mapper.targetCursor.position - ShipPosition).magnitude + Tic.UnitFromTic(4f);
-			targetVector = emiter.position + (Mapper.mapper.targetCursor.position-emiter.position).normalized*mag;	
+			float aimLength = (Mapper.mapper.targetCursor.position - ShipPosition).magnitude + Tic.UnitFromTic(4f);
+			targetVector = emiter.position + (Mapper.mapper.targetCursor.position-emiter.position).normalized*aimLength;	
 			break;
 		}
 		case WeaponOwner.Droid:
 		{
-			var mag = targetVector.magnitude;
-			targetVector = targetVector.normalized*(mag+Tic.UnitFromTic(4f));
+			var aimLength = targetVector.magnitude;
+			targetVector = targetVector.normalized*(aimLength+Tic.UnitFromTic(4f));
 			break;
 		}
 		}
@@ -144,7 +144,7 @@ public sealed class GDABlackHole : GDAMissle {
 			distToShip = root.transform.position.z - ShipPosition.z;
 		}	
 		
-		root.transform.position = Vector3.SmoothDamp(root.transform.position,targetVector,ref vel,0.1f,colSpeed);
+		root.transform.position = Vector3.SmoothDamp(root.transform.position,targetVector,ref moveVelocity,0.1f,colSpeed);
 	}
 
 	IEnumerable<TargetCursor.PotentialEnemy> PotentialEnemies {get{		

@@ -22,8 +22,8 @@
 			case WeaponOwner.Player:
 			{
 				// Aims 4 tics beyond the cursor along the emitter line.
-				float mag = (Mapper.mapper.targetCursor.position - ShipPosition).magnitude + Tic.UnitFromTic(4f);
-				targetVector = emiter.position + (Mapper.mapper.targetCursor.position-emiter.position).normalized*mag;	
+				float aimLength = (Mapper.mapper.targetCursor.position - ShipPosition).magnitude + Tic.UnitFromTic(4f);
+				targetVector = emiter.position + (Mapper.mapper.targetCursor.position-emiter.position).normalized*aimLength;	
 				break;
 			}
 			}
