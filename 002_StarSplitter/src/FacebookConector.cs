@@ -15,24 +15,24 @@ public class FacebookConector
 
 	/// <summary>
 	/// Android only: passes each map entry as a string into a Bundle for the native connector,
-	/// which reports back to the object named fr using method.
+	/// which reports back to the object named receiver using method.
 	/// </summary>
-	public static void PostMessage(GameObject fr, string method, Hashtable map)
+	public static void PostMessage(GameObject receiver, string method, Hashtable map)
 	{
 		AndroidJavaObject parameters = new AndroidJavaObject("android.os.Bundle");
-		foreach (DictionaryEntry thing in map)
+		foreach (DictionaryEntry entry in map)
 		{
-            AndroidJavaObject key = new AndroidJavaObject("java.lang.String", thing.Key.ToString());
-            AndroidJavaObject value = new AndroidJavaObject("java.lang.String", thing.Value.ToString());
+            AndroidJavaObject key = new AndroidJavaObject("java.lang.String", entry.Key.ToString());
+            AndroidJavaObject value = new AndroidJavaObject("java.lang.String", entry.Value.ToString());
 			parameters.Call("putString", key, value);
 		}
 
 		// A new native connector is created on every post and replaces the previous reference.
-		facebook = new AndroidJavaObject("com.dravolin.facebookconector.FacebookConector", FacebookAppID, fr.name, method);
+		facebook = new AndroidJavaObject("com.dravolin.facebookconector.FacebookConector", FacebookAppID, receiver.name, method);
 
 		if (facebook != null)
 		{
-			facebook.Call("postMassage", Activity, parameters, fr.name, method);
+			facebook.Call("postMassage", Activity, parameters, receiver.name, method);
 		}
 	}
 }
