@@ -43,14 +43,14 @@ public class CountDownAnimator : MonoBehaviour
 			// frame 0.
 			int currentFrame = Mathf.FloorToInt(countDown * total);
 
-			int lastFrame = 0;
+			int partStartFrame = 0;
 			foreach (Part p in parts)
 			{
 				// Clamping keeps parts already finished on their last frame and parts not yet
 				// reached on frame 0.
-				p.anim.SetFrame(p.animName, Mathf.Clamp(currentFrame - lastFrame, 0, p.frames - 1));
+				p.anim.SetFrame(p.animName, Mathf.Clamp(currentFrame - partStartFrame, 0, p.frames - 1));
 
-				lastFrame += (p.frames - 1);
+				partStartFrame += (p.frames - 1);
 			}
 		}
 	}
