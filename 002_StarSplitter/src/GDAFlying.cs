@@ -186,19 +186,19 @@ public class GDAFlying:GameDamagerActive,IIntellectual
 	{
 		// One roll is shared by every barrel, so a volley either hits with all shooters or misses
 		// with all of them.
-		float ch = Random.Range (0f,100f);
+		float hitRoll = Random.Range (0f,100f);
 
 
 
 		foreach(var shooter in shuters) {
-			GameObject m_go = Instantiate(shooter.misslePrefab, shooter.weaponIniter.position, Quaternion.identity) as GameObject;
+			GameObject missleObj = Instantiate(shooter.misslePrefab, shooter.weaponIniter.position, Quaternion.identity) as GameObject;
 
-			if(m_go == null) {
+			if(missleObj == null) {
 				continue;
 			}
-			GDAMissle missle = m_go.GetComponent<GDAMissle>();
+			GDAMissle missle = missleObj.GetComponent<GDAMissle>();
 			if(missle != null) {
-				if(ch <= chansToHit) {
+				if(hitRoll <= chansToHit) {
 					//попали
 					if(Mapper.mapper != null && Mapper.mapper.curShip != null)
 						missle.targetTransform = Mapper.mapper.curShip.transform;
@@ -210,10 +210,10 @@ public class GDAFlying:GameDamagerActive,IIntellectual
 					// Miss spread scales with distance: accuracy 0 gives the full distance as the
 					// jitter on each axis, 100 gives zero, and 75 at 40 units gives plus or minus
 					// 10.
-					float kef = Mathf.Lerp(dist, 0, accuracy / 100);
-					float randomX = Random.Range(-kef, kef);
-					float randomY = Random.Range(-kef, kef);
-					float randomZ = Random.Range(-kef, kef);
+					float spread = Mathf.Lerp(dist, 0, accuracy / 100);
+					float randomX = Random.Range(-spread, spread);
+					float randomY = Random.Range(-spread, spread);
+					float randomZ = Random.Range(-spread, spread);
 					missle.targetVector = new Vector3(randomX,randomY,randomZ) + ShipPosition;
 				}
 				
@@ -226,7 +226,7 @@ public class GDAFlying:GameDamagerActive,IIntellectual
 				missle.Ini();
 			}
 			else {
-				Destroy(m_go);
+				Destroy(missleObj);
 			}
 		}
 	}
