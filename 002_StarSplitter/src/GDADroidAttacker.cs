@@ -15,7 +15,7 @@ public sealed class GDADroidAttacker : GDADroidRandomFlying
 	List<ShotInput.Shuter> shooters;
 	TargetCursor.PotentialEnemy currEnemy;
 
-	float currentTime;
+	float lastShotTime;
 
 	public float firstDelay = 0.5f;
 	float delayTimer;
@@ -55,18 +55,18 @@ public sealed class GDADroidAttacker : GDADroidRandomFlying
 			if(enemies.Contains(currEnemy))
 				return currEnemy;
 			 
-			TargetCursor.PotentialEnemy minEnemy = null;
+			TargetCursor.PotentialEnemy strongestEnemy = null;
 				 
 			foreach(TargetCursor.PotentialEnemy enemy in enemies)
 			{
-				if (minEnemy == null)
-					minEnemy = enemy;
-				// Picks the largest hp, not the smallest, despite the variable name.
-				if (minEnemy.gObject.hp < enemy.gObject.hp)
-					minEnemy = enemy;
+				if (strongestEnemy == null)
+					strongestEnemy = enemy;
+				// Picks the largest hp, not the smallest.
+				if (strongestEnemy.gObject.hp < enemy.gObject.hp)
+					strongestEnemy = enemy;
 			}
-			currEnemy = minEnemy;
-			return minEnemy ?? TargetAsteroid;
+			currEnemy = strongestEnemy;
+			return strongestEnemy ?? TargetAsteroid;
 		}
 	}
 	
@@ -120,7 +120,7 @@ public sealed class GDADroidAttacker : GDADroidRandomFlying
 			return;
 
 		// Missiles are fired at most once per weapon countdown; the first shot skips this check.
-		if (GameGlodal.GameTime - currentTime < droidItem.weapon.countdown && !isFirstShoot)
+		if (GameGlodal.GameTime - lastShotTime < droidItem.weapon.countdown && !isFirstShoot)
 			return;
 		isFirstShoot = false;
 		GDAMissle missle = null;
@@ -128,9 +128,9 @@ public sealed class GDADroidAttacker : GDADroidRandomFlying
 		droidItem.chanceToHit = Mathf.Clamp(droidItem.chanceToHit ,0 ,100);
 		// chanceToHit is clamped to 0–100; for example, 70 gives the homing branch on about 70% of
 		// rolls.
-		bool isMissed = Random.Range(0, 100) < droidItem.chanceToHit;
+		bool isHit = Random.Range(0, 100) < droidItem.chanceToHit;
 		Vector3 missedSize = Vector3.zero;
-		if (!isMissed && TargetEnemy != null)
+		if (!isHit && TargetEnemy != null)
 		{
 			float dist = Vector3.Distance(root.transform.position, TargetEnemy.gObject.transform.position);
 			// Spread shrinks as accuracy rises: at a distance of 10 with accuracy 75, the range is
@@ -148,7 +148,7 @@ public sealed class GDADroidAttacker : GDADroidRandomFlying
 			}
 			if (missle != null && TargetEnemy != null)
 			{
-				if(isMissed)
+				if(isHit)
 					missle.targetTransform = TargetEnemy.gObject.transform;
 				else
 					missle.targetVector = TargetEnemy.gObject.transform.position + missedSize;
@@ -163,7 +163,7 @@ public sealed class GDADroidAttacker : GDADroidRandomFlying
 			}		
 		}
 		
-		currentTime = GameGlodal.GameTime;
+		lastShotTime = GameGlodal.GameTime;
 	}
 	
 	void SeeMove()
