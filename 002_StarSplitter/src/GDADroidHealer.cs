@@ -75,9 +75,9 @@ public sealed class GDADroidHealer : GDADroidRandomFlying
 	{
 		get
 		{
-			var curShip = player.angar.ships[PlayerPrefs.GetInt("SelectShip", 0)];
+			var shipParams = player.angar.ships[PlayerPrefs.GetInt("SelectShip", 0)];
             // Max HP is the selected ship's hull plus armor, rounded up.
-            return Mathf.CeilToInt(curShip.hp + (curShip.armor != null ? curShip.armor.hp : 0));
+            return Mathf.CeilToInt(shipParams.hp + (shipParams.armor != null ? shipParams.armor.hp : 0));
 		}
 	}
 	
@@ -119,20 +119,20 @@ public sealed class GDADroidHealer : GDADroidRandomFlying
 	{
 		if (healthShower != null)
 		{
-			GameObject scr = Instantiate(healthShower, initPos, Quaternion.identity) as GameObject;
-			if (scr != null)
+			GameObject shower = Instantiate(healthShower, initPos, Quaternion.identity) as GameObject;
+			if (shower != null)
 			{
-				scr.transform.parent = Mapper.ShipCam.transform;
-				exSpriteFont score = scr.GetComponent<exSpriteFont>();
-				if (score != null)
+				shower.transform.parent = Mapper.ShipCam.transform;
+				exSpriteFont label = shower.GetComponent<exSpriteFont>();
+				if (label != null)
 				{
-					score.text = "+" + health.ToString() + " HP";
-					score.renderCamera = Mapper.ShipCam;
+					label.text = "+" + health.ToString() + " HP";
+					label.renderCamera = Mapper.ShipCam;
 				}
 				
 				// The popup drifts for 1.5 s and is destroyed at the same moment.
-				iTween.MoveBy(scr, Vector3.back*10, 1.5f); 
-				Destroy(scr, 1.5f);
+				iTween.MoveBy(shower, Vector3.back*10, 1.5f); 
+				Destroy(shower, 1.5f);
 			}
 		}
 	}

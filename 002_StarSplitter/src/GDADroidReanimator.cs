@@ -114,8 +114,7 @@ public sealed class GDADroidReanimator : GDADroidRandomFlying
         get
         {
             var shipParams = player.angar.ships[PlayerPrefs.GetInt("SelectShip", 0)];
-            var maxHP = Mathf.CeilToInt(shipParams.hp + (shipParams.armor != null ? shipParams.armor.hp : 0));
-            return maxHP;
+            return Mathf.CeilToInt(shipParams.hp + (shipParams.armor != null ? shipParams.armor.hp : 0));
         }
     }
 
@@ -173,12 +172,12 @@ public sealed class GDADroidReanimator : GDADroidRandomFlying
                 // Parented to the ship camera and rendered by it, the text drifts back 10 units
                 // over 1.5 s and is destroyed just as the tween ends.
                 shower.transform.parent = Mapper.ShipCam.transform;
-                var text = shower.GetComponent<exSpriteFont>();
+                var label = shower.GetComponent<exSpriteFont>();
 
-                if (text != null)
+                if (label != null)
                 {
-                    text.text = "+" + health + " HP";
-                    text.renderCamera = Mapper.ShipCam;
+                    label.text = "+" + health + " HP";
+                    label.renderCamera = Mapper.ShipCam;
                 }
 
                 iTween.MoveBy(shower, Vector3.back * 10, 1.5f);
