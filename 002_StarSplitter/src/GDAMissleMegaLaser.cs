@@ -14,7 +14,7 @@ public class GDAMissleMegaLaser : GDAMissle
 	private Vector3 vel;
 	
 	//позиция пушки которой перемещается луч
-	private Transform plr;
+	private Transform barrel;
 	
 	private SphereCollider _myCollider;
 	
@@ -24,9 +24,9 @@ public class GDAMissleMegaLaser : GDAMissle
 		
 		_laser=true;
 		
-		plr=GameObject.Find("barrel1").transform;
+		barrel=GameObject.Find("barrel1").transform;
 		
-		_virtualpos=plr.position;
+		_virtualpos=barrel.position;
 		
 		// Without a cursor target, or for an enemy laser, the lifetime is cut to missTime. This is
 		// set before base.Ini() runs.
@@ -42,7 +42,7 @@ public class GDAMissleMegaLaser : GDAMissle
 	{
 		base.Move();
 		
-		root.transform.position=plr.position;							//Луч будет перемещаться за файрпоинтом пушки
+		root.transform.position=barrel.position;							//Луч будет перемещаться за файрпоинтом пушки
 		
 		// The far end moves at 10 * colSpeed units per second toward targetPosition.
 		_virtualpos=Vector3.MoveTowards(_virtualpos,targetPosition,10*colSpeed*Time.deltaTime);
@@ -51,9 +51,9 @@ public class GDAMissleMegaLaser : GDAMissle
 		
 		// The line and collider are positioned relative to root, which sits on the barrel. For
 		// example, barrel (1,0,0) and end (1,0,5) give a local end of (0,0,5).
-		_localPos.x=_virtualpos.x-plr.position.x;
-		_localPos.y=_virtualpos.y-plr.position.y;
-		_localPos.z=_virtualpos.z-plr.position.z;
+		_localPos.x=_virtualpos.x-barrel.position.x;
+		_localPos.y=_virtualpos.y-barrel.position.y;
+		_localPos.z=_virtualpos.z-barrel.position.z;
 	
 		if(root!=null)													//луч будет виден на протяжении всего полёта
 			line.SetPosition(0,new Vector3(0,0,0));
