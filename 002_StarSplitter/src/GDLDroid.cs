@@ -57,14 +57,14 @@ public class GDLDroid:GameDamagerLoot
         // The spawned object takes the item's name.
         missle.name = item.name;
 
-        GDADroid gameDamagerActive = missle.GetComponent<GDADroid>();
-        if (gameDamagerActive != null)
+        GDADroid droid = missle.GetComponent<GDADroid>();
+        if (droid != null)
         {
             // The item is recorded in the loot system only when the spawned prefab really has
             // GDADroid.
             Mapper.mapper.lootSystem.droids.Add(item);
-            gameDamagerActive.droidItem = item;
-            gameDamagerActive.Ini();
+            droid.droidItem = item;
+            droid.Ini();
           
           
         }

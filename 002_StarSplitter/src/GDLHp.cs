@@ -23,24 +23,24 @@ public class GDLHp:GameDamagerLoot
             if (boom != null)
             {
                 
-                GameObject e = Instantiate (boom, transform.position, Quaternion.identity) as GameObject;
-                if (e != null)
+                GameObject popup = Instantiate (boom, transform.position, Quaternion.identity) as GameObject;
+                if (popup != null)
                 {
 
                     //прикол для отображения вспрыска hp
-                    e.transform.parent = Mapper.ShipCam.transform;
+                    popup.transform.parent = Mapper.ShipCam.transform;
 
                     //вивод колличетсва
-                    exSpriteFont spr = e.GetComponent<exSpriteFont> ();
+                    exSpriteFont spr = popup.GetComponent<exSpriteFont> ();
                     if (spr != null)
                     {
                         spr.text = Mathf.CeilToInt (hp).ToString () + " HP";
                         spr.renderCamera = Mapper.ShipCam;
                     }
                     //двіжение
-                    iTween.MoveBy (e, Vector3.back * 10, 2);
+                    iTween.MoveBy (popup, Vector3.back * 10, 2);
                     // Destroyed when the 2 second move ends.
-                    Destroy (e, 2f);
+                    Destroy (popup, 2f);
                 }
             }
         }

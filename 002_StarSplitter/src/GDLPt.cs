@@ -22,24 +22,24 @@ public class GDLPt:GameDamagerLoot
             if (boom != null)
             {
                 
-                GameObject e = Instantiate (boom, transform.position, Quaternion.identity) as GameObject;
-                if (e != null)
+                GameObject popup = Instantiate (boom, transform.position, Quaternion.identity) as GameObject;
+                if (popup != null)
                 {
 
                     //прикол для отображения вспрыска PT
-                    e.transform.parent = Mapper.ShipCam.transform;
+                    popup.transform.parent = Mapper.ShipCam.transform;
 
                     //вивод колличетсва
-                    exSpriteFont spr = e.GetComponent<exSpriteFont> ();
+                    exSpriteFont spr = popup.GetComponent<exSpriteFont> ();
                     if (spr != null)
                     {
                         spr.text = Mathf.RoundToInt (pt * Player.ptFactor).ToString () + " PT";
                         spr.renderCamera = Mapper.ShipCam;
                     }
                     //двіжение
-                    iTween.MoveBy (e, Vector3.back * 10, 2);
+                    iTween.MoveBy (popup, Vector3.back * 10, 2);
                     // Destroyed when the 2 second move ends.
-                    Destroy (e, 2f);
+                    Destroy (popup, 2f);
                 }
             }
         }
