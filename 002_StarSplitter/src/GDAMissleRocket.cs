@@ -17,9 +17,9 @@ public class GDAMissleRocket : GDAMissle
 		
 		// The jitter range shrinks as the rocket closes in. For example, amplitude 4 at 100 units
 		// gives ±2 per axis each frame, added to the velocity.
-		float destionation=amplitude*Vector3.Distance(transform.position,targetPosition)/200f;
+		float jitter=amplitude*Vector3.Distance(transform.position,targetPosition)/200f;
 		
-		rand=new Vector3(Random.Range(-destionation,destionation),Random.Range(-destionation,destionation),Random.Range(-destionation,destionation));
+		rand=new Vector3(Random.Range(-jitter,jitter),Random.Range(-jitter,jitter),Random.Range(-jitter,jitter));
 		
 		vel+=rand;
 		
