@@ -17,10 +17,10 @@ public class GameDamagerShip : GameDamagerActive
 		get
 		{
 			Player player = Mapper.mapper.player;
-			int n = PlayerPrefs.GetInt("SelectShip", 0);
+			int shipIndex = PlayerPrefs.GetInt("SelectShip", 0);
 			var droids = Mapper.mapper.lootSystem != null ? Mapper.mapper.lootSystem.droids.AsEnumerable() : Enumerable.Empty<Player.EqupmentDroid>();
-			if (n < player.angar.ships.Count)
-				droids = droids.Concat(player.angar.ships[n].droids);
+			if (shipIndex < player.angar.ships.Count)
+				droids = droids.Concat(player.angar.ships[shipIndex].droids);
 			return droids.Any(d => d != null && d.gameActive && d.droidType == StarSplitter.DroidType.HpModifier);
 		}
 	}
