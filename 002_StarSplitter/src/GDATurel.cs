@@ -55,7 +55,7 @@ public class GDATurel : GameDamagerActive,IIntellectual
     /// Ship position, refreshed each Move only while Mapper.mapper and curShip exist; the aiming
     /// methods reuse the last value when the ship is gone.
     /// </summary>
-    private Vector3 tg;// кордината корабля
+    private Vector3 shipPos;// кордината корабля
     private float timer;// таймер для затримки настрілу
     public float bodyRotateTarget;
     private float velRotBody;// швидкість обертання корпусу
@@ -73,7 +73,7 @@ public class GDATurel : GameDamagerActive,IIntellectual
         {
             // Angle in degrees, 0 to 180, between the barrel's up axis and the ship; the
             // behaviours treat under 90 as the ship being in front.
-            return Vector3.Angle (turel.transform.up, tg - turel.transform.position) ;
+            return Vector3.Angle (turel.transform.up, shipPos - turel.transform.position) ;
         }
     }
 
@@ -154,11 +154,11 @@ public class GDATurel : GameDamagerActive,IIntellectual
 
         //перевіряємо положення корабля
 
-        tg = Mapper.mapper.curShip.transform.position; // кордінати корабля
+        shipPos = Mapper.mapper.curShip.transform.position; // кордінати корабля
 
         // Ranges are in tic units, so attackDistanse 5 with a tic unit of 2 means a world distance
         // of 10.
-        float distance = Vector3.Distance (transform.position, tg); // відстань до корабля
+        float distance = Vector3.Distance (transform.position, shipPos); // відстань до корабля
 
         //ціль у полі атаки
         if (distance <= attackDistanse * Tic.ticUnit && IsShipVisible)
@@ -287,7 +287,7 @@ public class GDATurel : GameDamagerActive,IIntellectual
     public void IdleSand ()
     {
         // Unsnapped yaw toward the ship relative to root, not turned by 180 as FolowBody does.
-        Quaternion quaternionHip = Quaternion.LookRotation (tg - turel.transform.position) ;
+        Quaternion quaternionHip = Quaternion.LookRotation (shipPos - turel.transform.position) ;
         Vector3 eulerAnglesHip = quaternionHip.eulerAngles-root.transform.eulerAngles;
         bodyRotateTarget = eulerAnglesHip.y;
     }
@@ -298,7 +298,7 @@ public class GDATurel : GameDamagerActive,IIntellectual
     public void FolowBody ()
     {
 
-        Quaternion quaternionHip = Quaternion.LookRotation (tg - turel.transform.position) ;
+        Quaternion quaternionHip = Quaternion.LookRotation (shipPos - turel.transform.position) ;
         Vector3 eulerAnglesHip = quaternionHip.eulerAngles-root.transform.eulerAngles;
         // Snaps to 30 degree steps and turns by 180, so a raw yaw of 100 becomes
         // round(3.33)*30-180 = -90.
@@ -324,7 +324,7 @@ public class GDATurel : GameDamagerActive,IIntellectual
     public void FolowHip ()
     {
         // Uses root's up so the aim stays level with the carrier as it turns.
-        Quaternion targetRot = Quaternion.LookRotation (tg - turel.transform.position, root.transform.up);
+        Quaternion targetRot = Quaternion.LookRotation (shipPos - turel.transform.position, root.transform.up);
         // Each axis is damped on its own with SmoothDampAngle, which takes the short way across
         // 0/360.
         float x = Mathf.SmoothDampAngle (transform.eulerAngles.x, targetRot.eulerAngles.x, ref velRotHip1.x, 0.5f);
@@ -388,7 +388,7 @@ public class GDATurel : GameDamagerActive,IIntellectual
     {
         
         // One roll per volley, so every barrel in it hits or every barrel misses together.
-        float r = Random.Range (0f, 100f);
+        float hitRoll = Random.Range (0f, 100f);
         //перебираємо всі стволи
         foreach (var shooter in shuters)
         {
@@ -397,19 +397,19 @@ public class GDATurel : GameDamagerActive,IIntellectual
             if (missle == null)
                 continue;
 
-            GDAMissle testComponent = missle.GetComponent<GDAMissle> ();
+            GDAMissle missleComponent = missle.GetComponent<GDAMissle> ();
             //обробка снаряда
-            if (testComponent != null)
+            if (missleComponent != null)
             {
                 //Якшо попадем по кораблю то йо произрохує туди
-                if (r <= chansToHit)
+                if (hitRoll <= chansToHit)
                 {
                     // A hit homes on the ship's transform; a miss aims at a fixed point.
-                    testComponent.targetTransform = Mapper.mapper.curShip.transform;
+                    missleComponent.targetTransform = Mapper.mapper.curShip.transform;
                 }
                 else //якшо мімо
                 {
-                    float maxDev = Vector3.Distance (shooter.weaponIniter.position, tg);
+                    float maxDev = Vector3.Distance (shooter.weaponIniter.position, shipPos);
                     // Scatter goes from the full barrel-to-ship distance at accuracy 0 down to
                     // none at 100; at 20 m and accuracy 75 each axis varies by up to ±5.
                     float dev = Mathf.Lerp (maxDev, 0, accuracy / 100);
@@ -417,13 +417,13 @@ public class GDATurel : GameDamagerActive,IIntellectual
                     float y = Random.Range (-dev, dev);
                     float z = Random.Range (-dev, dev);
 
-                    testComponent.targetVector = new Vector3 (x, y, z) + tg; 
+                    missleComponent.targetVector = new Vector3 (x, y, z) + shipPos; 
                 }
 
                 //инициализация
 
-                testComponent.emiter = shooter.weaponIniter;
-                testComponent.Ini ();
+                missleComponent.emiter = shooter.weaponIniter;
+                missleComponent.Ini ();
 
             }
             else //інакше сніщтожити
