@@ -15,9 +15,9 @@ public class GameDamagerAsteroidTunel : GameDamager
     /// <summary>
     /// кордината корабля
     /// </summary>
-    private Vector3 tg;
+    private Vector3 shipPos;
     public float dist;
-    private float mno;
+    private float openDistance;
     private bool open;
     public GameObject doreUp;
     public GameObject doreDown;
@@ -38,7 +38,7 @@ public class GameDamagerAsteroidTunel : GameDamager
     private void Start ()
     {
         // Each tunnel opens at its own random distance from the ship, 100 to 200.
-        mno = Random.Range (100f, 200f);
+        openDistance = Random.Range (100f, 200f);
         // Random slow spin of up to 0.3 per second each way, scaled by frame time.
         rotAng = Random.Range (-0.3f, 0.3f);
     }
@@ -57,15 +57,15 @@ public class GameDamagerAsteroidTunel : GameDamager
                 return;
 
 
-            tg = Mapper.mapper.curShip.transform.position;
-            dist = Vector3.Distance(transform.position, tg);
+            shipPos = Mapper.mapper.curShip.transform.position;
+            dist = Vector3.Distance(transform.position, shipPos);
             
 
 
                 scaler.transform.RotateAroundLocal(Vector3.forward, rotAng * Time.deltaTime);
       
             // open latches so the door tweens start only once.
-            if (dist <= mno && !open)
+            if (dist <= openDistance && !open)
             {
 
                 // Local positions, so the doors move relative to the tunnel.
