@@ -89,10 +89,9 @@ public class GameDamagerAsteroid : GameDamager,IIntellectual
         base.Update ();
         
        
-        Vector3 pos = me.position;
         // scaler is moved to this object's position and this object is reset to its parent, so the
         // physics body carries the visuals.
-        scaler.transform.position =pos;
+        scaler.transform.position =me.position;
         me.localPosition = Vector3.zero;
 
 
