@@ -107,9 +107,9 @@ public sealed class GDAMissleTelekinesis : GDAMissle
 				// root, so the whole body is held.
 				if(captured != null)
 				{
-					Transform root = captured.transform.root;
+					Transform enemyRoot = captured.transform.root;
 
-					GameDamagerAsteroid[] asteroids = root.GetComponentsInChildren<GameDamagerAsteroid>();
+					GameDamagerAsteroid[] asteroids = enemyRoot.GetComponentsInChildren<GameDamagerAsteroid>();
 					
 					if(asteroids.Length > 0)
 					{
@@ -591,65 +591,65 @@ public sealed class GDAMissleTelekinesis : GDAMissle
 		/// </summary>
 		private static void RearrangeOffsets()
 		{
-			TelekinesInfo[] temp = telekinesies.ToArray();
+			TelekinesInfo[] entries = telekinesies.ToArray();
 			
-			float sin = 0f;
-			float cos = 0f;
+			float xSpread = 0f;
+			float ySpread = 0f;
 
 			switch(Count)
 			{
 				case 1:
-					temp[0].Offset = new Vector3(0, 0, temp[0].MaxSize / 2f);
+					entries[0].Offset = new Vector3(0, 0, entries[0].MaxSize / 2f);
 
 					break;
 
 				case 2:
 					// Two neighbours are spaced by half their summed sizes. For example, sizes 2
 					// and 4 place them at x = ±3.
-					sin = (temp[0].MaxSize + temp[1].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
+					xSpread = (entries[0].MaxSize + entries[1].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
 
-					temp[0].Offset = new Vector3(-sin, 0, temp[0].MaxSize / 2f);
-					temp[1].Offset = new Vector3(sin, 0, temp[1].MaxSize / 2f);
+					entries[0].Offset = new Vector3(-xSpread, 0, entries[0].MaxSize / 2f);
+					entries[1].Offset = new Vector3(xSpread, 0, entries[1].MaxSize / 2f);
 						
 					break;
 
 				case 3:
-					sin = (temp[0].MaxSize + temp[1].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
-					float distance = temp[0].MaxSize + temp[2].MaxSize + Tic.UnitFromTic(Delta);
-					// For example, sin 3 and distance 4 give cos 5, so the top pair sits at y =
+					xSpread = (entries[0].MaxSize + entries[1].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
+					float distance = entries[0].MaxSize + entries[2].MaxSize + Tic.UnitFromTic(Delta);
+					// For example, xSpread 3 and distance 4 give ySpread 5, so the top pair sits at y =
 					// 2.5 and the bottom one at y = -2.5.
-					cos = Mathf.Sqrt(Mathf.Pow(sin, 2f) + Mathf.Pow(distance, 2f));
+					ySpread = Mathf.Sqrt(Mathf.Pow(xSpread, 2f) + Mathf.Pow(distance, 2f));
 					
-					temp[0].Offset = new Vector3(-sin, cos * 0.5f, temp[0].MaxSize / 2f);
-					temp[1].Offset = new Vector3(sin, cos * 0.5f, temp[1].MaxSize / 2f);
+					entries[0].Offset = new Vector3(-xSpread, ySpread * 0.5f, entries[0].MaxSize / 2f);
+					entries[1].Offset = new Vector3(xSpread, ySpread * 0.5f, entries[1].MaxSize / 2f);
 					
-					temp[2].Offset = new Vector3(0, -cos * 0.5f, temp[2].MaxSize / 2f);
+					entries[2].Offset = new Vector3(0, -ySpread * 0.5f, entries[2].MaxSize / 2f);
 
 					break;
 
 				case 4:
-					sin = (temp[0].MaxSize + temp[1].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
-					cos = (temp[2].MaxSize + temp[3].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
+					xSpread = (entries[0].MaxSize + entries[1].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
+					ySpread = (entries[2].MaxSize + entries[3].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
 					
-					temp[0].Offset = new Vector3(0, cos, temp[0].MaxSize / 2f);
-					temp[1].Offset = new Vector3(sin, 0, temp[1].MaxSize / 2f);
-					temp[2].Offset = new Vector3(0, -cos, temp[2].MaxSize / 2f);
-					temp[3].Offset = new Vector3(-sin, 0, temp[3].MaxSize / 2f);
+					entries[0].Offset = new Vector3(0, ySpread, entries[0].MaxSize / 2f);
+					entries[1].Offset = new Vector3(xSpread, 0, entries[1].MaxSize / 2f);
+					entries[2].Offset = new Vector3(0, -ySpread, entries[2].MaxSize / 2f);
+					entries[3].Offset = new Vector3(-xSpread, 0, entries[3].MaxSize / 2f);
 
 					break;
 				
 				case 5:
-					float x1 = (temp[0].MaxSize + temp[2].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
-					float x2 = (temp[0].MaxSize + temp[4].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
+					float x1 = (entries[0].MaxSize + entries[2].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
+					float x2 = (entries[0].MaxSize + entries[4].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
 
-					float y1 = (temp[0].MaxSize + temp[1].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
-					float y2 = (temp[0].MaxSize + temp[3].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
+					float y1 = (entries[0].MaxSize + entries[1].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
+					float y2 = (entries[0].MaxSize + entries[3].MaxSize + Tic.UnitFromTic(Delta)) * 0.5f;
 					
-					temp[0].Offset = new Vector3(0, 0, temp[0].MaxSize / 2f);
-					temp[1].Offset = new Vector3(0, y1, temp[1].MaxSize / 2f);
-					temp[2].Offset = new Vector3(x1, 0, temp[2].MaxSize / 2f);
-					temp[3].Offset = new Vector3(0, -y2, temp[3].MaxSize / 2f);
-					temp[4].Offset = new Vector3(-x2, 0, temp[4].MaxSize / 2f);
+					entries[0].Offset = new Vector3(0, 0, entries[0].MaxSize / 2f);
+					entries[1].Offset = new Vector3(0, y1, entries[1].MaxSize / 2f);
+					entries[2].Offset = new Vector3(x1, 0, entries[2].MaxSize / 2f);
+					entries[3].Offset = new Vector3(0, -y2, entries[3].MaxSize / 2f);
+					entries[4].Offset = new Vector3(-x2, 0, entries[4].MaxSize / 2f);
 					
 					break;
 				
