@@ -379,12 +379,12 @@ public class InventoryInput : IconInput
             {
                 continue;
             }
-            bool b = slot.Equip(item);
+            bool equipped = slot.Equip(item);
             if (store != null && store.controler != null && store.controler.player != null)
             {
                 store.controler.player.SaveOnDisk();
             }
-            return b;
+            return equipped;
         }
         if (store != null && store.controler != null && store.controler.player != null)
         {

@@ -92,7 +92,7 @@ public class InventorySlot : IconInput
                         // The item is cleared before the drop so that, if this same slot is hit,
                         // it starts empty again.
                         item = null;
-                        bool b = controler.inventory.Equip(lastInputPosition, eqItem);
+                        controler.inventory.Equip(lastInputPosition, eqItem);
                         controler.holded.Hide();
                         controler.inventory.UnHighlightSlots();
                     }
@@ -138,11 +138,11 @@ public class InventorySlot : IconInput
         
         if (item.type == Player.EquipmentItem.EquipmentType.Weapon)
         {
-            int a = ((Player.EquipmentWeapon) item).curAmmo;
+            int ammo = ((Player.EquipmentWeapon) item).curAmmo;
             if (ammoSlot!=null)
                 ammoSlot.SetActiveRecursively(true);
             // Ammo is shown as three digits, so 7 becomes "007".
-            ammoCount.text = a.ToString("000");
+            ammoCount.text = ammo.ToString("000");
         }
 
         int ship = PlayerPrefs.GetInt("SelectShip", 0);
