@@ -214,16 +214,16 @@ public class ItemPopUp : MonoBehaviour
 	        // removed.
 	        if (this.item.GetType() == typeof(Player.EqupmentLaser))
 	        {
-	            Player.EquipmentItem equipmentItem = this.controler.player.FindItem((this.item as Player.EqupmentLaser).nextUpgrade);
-	            if (equipmentItem != null)
+	            Player.EquipmentItem upgrade = this.controler.player.FindItem((this.item as Player.EqupmentLaser).nextUpgrade);
+	            if (upgrade != null)
 	            {
-	                if (equipmentItem.costIAP > 0f)
+	                if (upgrade.costIAP > 0f)
 	                {
-	                    this.cost.text = this.upText + " " + equipmentItem.costIAP + " $";
+	                    this.cost.text = this.upText + " " + upgrade.costIAP + " $";
 	                }
 	                else
 	                {
-	                    this.cost.text = this.upText + " " + equipmentItem.costPoints + " pt";
+	                    this.cost.text = this.upText + " " + upgrade.costPoints + " pt";
 	                }
 	            }
 	            else
