@@ -129,9 +129,9 @@ public sealed class JoystickInput : IconInput
             stickVectorWorld = Vector2.ClampMagnitude(stickVectorWorld, stickRestriction.x);
             if (stick != null)
             {
-                Vector3 t = cam.ScreenToWorldPoint(input.Position);
-                stick.transform.position = new Vector3(Mathf.Clamp(t.x, me.position.x - stickRestriction.x / 2, me.position.x + stickRestriction.x / 2), 
-                    Mathf.Clamp(t.y, me.position.y - stickRestriction.y / 2, me.position.y + stickRestriction.y / 2),0 );
+                Vector3 touchPoint = cam.ScreenToWorldPoint(input.Position);
+                stick.transform.position = new Vector3(Mathf.Clamp(touchPoint.x, me.position.x - stickRestriction.x / 2, me.position.x + stickRestriction.x / 2), 
+                    Mathf.Clamp(touchPoint.y, me.position.y - stickRestriction.y / 2, me.position.y + stickRestriction.y / 2),0 );
             }
             // Maps sensitivity 0–1 onto minSens–maxSens; the defaults give 1 at 0 and 4 at 1.
             float realSens = Mathf.Lerp(minSens, maxSens, playerSensitivity);
