@@ -35,9 +35,9 @@ public class LootSystem : MonoBehaviour
 	{
 		if (Random.Range(0f, 100f) < chance * lootMultyplier)
 			Spown(bd, weight, pos);
-		foreach (AdditionalBD a in additionalBds.ToArray())
-			if (Random.Range(0f, 100f) < a.chance)
-				Spown(a.bd, weight, pos);
+		foreach (AdditionalBD extra in additionalBds.ToArray())
+			if (Random.Range(0f, 100f) < extra.chance)
+				Spown(extra.bd, weight, pos);
 	}
 
 	void Spown(SpownObjectsBD table, float weight, Vector3 pos)
@@ -45,20 +45,20 @@ public class LootSystem : MonoBehaviour
 		if (table == null)
 			return;
 		table.tic = true;
-		SpownObjectsBD.SpownObject o = table.GetSpownObj(weight, 0f, Tic.TicFromUnit(pos.z));
-		if (o == null || o.prefab == null)
+		SpownObjectsBD.SpownObject entry = table.GetSpownObj(weight, 0f, Tic.TicFromUnit(pos.z));
+		if (entry == null || entry.prefab == null)
 			return;
-		GameObject obj = Instantiate(o.prefab, pos, Quaternion.identity) as GameObject;
-		if (obj == null)
+		GameObject spawned = Instantiate(entry.prefab, pos, Quaternion.identity) as GameObject;
+		if (spawned == null)
 			return;
-		foreach (GameDamagerLoot loot in obj.GetComponentsInChildren<GameDamagerLoot>())
+		foreach (GameDamagerLoot loot in spawned.GetComponentsInChildren<GameDamagerLoot>())
 		{
 			GDLAmmo ammo = loot as GDLAmmo;
 			if (ammo != null)
 			{
-				ammo.Weight = o.width;
-				ammo.MinWeight = o.minWidth;
-				ammo.MaxWeight = o.maxWidth;
+				ammo.Weight = entry.width;
+				ammo.MinWeight = entry.minWidth;
+				ammo.MaxWeight = entry.maxWidth;
 			}
 			loot.Ini();
 			TargetCursor.potentialEnemys.Add(new TargetCursor.PotentialEnemy(loot));
