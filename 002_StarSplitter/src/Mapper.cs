@@ -27,30 +27,30 @@ public class Mapper : MonoBehaviour
 	{
 		mapper = this;
 		ShipCam = shipCam;
-		int n = PlayerPrefs.GetInt("SelectShip", 0);
-		GameObject prefab = GameGlodal.selectedShip != null ? GameGlodal.selectedShip : (ships != null && n < ships.Length ? ships[n] : null);
+		int ship = PlayerPrefs.GetInt("SelectShip", 0);
+		GameObject prefab = GameGlodal.selectedShip != null ? GameGlodal.selectedShip : (ships != null && ship < ships.Length ? ships[ship] : null);
 		if (prefab == null)
 			return;
 		curShip = Instantiate(prefab) as GameObject;
 		curShip.transform.parent = shipPivot;
 		curShip.transform.localPosition = Vector3.zero;
 		curShip.transform.localRotation = Quaternion.identity;
-		ShipMapper m = curShip.GetComponent<ShipMapper>();
-		if (m != null)
+		ShipMapper shipMapper = curShip.GetComponent<ShipMapper>();
+		if (shipMapper != null)
 		{
-			barrel1 = m.barrel1; barrel2 = m.barrel2; barrel3 = m.barrel3;
-			barrel4 = m.barrel4; barrel5 = m.barrel5; barrel6 = m.barrel6;
-			barrel7 = m.barrel7; barrel8 = m.barrel8; barrel9 = m.barrel9;
+			barrel1 = shipMapper.barrel1; barrel2 = shipMapper.barrel2; barrel3 = shipMapper.barrel3;
+			barrel4 = shipMapper.barrel4; barrel5 = shipMapper.barrel5; barrel6 = shipMapper.barrel6;
+			barrel7 = shipMapper.barrel7; barrel8 = shipMapper.barrel8; barrel9 = shipMapper.barrel9;
 		}
 	}
 
 	void Start()
 	{
-		int u = PlayerPrefs.GetInt("curUniverse", 0), ship = PlayerPrefs.GetInt("SelectShip", 0);
-		if (u < player.angar.universes.Count)
+		int universe = PlayerPrefs.GetInt("curUniverse", 0), ship = PlayerPrefs.GetInt("SelectShip", 0);
+		if (universe < player.angar.universes.Count)
 		{
-			Dificult = player.angar.universes[u].difficulty;
-			PTFromTic = player.angar.universes[u].ptPerTic;
+			Dificult = player.angar.universes[universe].difficulty;
+			PTFromTic = player.angar.universes[universe].ptPerTic;
 		}
 		PlayerPrefs.SetInt("FlightCount", PlayerPrefs.GetInt("FlightCount", 0) + 1);
 		Player.triggerHandlerPublesher.GameStart();
