@@ -67,8 +67,8 @@ public class MissionFlightController : MonoBehaviour
 		if(mission != null){
 			popup = Instantiate (missionCompletePopUp) as GameObject;
 			if(popup != null){
-				MissionPopUp missionPopUp = popup.GetComponent<MissionPopUp>();
-				missionPopUp.Show (mission);
+				MissionPopUp popUp = popup.GetComponent<MissionPopUp>();
+				popUp.Show (mission);
 			}
 		}
 	}
