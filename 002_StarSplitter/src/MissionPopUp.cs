@@ -44,9 +44,9 @@ public class MissionPopUp : MonoBehaviour {
 		{
 			if(inte != null)
 			{
-				Vector3 vc = new Vector3(0, yButtonPos, 0);
-				Vector3 s = Camera.mainCamera.WorldToScreenPoint(vc);
-				float y = s.y / Screen.height;
+				Vector3 buttonWorldPos = new Vector3(0, yButtonPos, 0);
+				Vector3 buttonScreenPos = Camera.mainCamera.WorldToScreenPoint(buttonWorldPos);
+				float y = buttonScreenPos.y / Screen.height;
 				inte.showPos.y = y;
 				inte.hidePos.y = y;
 				inte.Show();
@@ -175,70 +175,70 @@ public class MissionPopUp : MonoBehaviour {
 			// A respect's position selects the faction: 0 SS, 1 Cor, 2 Earth, 3 Rebels. Any later
 			// entries are ignored. Positive values get a "+", and zero or negative values show as
 			// they are, for example "+5", "0", "-3".
-			foreach(Player.Mission.Respect responce in miss.respects)
+			foreach(Player.Mission.Respect respect in miss.respects)
 			{
 				switch (index) {
 				case 0:
-					if(responce.points > 0)
+					if(respect.points > 0)
 					{
 						if(respectSS != null)
 						{
-							respectSS.text = "+" + responce.points.ToString();
+							respectSS.text = "+" + respect.points.ToString();
 						}
 					}
 					else 
 					{
 						if(respectSS != null)
 						{
-							respectSS.text = responce.points.ToString();
+							respectSS.text = respect.points.ToString();
 						}
 					}
 					break;
 				case 1:
-					if(responce.points > 0)
+					if(respect.points > 0)
 					{
 						if(respectCor != null)
 						{
-							respectCor.text = "+" + responce.points.ToString();
+							respectCor.text = "+" + respect.points.ToString();
 						}
 					}
 					else 
 					{
 						if(respectCor != null)
 						{
-							respectCor.text = responce.points.ToString();
+							respectCor.text = respect.points.ToString();
 						}
 					}
 					break;
 				case 2:
-					if(responce.points > 0)
+					if(respect.points > 0)
 					{
 						if(respectEarth != null)
 						{
-							respectEarth.text = "+" + responce.points.ToString();
+							respectEarth.text = "+" + respect.points.ToString();
 						}
 					}
 					else 
 					{
 						if(respectEarth != null)
 						{
-							respectEarth.text  = responce.points.ToString();
+							respectEarth.text  = respect.points.ToString();
 						}
 					}
 					break;
 				case 3:
-					if(responce.points > 0)
+					if(respect.points > 0)
 					{
 						if(respectRebels != null)
 						{
-							respectRebels.text = "+" + responce.points.ToString();
+							respectRebels.text = "+" + respect.points.ToString();
 						}
 					}
 					else 
 					{
 						if(respectRebels != null)
 						{
-							respectRebels.text = responce.points.ToString();
+							respectRebels.text = respect.points.ToString();
 						}
 					}
 					break;
@@ -255,10 +255,10 @@ public class MissionPopUp : MonoBehaviour {
 			// faction's name. The break after it ends the loop.
 			for(int i = 0; i < miss.respects.Count; i++)
 			{
-				Player.Mission.Respect responce = miss.respects[i];
-				if(responce.points > 0)
+				Player.Mission.Respect respect = miss.respects[i];
+				if(respect.points > 0)
 				{
-					respectSS.text = "+" + responce.points.ToString();
+					respectSS.text = "+" + respect.points.ToString();
 					switch(i)
 					{
 						case 0:
