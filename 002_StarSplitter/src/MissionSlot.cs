@@ -93,10 +93,9 @@ public class MissionSlot : IconInput
 	/// </summary>
 	protected override void		StopIt ()
 	{
-		Player.Mission miss = missionToOut;
 		if(universeGuiShower != null)
 		{
-			universeGuiShower.ShowMissionPopup(miss);
+			universeGuiShower.ShowMissionPopup(missionToOut);
 		}
 	}
 }
