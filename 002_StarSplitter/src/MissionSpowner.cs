@@ -169,8 +169,8 @@ public class MissionSpowner
 		// A roll of 0 to 99 is compared with chanceToBorn. A value of 30 accepts about 30% of the
 		// time. On a miss, the mission is excluded and the search repeats. Each miss removes one
 		// candidate, so it ends with null at worst. A hit, or that null, clears the exclusions.
-		int value = UnityEngine.Random.Range(0, 100);
-		if(value < resaut.chanceToBorn)
+		int roll = UnityEngine.Random.Range(0, 100);
+		if(roll < resaut.chanceToBorn)
 		{
 			used.Clear();
 		}
