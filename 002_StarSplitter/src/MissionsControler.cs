@@ -219,10 +219,10 @@ public class MissionsControler : MonoBehaviour
 			tracker.Remove(0f);
 			for(int i = 0; i < trackers.Count; i++)
 			{
-				MissionTracker trcc = trackers[i];
-				if(trcc != null && trcc.gameObject != null)
+				MissionTracker remaining = trackers[i];
+				if(remaining != null && remaining.gameObject != null)
 				{
-					iTween.MoveTo(trcc.gameObject, iTween.Hash( 
+					iTween.MoveTo(remaining.gameObject, iTween.Hash( 
 						"y", -i* 10f,
 						"islocal", true,
 						"time",1f,
