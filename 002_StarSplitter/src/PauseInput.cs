@@ -42,8 +42,8 @@ public class PauseInput : IconInput
 			return;
 		Show = false;
 		GameGlodal.Pause = true;
-		GameObject obj = Instantiate(pausePrefab) as GameObject;
-		PauseShow pauseShow = obj.GetComponentInChildren<PauseShow>();
+		GameObject pauseScreen = Instantiate(pausePrefab) as GameObject;
+		PauseShow pauseShow = pauseScreen.GetComponentInChildren<PauseShow>();
 		if (pauseShow == null)
 			return;
 		pauseShow.PauseInput = this;

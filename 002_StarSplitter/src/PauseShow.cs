@@ -37,10 +37,10 @@ public class PauseShow : MonoBehaviour
 	/// </summary>
 	void OnExitButton ()
 	{
-		Player.Mission mis = null;
-		while((mis = missionSystem.GetCompliteMission()) != null)
+		Player.Mission mission = null;
+		while((mission = missionSystem.GetCompliteMission()) != null)
 		{
-			missionSystem.EndMission(mis);
+			missionSystem.EndMission(mission);
 		}
 	}
 	
