@@ -62,7 +62,7 @@ public class ShotInput : IconInput
         base.Start ();  
         Player.triggerHandlerPublesher.RaiseTriggerHandlerEvent += OnPlayerEvent;      
     }
-    private void OnPlayerEvent(object obj, Player.TriggerHandlerEventArgument arg)
+    private void OnPlayerEvent(object sender, Player.TriggerHandlerEventArgument arg)
     {
         if (arg.type == Player.TriggerHandlerEventArgument.EventType.GameEnd)
         {
@@ -98,7 +98,7 @@ public class ShotInput : IconInput
 		if(icon!=null)
 		{
 			icon.SetSprite(item.atlas, item.atlas.GetIndexByName(item.textureName),false);
-			icon.ForceUpdateMesh(((exPlane)icon).meshFilter.mesh);
+			icon.ForceUpdateMesh(icon.meshFilter.mesh);
 		}
 		coldown = item.countdown;
 		timer = item.timer;
@@ -196,33 +196,33 @@ public class ShotInput : IconInput
 		for(int i=0; i<shuters.Count; i++)
 		{
 			if(i>=max)return;
-			Shuter item = shuters[i];
-			if(item.misslePrefab==null)
+			Shuter shuter = shuters[i];
+			if(shuter.misslePrefab==null)
 			{
 				// A missing prefab or barrel triggers one rebuild; if it is still missing the
 				// barrel is skipped.
 				RebuildProps();
-				item = shuters[i];
-				if(item.misslePrefab==null)
+				shuter = shuters[i];
+				if(shuter.misslePrefab==null)
 					continue;
 			}
-			if(item.weaponIniter==null)
+			if(shuter.weaponIniter==null)
 			{	
 				RebuildProps();
-				item = shuters[i];
-				if(item.weaponIniter==null)
+				shuter = shuters[i];
+				if(shuter.weaponIniter==null)
 					continue;
 			}
-			IniMissle(item);
+			IniMissle(shuter);
 		}
 	}
 	public virtual void IniMissle(Shuter shuter)
 	{
-		GameObject obj = Instantiate(shuter.misslePrefab, shuter.weaponIniter.position, Quaternion.identity) as GameObject;
-		if(obj==null) return;
+		GameObject missile = Instantiate(shuter.misslePrefab, shuter.weaponIniter.position, Quaternion.identity) as GameObject;
+		if(missile==null) return;
         if (Item != null)
-            obj.name = Item.name;
-		GDAMissle script = obj.GetComponent<GDAMissle>();
+            missile.name = Item.name;
+		GDAMissle script = missile.GetComponent<GDAMissle>();
 		if(script!=null)
 		{
 			if(TargetCursor.Enemy != null)
@@ -235,7 +235,7 @@ public class ShotInput : IconInput
 			// Exact type match: subclasses of these types do not get the damage bonus.
 			if(item.GetType()==typeof(Player.EquipmentWeapon) || item.GetType()==typeof(Player.EqupmentLaser))
 			{
-				Player.EquipmentDamager upg = item as Player.EquipmentDamager;
+				Player.EquipmentDamager damager = item as Player.EquipmentDamager;
 				float modifier = 1f;
                 //modifier droid
 			    Player player = Mapper.mapper.player;
@@ -249,13 +249,13 @@ public class ShotInput : IconInput
 				}
 
                 //modifer droid
-				if(upg!=null)
+				if(damager!=null)
 				{
 					// Damage is split across barrels, so a 9-barrel item does the same total as a
 					// 1-barrel one: damag 90 times 1.75 over 3 barrels is 52.5 each.
-					script.colisionDamag = upg.damag * modifier / shuters.Count;
-					script.speedMove = upg.speed;
-					script.countDown = upg.countdown;
+					script.colisionDamag = damager.damag * modifier / shuters.Count;
+					script.speedMove = damager.speed;
+					script.countDown = damager.countdown;
 				}
 			}
 			script.Ini();
@@ -265,7 +265,7 @@ public class ShotInput : IconInput
 		else
 		{
 			// Prefabs without a missile script are discarded.
-			Destroy(obj);
+			Destroy(missile);
 		}
 	}
 }

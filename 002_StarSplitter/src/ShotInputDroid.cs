@@ -15,16 +15,16 @@ public class ShotInputDroid : ShotInput
 	/// </summary>
 	public override void IniMissle(Shuter shuter)
 	{
-		GameObject obj = Instantiate(shuter.misslePrefab, shuter.weaponIniter.position, Quaternion.identity) as GameObject;
-		if(obj==null) return;
+		GameObject droid = Instantiate(shuter.misslePrefab, shuter.weaponIniter.position, Quaternion.identity) as GameObject;
+		if(droid==null) return;
         if (Item!= null)
-            obj.name = Item.name;
-		GDADroid script = obj.GetComponent<GDADroid>();
+            droid.name = Item.name;
+		GDADroid script = droid.GetComponent<GDADroid>();
 		if(script!=null)
 		{
 			script.droidItem =  item as Player.EqupmentDroid;
 			script.Ini();
 		}else
-			Destroy(obj);
+			Destroy(droid);
 	}
 }

@@ -18,12 +18,12 @@ public class ShotInputDroidPlacer : MonoBehaviour {
 	public void Start () {
         availableDroids = new List<Player.EqupmentDroid>();
 	    if (CurPlayer == null) return;
-       int buySelectIndex = PlayerPrefs.GetInt("SelectShip", 0);
-      if (CurPlayer.angar.ships.Count <= buySelectIndex)
+       int shipIndex = PlayerPrefs.GetInt("SelectShip", 0);
+      if (CurPlayer.angar.ships.Count <= shipIndex)
         {
             return;
         }
-      ship = CurPlayer.angar.ships[buySelectIndex];
+      ship = CurPlayer.angar.ships[shipIndex];
         foreach (var availableDroid in ship.droids)
         {
             // Slots that are null, unnamed or named "empty" are skipped, so the remaining droids

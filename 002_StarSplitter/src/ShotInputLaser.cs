@@ -11,12 +11,12 @@ public class ShotInputLaser : ShotInput
 	{
 		base.Start();
         if (CurPlayer == null) return;
-        int buySelectIndex = PlayerPrefs.GetInt("SelectShip", 0);
-        if (CurPlayer.angar.ships.Count <= buySelectIndex)
+        int shipIndex = PlayerPrefs.GetInt("SelectShip", 0);
+        if (CurPlayer.angar.ships.Count <= shipIndex)
         {
             return;
         }
-        Player.Ship ship = CurPlayer.angar.ships[buySelectIndex];
+        Player.Ship ship = CurPlayer.angar.ships[shipIndex];
 		Item = ship.laser;
         // Backdates the timer so the laser starts off cooldown.
         Item.timer = GameGlodal.GameTime - Item.countdown;

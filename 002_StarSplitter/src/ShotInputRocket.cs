@@ -49,15 +49,15 @@ public class ShotInputRocket : ShotInput
 		base.Start();
         if (CurPlayer == null) return;
         UpdateCounter();
-        int buySelectIndex = PlayerPrefs.GetInt("SelectShip", 0);
-        if (CurPlayer.angar.ships.Count <= buySelectIndex)
+        int shipIndex = PlayerPrefs.GetInt("SelectShip", 0);
+        if (CurPlayer.angar.ships.Count <= shipIndex)
         {
             return;
         }
-        ship = CurPlayer.angar.ships[buySelectIndex];
+        ship = CurPlayer.angar.ships[shipIndex];
         // Subscribed only when a ship resolves, which is also the case OnDestroy assumes when it
         // unsubscribes.
-        Player.syncPublesher.RaiseSyncEvent += HandleCustomEvent;
+        Player.syncPublesher.RaiseSyncEvent += OnSynced;
         CheckAvailableWeapons();
         foreach (var availableWeapon in availableWeapons)
         {
@@ -71,14 +71,14 @@ public class ShotInputRocket : ShotInput
 		
 	}
 
-    private void HandleCustomEvent(object sender, Player.SyncArgument e)
+    private void OnSynced(object sender, Player.SyncArgument e)
     {
         CheckAvailableWeapons();
         RebuildProps();
         // After a sync, the list is rebuilt and the step is chosen so the current item stays
         // selected; if it ran out, IndexOf gives -1.
-        int n = availableWeapons.IndexOf(Item as Player.EquipmentWeapon);
-        Change(n - curSelected);
+        int itemIndex = availableWeapons.IndexOf(Item as Player.EquipmentWeapon);
+        Change(itemIndex - curSelected);
     }
     void CheckAvailableWeapons()
     {
@@ -175,7 +175,7 @@ public class ShotInputRocket : ShotInput
 			    if (wpn != null)
 			    {
 			        iconNext.SetSprite(wpn.atlas, wpn.atlas.GetIndexByName(wpn.textureName), false);
-			        iconNext.ForceUpdateMesh(((exPlane)iconNext).meshFilter.mesh);
+			        iconNext.ForceUpdateMesh(iconNext.meshFilter.mesh);
 			    }
 			}
 			if (iconPrev != null)
@@ -184,7 +184,7 @@ public class ShotInputRocket : ShotInput
 				if (wpn != null)
 				{
 					iconPrev.SetSprite(wpn.atlas, wpn.atlas.GetIndexByName(wpn.textureName), false);
-					iconPrev.ForceUpdateMesh(((exPlane)iconPrev).meshFilter.mesh);
+					iconPrev.ForceUpdateMesh(iconPrev.meshFilter.mesh);
 				}
 			}
 			
@@ -217,6 +217,6 @@ public class ShotInputRocket : ShotInput
 
     private void OnDestroy()
     {
-        Player.syncPublesher.RaiseSyncEvent -= HandleCustomEvent;
+        Player.syncPublesher.RaiseSyncEvent -= OnSynced;
     }
 }
