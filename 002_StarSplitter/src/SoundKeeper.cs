@@ -45,10 +45,10 @@ using System.Collections.Generic;
         /// </summary>
         private bool CheckListIfContains(List<AudioClip> list, string theTag)
         {
-            foreach(AudioClip go in list)
+            foreach(AudioClip clip in list)
             {
-                if(go!=null)
-                    if(go.name == theTag)
+                if(clip!=null)
+                    if(clip.name == theTag)
                         return true;
             }
             return false;
@@ -72,11 +72,11 @@ using System.Collections.Generic;
                 return;
             }
 
-            var gameObject = new GameObject("Audio");
-            var audioSource = gameObject.AddComponent<AudioSource>(); //Создать источник звука
+            var audioObject = new GameObject("Audio");
+            var audioSource = audioObject.AddComponent<AudioSource>(); //Создать источник звука
 
             if (transf != null)
-                gameObject.transform.position = transf.position;
+                audioObject.transform.position = transf.position;
 
             // No break, so when several clips share a name the last one in the list is used.
             foreach (var audio in Sounds) //Если тэг совпадает с искомым, определить аудиоклип и задать источнику звука
@@ -95,7 +95,7 @@ using System.Collections.Generic;
             // play non-spatially at a fixed 0.7 whatever volume was passed.
             if (soundTag.Contains("Hangar") || soundTag.Contains("GUI"))
             {
-                gameObject.transform.parent = transform;
+                audioObject.transform.parent = transform;
                 audioSource.panLevel = 0f;
                 audioSource.volume = 0.7f;
             }
@@ -116,7 +116,7 @@ using System.Collections.Generic;
            
             // The object lives exactly one clip length, so a changed pitch would cut the sound
             // short or leave silence.
-            Destroy(gameObject, audioSource.clip.length);
+            Destroy(audioObject, audioSource.clip.length);
         }
 
         /// <summary>
@@ -147,14 +147,14 @@ using System.Collections.Generic;
                     }
             }
 
-            var gameObject = new GameObject("AmbientAudio");
+            var audioObject = new GameObject("AmbientAudio");
 
             // Parented to the caller, so destroying that object also destroys the loop and leaves
             // a null entry in the list until the next request.
-            gameObject.transform.parent = transf;
-            gameObject.transform.position = transf.position;
+            audioObject.transform.parent = transf;
+            audioObject.transform.position = transf.position;
 
-            var audioSource = gameObject.AddComponent<AudioSource>(); //Создать источник звука
+            var audioSource = audioObject.AddComponent<AudioSource>(); //Создать источник звука
 
             foreach (var audio in AmbientSounds) //Если тэг совпадает с искомым, определить аудиоклип и задать источнику звука
             {
@@ -180,10 +180,10 @@ using System.Collections.Generic;
         public void PlaySoundOnSight(string soundTag, Transform transf, float volume)
         {
             if (!ShipInput.SoundsState) return;
-            foreach (var ambient in playingOnSight)
+            foreach (var source in playingOnSight)
             {
-                if (ambient != null)
-                    if (ambient.clip.name == soundTag)
+                if (source != null)
+                    if (source.clip.name == soundTag)
                     {
                         return;
                     }
@@ -194,12 +194,12 @@ using System.Collections.Generic;
                 return;
             }
 
-            var gameObject = new GameObject("OnSightAudio");
+            var audioObject = new GameObject("OnSightAudio");
 
-            gameObject.transform.parent = transf;
-            gameObject.transform.position = transf.position;
+            audioObject.transform.parent = transf;
+            audioObject.transform.position = transf.position;
 
-            onSightAudioSource = gameObject.AddComponent<AudioSource>(); //Создать источник звука
+            onSightAudioSource = audioObject.AddComponent<AudioSource>(); //Создать источник звука
 
             foreach (var audio in SoundsOnSight) //Если тэг совпадает с искомым, определить аудиоклип и задать источнику звука
             {
@@ -282,11 +282,11 @@ using System.Collections.Generic;
             {
                 music = (AudioSource)musicPlayer.AddComponent(typeof(AudioSource));
 
-                foreach (AudioClip go in Musics)
+                foreach (AudioClip clip in Musics)
                 {
-                    if (go != null)
-                        if (go.name == musicTag)
-                            music.clip = go;
+                    if (clip != null)
+                        if (clip.name == musicTag)
+                            music.clip = clip;
                 }
                 music.volume = volume;
                 // Only scene 1 loops; a track that does not loop is destroyed after one clip length.
