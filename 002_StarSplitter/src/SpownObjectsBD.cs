@@ -106,10 +106,10 @@ public class SpownObjectsBD : ScriptableObject
 
 
     /// <summary>
-    /// ticDamagRest is the space left; mno from 0 to 1 raises both chances toward 100%; returns
+    /// ticDamagRest is the space left; chanceBoost from 0 to 1 raises both chances toward 100%; returns
     /// null when nothing fits.
     /// </summary>
-    public virtual SpownObject GetSpownObj(float ticDamagRest, float mno, int ticNum)
+    public virtual SpownObject GetSpownObj(float ticDamagRest, float chanceBoost, int ticNum)
     {
         // The first call after tic is set again starts a new tick: cooldowns drop by one, floored
         // at zero, and the once-per-tick record clears.
@@ -181,8 +181,8 @@ public class SpownObjectsBD : ScriptableObject
 
         if (resultSpownObjs.Count > 1)
         {
-            int numb = Random.Range(0, resultSpownObjs.Count);
-            resultObj = resultSpownObjs[numb];
+            int pick = Random.Range(0, resultSpownObjs.Count);
+            resultObj = resultSpownObjs[pick];
         }
 
         if (resultObj == null)
@@ -192,10 +192,10 @@ public class SpownObjectsBD : ScriptableObject
             return null;
         }
 
-        int r = Random.Range(0, 100);
-        // Chance e.g. chanceBorn 40 with mno 0.5 gives 70%. An entry still on cooldown always
+        int bornRoll = Random.Range(0, 100);
+        // Chance e.g. chanceBorn 40 with chanceBoost 0.5 gives 70%. An entry still on cooldown always
         // fails.
-        if (r < Mathf.Lerp(resultObj.chanceBorn, 100, mno) && resultObj.bornIntervalCountdown <= 0)
+        if (bornRoll < Mathf.Lerp(resultObj.chanceBorn, 100, chanceBoost) && resultObj.bornIntervalCountdown <= 0)
         {
             // A success clears the rejected set so every entry is a candidate again on the next
             // call.
@@ -209,9 +209,9 @@ public class SpownObjectsBD : ScriptableObject
                 
             resultObj = resultObj.Clon();
 
-            int rA = Random.Range(0, 100);
+            int widthRoll = Random.Range(0, 100);
             // Either the widest allowed width, or a random width between minWidth and that.
-            if (rA < Mathf.Lerp(resultObj.chanceMax, 100, mno))
+            if (widthRoll < Mathf.Lerp(resultObj.chanceMax, 100, chanceBoost))
                 resultObj.width = Mathf.Min(ticDamagRest, resultObj.maxWidth);
             else
                 resultObj.width = Random.Range(resultObj.minWidth, Mathf.Min(ticDamagRest, resultObj.maxWidth));
@@ -221,7 +221,7 @@ public class SpownObjectsBD : ScriptableObject
             // A failed entry is excluded and the pick recurses; each failure removes one entry, so
             // the recursion ends with a result or null.
             used.Add(resultObj);
-            resultObj = GetSpownObj(ticDamagRest, mno, ticNum);
+            resultObj = GetSpownObj(ticDamagRest, chanceBoost, ticNum);
         }
 
         return resultObj;

@@ -15,7 +15,7 @@ public class SpownSystem : MonoBehaviour
     public ShipCamerControll controll;
     private float startTicTime = 0;
     public SpownObjectsBD bd;
-    private float koofKD = 1f;
+    private float timeMultiplier = 1f;
 
     public Vector3 Dificult
     {
@@ -45,8 +45,8 @@ public class SpownSystem : MonoBehaviour
             {
                 // The time spent on the previous tic changes the multiplier. 6 seconds gives 1, 12
                 // seconds gives 0.5*2^2.5+0.5, about 3.33, and a very fast tic tends toward 0.5.
-                koofKD = (GameGlodal.GameTime - startTicTime) / 6f;
-                koofKD = 0.5f * Mathf.Pow(koofKD, 2.5f) + 0.5f;
+                timeMultiplier = (GameGlodal.GameTime - startTicTime) / 6f;
+                timeMultiplier = 0.5f * Mathf.Pow(timeMultiplier, 2.5f) + 0.5f;
             }
             startTicTime = GameGlodal.GameTime;
             GenerateTic(curentTic);
@@ -57,7 +57,7 @@ public class SpownSystem : MonoBehaviour
     {
         // Base budget is x*tic^y+z. The time multiplier does not apply up to tic 5, is fully in
         // effect from tic 10, and is blended in between (tic 7 is 40%).
-        return (Dificult.x * Mathf.Pow(tic, Dificult.y) + Dificult.z) * Mathf.Lerp(1f, koofKD, Mathf.Clamp01((tic - 5) / 5f));
+        return (Dificult.x * Mathf.Pow(tic, Dificult.y) + Dificult.z) * Mathf.Lerp(1f, timeMultiplier, Mathf.Clamp01((tic - 5) / 5f));
     }
 
     int GetNumberSpowns(int tic)
@@ -84,35 +84,35 @@ public class SpownSystem : MonoBehaviour
         int numberSpowns = GetNumberSpowns(tic);
         for(int count = 0; count < numberSpowns; count++)
         {
-            float vol = (count + 1f) / numberSpowns;
+            float chanceBoost = (count + 1f) / numberSpowns;
 
-            SpownObjectsBD.SpownObject spownObj = bd.GetSpownObj(availableDificult, vol, tic);
+            SpownObjectsBD.SpownObject spownObj = bd.GetSpownObj(availableDificult, chanceBoost, tic);
             if (spownObj == null)
             break;
             objs.Add(spownObj);
             // The remaining budget shrinks with each pick, and a null pick ends the loop early.
             availableDificult -= spownObj.width;
         }
-        foreach (SpownObjectsBD.SpownObject obj in objs)
+        foreach (SpownObjectsBD.SpownObject entry in objs)
         {
-            Vector3 position = new Vector3(UnityEngine.Random.Range(-obj.xOffset, obj.xOffset), UnityEngine.Random.Range(-obj.yOffset, obj.yOffset), flayer.position.z + obj.zOffset + UnityEngine.Random.Range(0f, Tic.ticUnit));
+            Vector3 position = new Vector3(UnityEngine.Random.Range(-entry.xOffset, entry.xOffset), UnityEngine.Random.Range(-entry.yOffset, entry.yOffset), flayer.position.z + entry.zOffset + UnityEngine.Random.Range(0f, Tic.ticUnit));
             // A random blend pulls each spawn partway toward the ship's current X/Y, from a full
             // random offset at 0 to right on the ship at 1.
             float dificultsOfShip = UnityEngine.Random.Range(0, 1f);
             position.x = Mathf.Lerp(position.x, controll.ship.transform.position.x, dificultsOfShip);
             position.y = Mathf.Lerp(position.y, controll.ship.transform.position.y, dificultsOfShip);
-            GameObject objSpown = Instantiate(obj.prefab, position, Quaternion.identity) as GameObject;
+            GameObject objSpown = Instantiate(entry.prefab, position, Quaternion.identity) as GameObject;
             if (objSpown != null)
             {
-                WidthCompensator wid = objSpown.GetComponent<WidthCompensator>();
-                if (wid != null)
+                WidthCompensator compensator = objSpown.GetComponent<WidthCompensator>();
+                if (compensator != null)
                 {
-                    wid.width = obj.width;
-                    wid.minWidth = obj.minWidth;
-                    wid.maxWidth = obj.maxWidth;
-                    wid.startTicZ = flayer.position.z + obj.zOffset;
-                    wid.endTicZ = flayer.position.z + obj.zOffset + Tic.ticUnit;
-                    wid.Ini();
+                    compensator.width = entry.width;
+                    compensator.minWidth = entry.minWidth;
+                    compensator.maxWidth = entry.maxWidth;
+                    compensator.startTicZ = flayer.position.z + entry.zOffset;
+                    compensator.endTicZ = flayer.position.z + entry.zOffset + Tic.ticUnit;
+                    compensator.Ini();
                 }
                 GameDamager[] damagers = objSpown.GetComponentsInChildren<GameDamager>();
                 foreach (GameDamager d in damagers)
