@@ -26,7 +26,7 @@ public class SpownStationSystem : WidthCompensator
 
     /// <summary>
     /// Each section may hold down, left, right and up objects. count advances after every slot,
-    /// even one not picked, so vol rises from 1/56 toward 56/56 over 14 sections of 4 slots each.
+    /// even one not picked, so chanceBoost rises from 1/56 toward 56/56 over 14 sections of 4 slots each.
     /// </summary>
     void GenerateSections()
     {
@@ -46,8 +46,8 @@ public class SpownStationSystem : WidthCompensator
             section.GenIs();
             if (section.isDown)
             {
-                float vol = (count + 1f) / numberSpowns;
-                SpownObjectsBD.SpownObject spownObj = bd.GetSpownObj(width, vol, lenght);
+                float chanceBoost = (count + 1f) / numberSpowns;
+                SpownObjectsBD.SpownObject spownObj = bd.GetSpownObj(width, chanceBoost, lenght);
                 // A null pick stops the whole station, not just this slot. Later sections are
                 // never generated.
                 if (spownObj == null)
@@ -64,8 +64,8 @@ public class SpownStationSystem : WidthCompensator
                 // slot is filled.
                 if (section.down == null || section.down.placing != SpownObjectsBD.SpownObject.Placing.AlonePerTic)
                 {
-                    float vol = (count + 1f) / numberSpowns;
-                    SpownObjectsBD.SpownObject spownObj = bd.GetSpownObj(width, vol, lenght);
+                    float chanceBoost = (count + 1f) / numberSpowns;
+                    SpownObjectsBD.SpownObject spownObj = bd.GetSpownObj(width, chanceBoost, lenght);
                     if (spownObj == null)
                     break;
                     width -= spownObj.width;
@@ -88,8 +88,8 @@ public class SpownStationSystem : WidthCompensator
             {
                 if (section.down == null || section.down.placing != SpownObjectsBD.SpownObject.Placing.AlonePerTic)
                 {
-                    float vol = (count + 1f) / numberSpowns;
-                    SpownObjectsBD.SpownObject spownObj = bd.GetSpownObj(width, vol, lenght);
+                    float chanceBoost = (count + 1f) / numberSpowns;
+                    SpownObjectsBD.SpownObject spownObj = bd.GetSpownObj(width, chanceBoost, lenght);
                     if (spownObj == null)
                     break;
                     width -= spownObj.width;
@@ -115,8 +115,8 @@ public class SpownStationSystem : WidthCompensator
             {
                 if (section.down == null || section.down.placing != SpownObjectsBD.SpownObject.Placing.AlonePerTic)
                 {
-                    float vol = (count + 1f) / numberSpowns;
-                    SpownObjectsBD.SpownObject spownObj = bd.GetSpownObj(width, vol, lenght);
+                    float chanceBoost = (count + 1f) / numberSpowns;
+                    SpownObjectsBD.SpownObject spownObj = bd.GetSpownObj(width, chanceBoost, lenght);
                     if (spownObj == null)
                     break;
                     width -= spownObj.width;
@@ -148,7 +148,7 @@ public class SpownStationSystem : WidthCompensator
 
         // Gives one of four base rotations in 90-degree steps, shared by every section. Each slot
         // then adds its own fixed offset.
-        int sect = UnityEngine.Random.Range(0, 4);
+        int baseTurn = UnityEngine.Random.Range(0, 4);
         // With no sections the object is destroyed, but the code below still runs this frame with
         // a Z scale of zero.
         if (sections.Count == 0)
@@ -165,30 +165,30 @@ public class SpownStationSystem : WidthCompensator
             Vector3 position = new Vector3(transform.position.x, transform.position.y, transform.position.z + lenght * 50);
             if (section.down != null)
             {
-                int add = 0;
+                int extraAngle = 0;
                 if (section.down.placing == SpownObjectsBD.SpownObject.Placing.AlonePerTic)
                 {
                     // Only AlonePerTic objects get an extra random 0, 90 or 180 degrees, since
                     // they take up the section alone.
-                    add = UnityEngine.Random.Range(0, 3) * 90;
+                    extraAngle = UnityEngine.Random.Range(0, 3) * 90;
                 }
 
-                GameObject obj = Instantiate(section.down.prefab, position, Quaternion.Euler(0f, 0f, sect * 90 + add)) as GameObject;
-                if (obj != null)
+                GameObject part = Instantiate(section.down.prefab, position, Quaternion.Euler(0f, 0f, baseTurn * 90 + extraAngle)) as GameObject;
+                if (part != null)
                 {
-                    WidthCompensator wid = obj.GetComponent<WidthCompensator>();
-                    if (wid != null)
+                    WidthCompensator compensator = part.GetComponent<WidthCompensator>();
+                    if (compensator != null)
                     {
-                        wid.width = section.down.width;
-                        wid.minWidth = section.down.minWidth;
-                        wid.maxWidth = section.down.maxWidth;
+                        compensator.width = section.down.width;
+                        compensator.minWidth = section.down.minWidth;
+                        compensator.maxWidth = section.down.maxWidth;
                         // Station parts take this station's tic range instead of a range of their
                         // own.
-                        wid.startTicZ = startTicZ;
-                        wid.endTicZ = endTicZ;
-                        wid.Ini();
+                        compensator.startTicZ = startTicZ;
+                        compensator.endTicZ = endTicZ;
+                        compensator.Ini();
                     }
-                    GameDamager[] damagers = obj.GetComponentsInChildren<GameDamager>();
+                    GameDamager[] damagers = part.GetComponentsInChildren<GameDamager>();
                     foreach (GameDamager d in damagers)
                     {
                         TargetCursor.potentialEnemys.Add(new TargetCursor.PotentialEnemy(d));
@@ -198,20 +198,20 @@ public class SpownStationSystem : WidthCompensator
             if (section.left != null)
             {
                 // Left, right and up sit at -90, +90 and 180 degrees from the base rotation.
-                GameObject obj = Instantiate(section.left.prefab, position, Quaternion.Euler(0f, 0f, sect * 90 + -90)) as GameObject;
-                if (obj != null)
+                GameObject part = Instantiate(section.left.prefab, position, Quaternion.Euler(0f, 0f, baseTurn * 90 + -90)) as GameObject;
+                if (part != null)
                 {
-                    WidthCompensator wid = obj.GetComponent<WidthCompensator>();
-                    if (wid != null)
+                    WidthCompensator compensator = part.GetComponent<WidthCompensator>();
+                    if (compensator != null)
                     {
-                        wid.width = section.left.width;
-                        wid.minWidth = section.left.minWidth;
-                        wid.maxWidth = section.left.maxWidth;
-                        wid.startTicZ = startTicZ;
-                        wid.endTicZ = endTicZ;
-                        wid.Ini();
+                        compensator.width = section.left.width;
+                        compensator.minWidth = section.left.minWidth;
+                        compensator.maxWidth = section.left.maxWidth;
+                        compensator.startTicZ = startTicZ;
+                        compensator.endTicZ = endTicZ;
+                        compensator.Ini();
                     }
-                    GameDamager[] damagers = obj.GetComponentsInChildren<GameDamager>();
+                    GameDamager[] damagers = part.GetComponentsInChildren<GameDamager>();
                     foreach (GameDamager d in damagers)
                     {
                         TargetCursor.potentialEnemys.Add(new TargetCursor.PotentialEnemy(d));
@@ -221,20 +221,20 @@ public class SpownStationSystem : WidthCompensator
             if (section.right != null)
             {
 
-                GameObject obj = Instantiate(section.right.prefab, position, Quaternion.Euler(0f, 0f, sect * 90 + 90)) as GameObject;
-                if (obj != null)
+                GameObject part = Instantiate(section.right.prefab, position, Quaternion.Euler(0f, 0f, baseTurn * 90 + 90)) as GameObject;
+                if (part != null)
                 {
-                    WidthCompensator wid = obj.GetComponent<WidthCompensator>();
-                    if (wid != null)
+                    WidthCompensator compensator = part.GetComponent<WidthCompensator>();
+                    if (compensator != null)
                     {
-                        wid.width = section.right.width;
-                        wid.minWidth = section.right.minWidth;
-                        wid.maxWidth = section.right.maxWidth;
-                        wid.startTicZ = startTicZ;
-                        wid.endTicZ = endTicZ;
-                        wid.Ini();
+                        compensator.width = section.right.width;
+                        compensator.minWidth = section.right.minWidth;
+                        compensator.maxWidth = section.right.maxWidth;
+                        compensator.startTicZ = startTicZ;
+                        compensator.endTicZ = endTicZ;
+                        compensator.Ini();
                     }
-                    GameDamager[] damagers = obj.GetComponentsInChildren<GameDamager>();
+                    GameDamager[] damagers = part.GetComponentsInChildren<GameDamager>();
                     foreach (GameDamager d in damagers)
                     {
                         TargetCursor.potentialEnemys.Add(new TargetCursor.PotentialEnemy(d));
@@ -244,20 +244,20 @@ public class SpownStationSystem : WidthCompensator
             if (section.up != null)
             {
 
-                GameObject obj = Instantiate(section.up.prefab, position, Quaternion.Euler(0f, 0f, sect * 90 + 180)) as GameObject;
-                if (obj != null)
+                GameObject part = Instantiate(section.up.prefab, position, Quaternion.Euler(0f, 0f, baseTurn * 90 + 180)) as GameObject;
+                if (part != null)
                 {
-                    WidthCompensator wid = obj.GetComponent<WidthCompensator>();
-                    if (wid != null)
+                    WidthCompensator compensator = part.GetComponent<WidthCompensator>();
+                    if (compensator != null)
                     {
-                        wid.width = section.up.width;
-                        wid.minWidth = section.up.minWidth;
-                        wid.maxWidth = section.up.maxWidth;
-                        wid.startTicZ = startTicZ;
-                        wid.endTicZ = endTicZ;
-                        wid.Ini();
+                        compensator.width = section.up.width;
+                        compensator.minWidth = section.up.minWidth;
+                        compensator.maxWidth = section.up.maxWidth;
+                        compensator.startTicZ = startTicZ;
+                        compensator.endTicZ = endTicZ;
+                        compensator.Ini();
                     }
-                    GameDamager[] damagers = obj.GetComponentsInChildren<GameDamager>();
+                    GameDamager[] damagers = part.GetComponentsInChildren<GameDamager>();
                     foreach (GameDamager d in damagers)
                     {
                         TargetCursor.potentialEnemys.Add(new TargetCursor.PotentialEnemy(d));
@@ -294,51 +294,51 @@ public class SpownStationSystem : WidthCompensator
         /// </summary>
         public void GenIs(bool[] l)
         {
-            bool[] x = Cloning(l);
+            bool[] open = Cloning(l);
             for (int i = 0; i < 4; i++)
             {
-                if (x[i])
+                if (open[i])
                 {
-                    x[i] = UnityEngine.Random.Range(0f, 1f) > 0.5f;
+                    open[i] = UnityEngine.Random.Range(0f, 1f) > 0.5f;
                 }
             }
             // A side left closed may be reopened if it is perpendicular to one that stayed open.
             // Valid can mark a side that l did not allow, so a side closed in the previous section
             // can open here.
-            bool[] valid = Valid(x);
+            bool[] valid = Valid(open);
             for (int i = 0; i < 4; i++)
             {
-                if (x[i])
+                if (open[i])
                 {
                     continue;
                 }
                 if (valid[i])
                 {
-                    x[i] = UnityEngine.Random.Range(0f, 1f) > 0.5f;
+                    open[i] = UnityEngine.Random.Range(0f, 1f) > 0.5f;
                 }
             }
             // If every side came out closed, exactly one side that l allows is forced open.
-            if (!x.Any(b => b))
+            if (!open.Any(b => b))
             {
-                int kk = UnityEngine.Random.Range(0, l.Count(b => b));
-                for (int ij = 0; ij < 4; ij++)
+                int skip = UnityEngine.Random.Range(0, l.Count(b => b));
+                for (int i = 0; i < 4; i++)
                 {
-                    if (!l[ij])
+                    if (!l[i])
                     {
                         continue;
                     }
-                    if (kk == 0)
+                    if (skip == 0)
                     {
-                        x[ij] = true;
+                        open[i] = true;
                         break;
                     }
-                    kk--;
+                    skip--;
                 }
             }
-            isDown = x[0];
-            isLeft = x[1];
-            isRight = x[2];
-            isUp = x[3];
+            isDown = open[0];
+            isLeft = open[1];
+            isRight = open[2];
+            isUp = open[3];
         }
 
         public void GenIs(Section last)
