@@ -13,16 +13,16 @@ public class SpeedControler : IconInput
     public Color colorIdle;
     public Color colorPres;
 
-    private Vector2 cv = new Vector2();
-    private Vector2 idleCv;
-    private float vl;
+    private Vector2 controlPosition = new Vector2();
+    private Vector2 idlePosition;
+    private float smoothVelocity;
 
     public override void Start()
     {
         base.Start();
 
         // The start position is also the rest position IdelIt returns to.
-        idleCv = cv = new Vector2(screenPositioner.x, screenPositioner.y);
+        idlePosition = controlPosition = new Vector2(screenPositioner.x, screenPositioner.y);
     }
 
 
@@ -53,11 +53,11 @@ public class SpeedControler : IconInput
 
     void SetControler(Vector2 v)
     {
-        // vl holds SmoothDamp's velocity between calls and must persist.
-        cv.y = Mathf.SmoothDamp(cv.y, v.y, ref vl, smoothSpeed);
+        // smoothVelocity holds SmoothDamp's velocity between calls and must persist.
+        controlPosition.y = Mathf.SmoothDamp(controlPosition.y, v.y, ref smoothVelocity, smoothSpeed);
 
-        screenPositioner.x = cv.x;
-        screenPositioner.y = cv.y;
+        screenPositioner.x = controlPosition.x;
+        screenPositioner.y = controlPosition.y;
     }
 
     void ChengeSpriteColor(float f)
@@ -99,6 +99,6 @@ public class SpeedControler : IconInput
 
     protected override void IdelIt()
     {
-        SetControler(idleCv);
+        SetControler(idlePosition);
     }
 }

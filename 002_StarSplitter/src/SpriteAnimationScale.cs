@@ -9,7 +9,7 @@ public class SpriteAnimationScale : MonoBehaviour
     public int st;
     
     float startTime;
-    AnimationCurve clip;
+    AnimationCurve frameCurve;
 
     float offset;
     void Start()
@@ -25,19 +25,19 @@ public class SpriteAnimationScale : MonoBehaviour
             return;
         }
         anim.Play(anim.defaultAnimation.name, st);
-        int k = anim.defaultAnimation.frameInfos.Count;
-        float l = anim.defaultAnimation.length;
-        float s = anim.defaultAnimation.speed;
-        clip = new AnimationCurve();
-        for (int i = 0; i <= k; i++)
+        int frameCount = anim.defaultAnimation.frameInfos.Count;
+        float length = anim.defaultAnimation.length;
+        float speed = anim.defaultAnimation.speed;
+        frameCurve = new AnimationCurve();
+        for (int i = 0; i <= frameCount; i++)
         {
-            // Maps real time to frame index. With l=1, k=10 and s=1, frame i begins at 0.1*i
-            // seconds. The last key, one past the last frame at l/s, sets the loop's length.
-            clip.AddKey(l / k * i / s, i);
+            // Maps real time to frame index. With length=1, frameCount=10 and speed=1, frame i begins at 0.1*i
+            // seconds. The last key, one past the last frame at length/speed, sets the loop's length.
+            frameCurve.AddKey(length / frameCount * i / speed, i);
         }
         // Start time of frame st, so the paused playback is in phase with where Play started.
-        offset = (l / k * st) / s;
-        clip.postWrapMode = WrapMode.Loop;
+        offset = (length / frameCount * st) / speed;
+        frameCurve.postWrapMode = WrapMode.Loop;
     }
     void Update()
     {
@@ -57,7 +57,7 @@ public class SpriteAnimationScale : MonoBehaviour
                 }
                 // While paused the player is stopped and the frame is set by hand, because real
                 // time keeps advancing.
-                anim.SetFrame(anim.defaultAnimation.name, Mathf.FloorToInt(clip.Evaluate(Time.realtimeSinceStartup - startTime + offset)));
+                anim.SetFrame(anim.defaultAnimation.name, Mathf.FloorToInt(frameCurve.Evaluate(Time.realtimeSinceStartup - startTime + offset)));
             }
         }
         else
