@@ -158,10 +158,10 @@ public class ShipSelectorInput : IconInput
 			// loads the level with whatever ship was selected before.
 			if(ships.Length > shipIndex)
 			{
-				GameObject g = ships[shipIndex];
-				if(g != null)
+				GameObject shipPrefab = ships[shipIndex];
+				if(shipPrefab != null)
 				{
-					GameGlodal.selectedShip = g;
+					GameGlodal.selectedShip = shipPrefab;
 				}
 				GameGlodal.Pause = false;
 				Player.triggerHandlerPublesher.AngarEnd();

@@ -10,12 +10,12 @@ public class SpriteCameraReplacer : MonoBehaviour
     [ExecuteInEditMode]
     void Start( )
     {
-        GameObject std = GameObject.Find(cam);
-        if (std == null)
+        GameObject camObject = GameObject.Find(cam);
+        if (camObject == null)
         {
             return;
         }
-        if (std.camera == null)
+        if (camObject.camera == null)
         {
             return;
         }
@@ -23,6 +23,6 @@ public class SpriteCameraReplacer : MonoBehaviour
         {
             return;
         }
-        sprite.renderCamera = std.camera;
+        sprite.renderCamera = camObject.camera;
     }
 }

@@ -43,24 +43,24 @@ namespace StarSplitter
                 return false;
             }
             // A single trigger reports its stored state flag directly.
-            foreach(TriggerSingle d in singleTriggers)
+            foreach(TriggerSingle trigger in singleTriggers)
             {
-                if(d.name == name)
+                if(trigger.name == name)
                 {
-                    return d.state;
+                    return trigger.state;
                 }                
             }
             // A multi trigger is active only when every listed trigger is active; an empty list
             // counts as inactive, not as vacuously true.
-            foreach(TriggerMulty d in multyTrigers)
+            foreach(TriggerMulty trigger in multyTrigers)
             {
-                if(d.name == name)
+                if(trigger.name == name)
                 {
-                    if(d.triggerList.Count==0)
+                    if(trigger.triggerList.Count==0)
                     {
                         return false;
                     }
-                    foreach(string s in d.triggerList)
+                    foreach(string s in trigger.triggerList)
                     {
                         // A direct self-reference returns false to stop the simplest recursion;
                         // longer cycles through other triggers are not detected here.
@@ -78,11 +78,11 @@ namespace StarSplitter
             }
             // An alternatives trigger is active when any listed trigger is active, checked in list
             // order; an empty list yields false.
-            foreach(TriggerAlternatives d in alternativeTrigers)
+            foreach(TriggerAlternatives trigger in alternativeTrigers)
             {
-                if(d.name == name)
+                if(trigger.name == name)
                 {
-                    foreach(string s in d.triggerList)
+                    foreach(string s in trigger.triggerList)
                     {
                         if(s == name)
                         {
