@@ -231,10 +231,10 @@ public class Player : MonoBehaviour
 			if (h != null && m.State == Item.AvalibleState.Purchased) h.Active = true;
 		}
 		foreach (Item i in Synced()) i.State = StateOf(i);
-		int ship = PlayerPrefs.GetInt("SelectShip", 0);
-		if (ship >= 0 && ship < angar.ships.Count)
+		int shipIndex = PlayerPrefs.GetInt("SelectShip", 0);
+		if (shipIndex >= 0 && shipIndex < angar.ships.Count)
 		{
-			Ship s = angar.ships[ship];
+			Ship s = angar.ships[shipIndex];
 			curHP = Mathf.CeilToInt(s.hp + (s.armor != null ? s.armor.hp : 0));
 		}
 		dontSave = false;
