@@ -106,7 +106,7 @@ public class UniverseInput : IconInput
 
 	private float vel;
 
-	private int cu;
+	private int framedUniverse;
 
 	public int level = 2;
 
@@ -160,8 +160,8 @@ public class UniverseInput : IconInput
 	        if (universe.State == Player.Item.AvalibleState.Locked)
 	        {
 	            this.portals[i].state.text = this.portalLockedText;
-	            string text = string.Empty;
-	            int num;
+	            string targetName = string.Empty;
+	            int remainingKm;
 	            // Only the three trucker triggers report distance left; any other trigger shows 0
 	            // and an empty target name.
 	            switch (universe.unlockTrigger)
@@ -169,54 +169,54 @@ public class UniverseInput : IconInput
 	            case "Long-Distance trucker Bronze":
 	                // Floored remaining distance, e.g. bronzVal 500 and progressBronz 123.7 gives
 	                // 376.
-	                num = Mathf.FloorToInt(this.LDTHandler.bronzVal - this.LDTHandler.progressBronz);
-	                text = this.LDTHandler.bronzUnivers;
+	                remainingKm = Mathf.FloorToInt(this.LDTHandler.bronzVal - this.LDTHandler.progressBronz);
+	                targetName = this.LDTHandler.bronzUnivers;
 	                break;
 	            case "Long-Distance trucker Silver":
-	                num = Mathf.FloorToInt(this.LDTHandler.silverVal - this.LDTHandler.progressSilver);
-	                text = this.LDTHandler.silverUnivers;
+	                remainingKm = Mathf.FloorToInt(this.LDTHandler.silverVal - this.LDTHandler.progressSilver);
+	                targetName = this.LDTHandler.silverUnivers;
 	                break;
 	            case "Long-Distance trucker Gold":
-	                num = Mathf.FloorToInt(this.LDTHandler.goldVal - this.LDTHandler.progressGold);
-	                text = this.LDTHandler.goldUnivers;
+	                remainingKm = Mathf.FloorToInt(this.LDTHandler.goldVal - this.LDTHandler.progressGold);
+	                targetName = this.LDTHandler.goldUnivers;
 	                break;
 	            default:
-	                num = 0;
+	                remainingKm = 0;
 	                break;
 	            }
-	            string text2 = string.Empty;
+	            string targetLocalizedName = string.Empty;
 	            // Resolves the internal universe name to its display name; stays empty when
 	            // nothing matches.
-	            foreach (Player.Universe current in this.player.angar.universes)
+	            foreach (Player.Universe candidate in this.player.angar.universes)
 	            {
-	                if (current.name == text)
+	                if (candidate.name == targetName)
 	                {
-	                    text2 = current.localizedName;
+	                    targetLocalizedName = candidate.localizedName;
 	                    break;
 	                }
 	            }
 	            this.portals[i].kmLeft.text = string.Concat(new object[]
 	            {
-	                Mathf.FloorToInt((float)num),
+	                Mathf.FloorToInt(remainingKm),
 	                " ",
 	                this.kmText,
 	                "\n",
 	                this.kmLeftText,
 	                "\n",
-	                text2
+	                targetLocalizedName
 	            });
 	            for (int j = 0; j < this.portals[i].renderers.Count; j++)
 	            {
-	                Renderer renderer = this.portals[i].renderers[j];
+	                Renderer portalRenderer = this.portals[i].renderers[j];
 	                // Writing to material creates a per-renderer instance, so sharedMaterial is
 	                // only read. Renderers with neither colour property are left untouched.
-	                if (renderer.sharedMaterial.HasProperty("_Color"))
+	                if (portalRenderer.sharedMaterial.HasProperty("_Color"))
 	                {
-	                    renderer.material.color = this.portals[i].lockedColor[j];
+	                    portalRenderer.material.color = this.portals[i].lockedColor[j];
 	                }
-	                else if (renderer.sharedMaterial.HasProperty("_TintColor"))
+	                else if (portalRenderer.sharedMaterial.HasProperty("_TintColor"))
 	                {
-	                    renderer.material.SetColor("_TintColor", this.portals[i].lockedColor[j]);
+	                    portalRenderer.material.SetColor("_TintColor", this.portals[i].lockedColor[j]);
 	                }
 	            }
 	        }
@@ -225,14 +225,14 @@ public class UniverseInput : IconInput
 	            this.portals[i].state.text = string.Empty;
 	            for (int k = 0; k < this.portals[i].renderers.Count; k++)
 	            {
-	                Renderer renderer2 = this.portals[i].renderers[k];
-	                if (renderer2.sharedMaterial.HasProperty("_Color"))
+	                Renderer portalRenderer = this.portals[i].renderers[k];
+	                if (portalRenderer.sharedMaterial.HasProperty("_Color"))
 	                {
-	                    renderer2.material.color = this.portals[i].idleColors[k];
+	                    portalRenderer.material.color = this.portals[i].idleColors[k];
 	                }
-	                else if (renderer2.sharedMaterial.HasProperty("_TintColor"))
+	                else if (portalRenderer.sharedMaterial.HasProperty("_TintColor"))
 	                {
-	                    renderer2.material.SetColor("_TintColor", this.portals[i].idleColors[k]);
+	                    portalRenderer.material.SetColor("_TintColor", this.portals[i].idleColors[k]);
 	                }
 	            }
 	        }
@@ -242,18 +242,18 @@ public class UniverseInput : IconInput
 	[ContextMenu("Set Idle Colors")]
 	private void SerIdleColors()
 	{
-	    foreach (UniverseInput.Portal current in this.portals)
+	    foreach (UniverseInput.Portal portal in this.portals)
 	    {
-	        current.idleColors = new List<Color>();
-	        foreach (Renderer current2 in current.renderers)
+	        portal.idleColors = new List<Color>();
+	        foreach (Renderer portalRenderer in portal.renderers)
 	        {
-	            if (current2.sharedMaterial.HasProperty("_Color"))
+	            if (portalRenderer.sharedMaterial.HasProperty("_Color"))
 	            {
-	                current.idleColors.Add(current2.sharedMaterial.color);
+	                portal.idleColors.Add(portalRenderer.sharedMaterial.color);
 	            }
 	            else
 	            {
-	                current.idleColors.Add(current2.sharedMaterial.GetColor("_TintColor"));
+	                portal.idleColors.Add(portalRenderer.sharedMaterial.GetColor("_TintColor"));
 	            }
 	        }
 	    }
@@ -269,8 +269,8 @@ public class UniverseInput : IconInput
 	    if (this.WorldAnimation != null)
 	    {
 	        this.WorldAnimation.weight = 1f;
-	        this.targetFrame = (float)(this.curUniverse + 1);
-	        this.WorldAnimation.time = (float)(this.curUniverse + 1);
+	        this.targetFrame = this.curUniverse + 1;
+	        this.WorldAnimation.time = this.curUniverse + 1;
 	        // Enable, sample, disable poses the scene at a set time without letting the clip play
 	        // forward on its own.
 	        this.WorldAnimation.enabled = true;
@@ -309,7 +309,7 @@ public class UniverseInput : IconInput
 	    }
 	    // A drag counts as a scroll only after moving more than 5% of the screen width; shorter
 	    // moves stay a tap.
-	    if (Mathf.Abs(this.input.DeltPosition.magnitude) <= (float)Screen.width * 0.05f)
+	    if (Mathf.Abs(this.input.DeltPosition.magnitude) <= Screen.width * 0.05f)
 	    {
 	        return;
 	    }
@@ -329,7 +329,7 @@ public class UniverseInput : IconInput
 	        // targets frame 3, which is universe 2.
 	        if (this.scrolling && ((this.WorldAnimation.time >= 1f && this.WorldAnimation.time <= 4f) || Mathf.Abs(this.vel) <= 1f))
 	        {
-	            this.targetFrame = (float)((this.vel <= 0f) ? Mathf.Floor(Mathf.Clamp(this.WorldAnimation.time, 1f, 4f)) : Mathf.Ceil(Mathf.Clamp(this.WorldAnimation.time, 1f, 4f)));
+	            this.targetFrame = (this.vel <= 0f) ? Mathf.Floor(Mathf.Clamp(this.WorldAnimation.time, 1f, 4f)) : Mathf.Ceil(Mathf.Clamp(this.WorldAnimation.time, 1f, 4f));
 	            this.curUniverse = Mathf.RoundToInt(this.targetFrame) - 1;
 	            this.scrolling = false;
 	        }
@@ -347,13 +347,13 @@ public class UniverseInput : IconInput
 	        this.WorldAnimation.enabled = true;
 	        this.worldScroll.Sample();
 	        this.WorldAnimation.enabled = false;
-	        int num = this.cu;
+	        int lastFramedUniverse = this.framedUniverse;
 	        // Nearest frame gives the portal the frame lines follow, clamped to the locators, e.g.
-	        // time 2.6 gives cu 2.
-	        this.cu = Mathf.Clamp(Mathf.RoundToInt(this.WorldAnimation.time), 1, this.locatorses.Count) - 1;
-	        if (this.cu != num)
+	        // time 2.6 gives framedUniverse 2.
+	        this.framedUniverse = Mathf.Clamp(Mathf.RoundToInt(this.WorldAnimation.time), 1, this.locatorses.Count) - 1;
+	        if (this.framedUniverse != lastFramedUniverse)
 	        {
-	            if (this.player.angar.universes.Count > this.cu && this.player.angar.universes[this.cu].State == Player.Item.AvalibleState.Locked)
+	            if (this.player.angar.universes.Count > this.framedUniverse && this.player.angar.universes[this.framedUniverse].State == Player.Item.AvalibleState.Locked)
 	            {
 	                this.lines.ur.SetColors(Color.red, Color.red);
 	                this.lines.ul.SetColors(Color.red, Color.red);
@@ -362,16 +362,16 @@ public class UniverseInput : IconInput
 	            }
 	            else
 	            {
-	                this.lines.ur.SetColors(this.locatorses[this.cu].startColor, this.locatorses[this.cu].endColor);
-	                this.lines.ul.SetColors(this.locatorses[this.cu].startColor, this.locatorses[this.cu].endColor);
-	                this.lines.dr.SetColors(this.locatorses[this.cu].startColor, this.locatorses[this.cu].endColor);
-	                this.lines.dl.SetColors(this.locatorses[this.cu].startColor, this.locatorses[this.cu].endColor);
+	                this.lines.ur.SetColors(this.locatorses[this.framedUniverse].startColor, this.locatorses[this.framedUniverse].endColor);
+	                this.lines.ul.SetColors(this.locatorses[this.framedUniverse].startColor, this.locatorses[this.framedUniverse].endColor);
+	                this.lines.dr.SetColors(this.locatorses[this.framedUniverse].startColor, this.locatorses[this.framedUniverse].endColor);
+	                this.lines.dl.SetColors(this.locatorses[this.framedUniverse].startColor, this.locatorses[this.framedUniverse].endColor);
 	            }
 	        }
-	        this.lines.ur.SetPosition(1, this.locatorses[this.cu].ur.position - this.lines.ur.transform.position);
-	        this.lines.ul.SetPosition(1, this.locatorses[this.cu].ul.position - this.lines.ul.transform.position);
-	        this.lines.dr.SetPosition(1, this.locatorses[this.cu].dr.position - this.lines.dr.transform.position);
-	        this.lines.dl.SetPosition(1, this.locatorses[this.cu].dl.position - this.lines.dl.transform.position);
+	        this.lines.ur.SetPosition(1, this.locatorses[this.framedUniverse].ur.position - this.lines.ur.transform.position);
+	        this.lines.ul.SetPosition(1, this.locatorses[this.framedUniverse].ul.position - this.lines.ul.transform.position);
+	        this.lines.dr.SetPosition(1, this.locatorses[this.framedUniverse].dr.position - this.lines.dr.transform.position);
+	        this.lines.dl.SetPosition(1, this.locatorses[this.framedUniverse].dl.position - this.lines.dl.transform.position);
 	    }
 	}
 
@@ -380,7 +380,7 @@ public class UniverseInput : IconInput
 	    if (this.canScroll)
 	    {
 	        // A full screen-width swipe moves two frames; the range is clamped to the clip length.
-	        this.targetFrame = Mathf.Clamp(this.input.DeltPosition.x / (float)Screen.width * 2f + this.lastTargetFrame, 0f, this.WorldAnimation.length);
+	        this.targetFrame = Mathf.Clamp(this.input.DeltPosition.x / Screen.width * 2f + this.lastTargetFrame, 0f, this.WorldAnimation.length);
 	    }
 	}
 
@@ -398,9 +398,9 @@ public class UniverseInput : IconInput
 	                return;
 	            }
 	            this.Go();
-	            Hashtable hashtable = new Hashtable();
-	            hashtable.Add("UniverseId", this.curUniverse.ToString());
-	            Flurry.DoEvent("StartFlying", hashtable);
+	            Hashtable eventParams = new Hashtable();
+	            eventParams.Add("UniverseId", this.curUniverse.ToString());
+	            Flurry.DoEvent("StartFlying", eventParams);
 	        }
 	        break;
 	    case UniverseInput.MovementType.Scroll:
@@ -489,12 +489,12 @@ public class UniverseInput : IconInput
 
 	private void LoadLevel()
 	{
-	    int num = PlayerPrefs.GetInt("SelectShip", 0);
+	    int shipIndex = PlayerPrefs.GetInt("SelectShip", 0);
 	    // SelectShip must be a valid index into ships or this throws.
-	    GameObject gameObject = this.ships[num];
-	    if (gameObject != null)
+	    GameObject ship = this.ships[shipIndex];
+	    if (ship != null)
 	    {
-	        GameGlodal.selectedShip = gameObject;
+	        GameGlodal.selectedShip = ship;
 	    }
 	    GameGlodal.Pause = false;
 	    Player.triggerHandlerPublesher.AngarEnd();
