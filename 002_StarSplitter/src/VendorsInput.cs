@@ -72,8 +72,7 @@ public class VendorsInput : ButtonFeedbackInput
 	    // The event is sent on every release. Invis opens the panel and Vis closes it; iconState
 	    // is not changed here.
 	    this.FeedbackOff();
-	    Hashtable hashtable = new Hashtable();
-	    Flurry.DoEvent("VendorsButton", hashtable);
+	    Flurry.DoEvent("VendorsButton", new Hashtable());
 	    switch (this.iconState)
 	    {
 	    case VendorsInput.State.Invis:
