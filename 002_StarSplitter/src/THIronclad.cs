@@ -15,7 +15,7 @@ public class THIronclad:TriggerHandlerAchive {
 	public List<string> silverArmors;
 	public List<string> goldDArmors;
 
-	UsedListParammSaver droidSaver = new UsedListParammSaver();
+	UsedListParammSaver armorSaver = new UsedListParammSaver();
 
 	#region Оверрайды
 
@@ -37,21 +37,21 @@ public class THIronclad:TriggerHandlerAchive {
 
 		// The first tier with an unused armor decides the level, so gold is reached only after
 		// bronze and silver lists are complete.
-		if (bronzArmors.Where(droid=>!usedArmors.Contains(droid)).Any()) {
+		if (bronzArmors.Where(armor=>!usedArmors.Contains(armor)).Any()) {
 			progressValue = 0;
 			progressMax = 0;
 			CheckTriggers();
 			return;
 		}
 
-		if (silverArmors.Where(droid=>!usedArmors.Contains(droid)).Any()) {
+		if (silverArmors.Where(armor=>!usedArmors.Contains(armor)).Any()) {
 			progressValue = 1;
 			progressMax = 1;
 			CheckTriggers();
 			return;
 		}
 
-		if (goldDArmors.Where(droid=>!usedArmors.Contains(droid)).Any()) {
+		if (goldDArmors.Where(armor=>!usedArmors.Contains(armor)).Any()) {
 			progressValue = 2;
 			progressMax = 2;
 			CheckTriggers();
@@ -70,15 +70,15 @@ public class THIronclad:TriggerHandlerAchive {
 		progressValue = s.progressValue;
 		progressMax = s.progressMax;
 
-		droidSaver = s as UsedListParammSaver;
+		armorSaver = s as UsedListParammSaver;
 	}
 
 	public override ParammSaver GetSaves() {
-		droidSaver.progressMax = progressMax;
-		droidSaver.progressValue = progressValue;
+		armorSaver.progressMax = progressMax;
+		armorSaver.progressValue = progressValue;
 
-		droidSaver.used = usedArmors;
-		return droidSaver;
+		armorSaver.used = usedArmors;
+		return armorSaver;
 	}
 
 	public override void ResetProgress() {

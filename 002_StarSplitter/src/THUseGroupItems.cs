@@ -41,7 +41,7 @@ public class THUseGroupItems:TriggerHandler {
 
 		// Any unused listed item keeps progress at 0; an empty list activates on the first
 		// matching use.
-		if (itemNames.Where(droid=>!usedItems.Contains(droid)).Any()) {
+		if (itemNames.Where(listedName=>!usedItems.Contains(listedName)).Any()) {
 			progressValue = 0;
 			progressMax = 0;
 			return;
