@@ -39,11 +39,11 @@ public class THMHuntNCheck:TriggerHandlerMission {
 				if (!itemNames.Contains(miss.WeaponItem.name))
 					return;
 			} else if (emiter is GameDamagerBlow) {
-				var miss = emiter as GameDamagerBlow;
-				if (miss.WeaponItem==null)
+				var blow = emiter as GameDamagerBlow;
+				if (blow.WeaponItem==null)
 					return;
 
-				if (!itemNames.Contains(miss.WeaponItem.name))
+				if (!itemNames.Contains(blow.WeaponItem.name))
 					return;
 			} else {
 				return;
