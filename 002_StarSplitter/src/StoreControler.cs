@@ -306,18 +306,18 @@ public class StoreControler : MonoBehaviour
             go.transform.parent = slotsObject;
             // Slot n sits at y = -16 - 32n, e.g. the third slot (counter 2) at -80.
             go.transform.localPosition = new Vector3(-0.5f, -16 - 32 * counter, 0);
-            StoreSlot ss;
-            ss = go.GetComponent<StoreSlot>();
-            if (ss != null)
+            StoreSlot slot;
+            slot = go.GetComponent<StoreSlot>();
+            if (slot != null)
             {
-                ss.Item = item;
-                ss.controler = this;
+                slot.Item = item;
+                slot.controler = this;
                 // Slots above the visible top appear at once; lower ones follow 0.1 s apart in
                 // visible order.
-                int uc = (counter - uper);
-                if (uc < 0) { uc = 0; }
-                ss.Show(uc / 10.0f + delay);
-                cur.Add(ss);
+                int visibleRow = (counter - uper);
+                if (visibleRow < 0) { visibleRow = 0; }
+                slot.Show(visibleRow / 10.0f + delay);
+                cur.Add(slot);
             }
         }
         // The soft clip must relearn its children after each new slot, or the slot is not clipped.
