@@ -29,11 +29,11 @@ public class THMAdditionalLoot:TriggerHandlerMission {
 		if (!(lootDamager is GDLAdditional))
 			return;
 
-		var adg = lootDamager as GDLAdditional;
+		var additionalLoot = lootDamager as GDLAdditional;
 
-		if (adg.lootName==lootName) {
+		if (additionalLoot.lootName==lootName) {
 			// Adds lootCount, so one pickup can advance progress by several.
-			progressValue = (progressValue+adg.lootCount);
+			progressValue = (progressValue+additionalLoot.lootCount);
 			progressMax = Mathf.Max(progressMax,progressValue);
 
 			CheckTrigger();
