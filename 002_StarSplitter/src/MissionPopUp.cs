@@ -79,22 +79,22 @@ public class MissionPopUp : MonoBehaviour {
 			return;
 		}
 		Draw();
-		// Starts collapsed. A 0.3 s delay tween, whose Iguanodon update is empty, runs first, then
-		// DoTheStuff springs the popup to full size.
+		// Starts collapsed. A 0.3 s delay tween, whose Wait update is empty, runs first, then
+		// ScaleIn springs the popup to full size.
 		transform.localScale = new Vector3(4,0,1);
 		iTween.ValueTo(gameObject, iTween.Hash(	"from", 0, 
 													"to", 1,
-													"onupdate", "Iguanodon", 
-													"oncomplete", "DoTheStuff",
+													"onupdate", "Wait", 
+													"oncomplete", "ScaleIn",
 													"time", 0.3f,
 												    "ignoretimescale",true));
 	}
 	
-	void Iguanodon ()
+	void Wait ()
 	{
 	}
 	
-	void DoTheStuff ()
+	void ScaleIn ()
 	{
 		iTween.ScaleTo(gameObject, iTween.Hash(	"scale", new Vector3(1,1,1), 
 											"time", 0.3f,

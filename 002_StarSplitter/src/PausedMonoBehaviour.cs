@@ -7,15 +7,15 @@ public class PausedMonoBehaviour : MonoBehaviour
 {
 	void Awake()
 	{
-		GameGlodal.PauseEvent += HandleCustomEvent;
+		GameGlodal.PauseEvent += HandlePause;
 	}
 
 	void OnDestroy()
 	{
-		GameGlodal.PauseEvent -= HandleCustomEvent;
+		GameGlodal.PauseEvent -= HandlePause;
 	}
 
-	protected virtual void HandleCustomEvent(object sender, PauseEventArgs e)
+	protected virtual void HandlePause(object sender, PauseEventArgs e)
 	{
 	}
 }

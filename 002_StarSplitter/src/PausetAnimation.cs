@@ -8,7 +8,7 @@ public class PausetAnimation : PausedMonoBehaviour
 	/// Only the default clip's state is frozen; its speed is saved so that resuming restores it
 	/// rather than 1.
 	/// </summary>
-	protected override void HandleCustomEvent(object sender, PauseEventArgs e)
+	protected override void HandlePause(object sender, PauseEventArgs e)
 	{
 		if(animation == null)
 			return;
